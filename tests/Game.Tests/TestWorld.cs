@@ -13,6 +13,7 @@ namespace Game.Tests
         internal static string Fresh()
         {
             EngineHost.Reset();
+            BTool.BMonoBehaviour.canUpdate = true;
             string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(save);
             Application.persistentDataPath = save;

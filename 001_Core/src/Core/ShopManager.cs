@@ -97,8 +97,8 @@ namespace Core
         }
 
         /// <summary>
-        /// Does nothing off Android; index must be 0 to 3. The SDK calls back through the
-        /// GameObject's name, so it must stay unique and alive.
+        /// Orders through AndoridSDK on Android and IOSIAPBridge on iPhone, nothing elsewhere; index must be
+        /// 0 to 3. The SDK calls back through the GameObject's name, so it must stay unique and alive.
         /// </summary>
         internal void CallBuyDiamond(int index, GameObject callbackGo, string CallbackMethodName)
         {
@@ -107,11 +107,12 @@ namespace Core
                 SceneMain.Log("AndoridSDK.OnOrder");
                 AndoridSDK.Self.OnOrder(Prices[index], BuyType.Diamand, callbackGo.name, CallbackMethodName);
             }
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
+                IOSIAPBridge.Purchase(diamondIds[index], callbackGo.name, CallbackMethodName);
         }
 
         /// <summary>
-        /// Like CallBuyDiamond, but the caller supplies the price and type and nothing happens off
-        /// Android.
+        /// Like CallBuyDiamond, but the caller supplies the price and type (Map6 or Map9).
         /// </summary>
         internal void CallBuyMap(int price, BuyType buyType, GameObject callbackGo, string CallbackMethodName)
         {
@@ -119,6 +120,8 @@ namespace Core
             {
                 AndoridSDK.Self.OnOrder(price, buyType, callbackGo.name, CallbackMethodName);
             }
+            else if (Application.platform == RuntimePlatform.IPhonePlayer)
+                IOSIAPBridge.Purchase(buyType == BuyType.Map6 ? map6Id : map9Id, callbackGo.name, CallbackMethodName);
 
         }
     }

@@ -152,7 +152,8 @@ namespace DataPlayer
 			Global.Self.AchievementManager.InitAchievement(playerDataStruct);
 
 			// The finish event fires only after the package, maps and achievements are loaded.
-			Global.Self.ItemManager.ItemDataFinishEvent();
+			if (Global.Self.ItemManager.ItemDataFinishEvent != null)
+				Global.Self.ItemManager.ItemDataFinishEvent();
 		}
 
 		private void InitActor(ref Data.PlayerDataStruct.OnActorsBody.Actor actor, string weaponId, Data.PlayerDataStruct.Equip.Star[] weaponStars, int[] weaponCanUseSkillsIndex, 

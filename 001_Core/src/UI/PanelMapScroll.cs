@@ -228,7 +228,7 @@ namespace UI
                             if (!UI.Shop.NetworkTest())
                                 return;
                         if ((int)mapIndex >= Global.Self.LevelManager.Maps.Length)
-                            Global.Self.LevelManager.SetCurrMap((int)mapIndex);
+                            Global.Self.LevelManager.CheckMapByIndex((int)mapIndex);
 
                         BuyMap((int)mapIndex);
                         #endregion

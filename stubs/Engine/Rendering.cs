@@ -1,0 +1,86 @@
+// Plain stand-ins for the engine's sprites, renderers and 2D colliders (UnityEngine 4.x API): not the real engine.
+// Nothing is drawn and no physics runs.
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public virtual int width { get; internal set; }
+		public virtual int height { get; internal set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		internal Texture2D()
+		{
+		}
+
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+
+		/// <summary>Nothing is drawn here, so there is nothing to read.</summary>
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+		}
+
+		public void Apply()
+		{
+		}
+
+		/// <summary>A blank capture: no bytes.</summary>
+		public byte[] EncodeToJPG()
+		{
+			return new byte[0];
+		}
+	}
+
+	/// <summary>A sprite; placeholders from Resources.Load have an empty texture rect.</summary>
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect textureRect { get; private set; }
+
+		internal Sprite()
+		{
+		}
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture, textureRect = rect, name = texture.name };
+		}
+	}
+
+	/// <summary>A renderer: a component with an enabled flag (it is not a Behaviour in the engine).</summary>
+	public class Renderer : Component
+	{
+		private bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set { isEnabled = value; }
+		}
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	/// <summary>No physics runs here: nothing sends OnTriggerEnter2D.</summary>
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger { get; set; }
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+	}
+}

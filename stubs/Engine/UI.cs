@@ -1,0 +1,71 @@
+// Plain stand-ins for the engine's UI library (UnityEngine.UI, UnityEngine.EventSystems, 4.6 API): not the real
+// library. Nothing is drawn and no event system dispatches pointer events.
+namespace UnityEngine.EventSystems
+{
+	public class UIBehaviour : MonoBehaviour
+	{
+		/// <summary>Active and enabled, as in the library.</summary>
+		public virtual bool IsActive()
+		{
+			return isActiveAndEnabled;
+		}
+	}
+
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public class PointerEventData
+	{
+		public Vector2 position { get; set; }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	using UnityEngine.EventSystems;
+
+	public class Graphic : UIBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+	}
+
+	public class MaskableGraphic : Graphic
+	{
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite { get; set; }
+		public float fillAmount { get; set; } = 1f;
+
+		/// <summary>Would size the rect to the sprite; there is no layout here.</summary>
+		public void SetNativeSize()
+		{
+		}
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text { get; set; } = "";
+		public int fontSize { get; set; } = 14;
+	}
+
+	public class Selectable : UIBehaviour
+	{
+	}
+
+	public class Button : Selectable
+	{
+	}
+}

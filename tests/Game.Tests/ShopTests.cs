@@ -1,0 +1,206 @@
+using System.Reflection;
+using BTool.ButtonEvent;
+using Core;
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The purchases of the shop and of the paid maps through the phone's billing stand-in (AndoridSDK), which
+    /// answers unpaid unless the test itself answers paid, and the focus save around them.
+    /// </summary>
+    public class ShopTests
+    {
+        [Fact]
+        public void A_diamond_bundle_is_granted_only_by_a_paid_answer_and_gives_its_first_buy_stars_once()
+        {
+            Shop shop = AndroidShop(true);
+            ItemManager items = Global.Self.ItemManager;
+            ShopManager shopManager = ShopManager.Create();
+            int count = shopManager.Counts[0];
+            int starColor = shopManager.FirstBuyStars[0, 1];
+            int starCount = shopManager.FirstBuyStars[0, 0];
+            int starsBefore = items.Stars[starColor];
+
+            shop.Item1Cli();
+            Assert.True(ShopManager.isShopping);
+            EngineHost.RunFrame(0.1f);
+            Assert.False(ShopManager.isShopping);
+            Assert.Equal(0, items.Diamonds);
+            Assert.Equal(starsBefore, items.Stars[starColor]);
+            Assert.Equal(1, items.ShopIsFirstBuy[0]);
+
+            shop.Item1Cli();
+            AndoridSDK.Self.Answer(count);
+            Assert.False(ShopManager.isShopping);
+            Assert.Equal(count, items.Diamonds);
+            Assert.Equal(starsBefore + starCount, items.Stars[starColor]);
+            Assert.Equal(0, items.ShopIsFirstBuy[0]);
+
+            shop.Item1Cli();
+            AndoridSDK.Self.Answer(count);
+            Assert.Equal(2 * count, items.Diamonds);
+            Assert.Equal(starsBefore + starCount, items.Stars[starColor]);
+
+            bool found = false;
+            Data.PlayerDataStruct saved = Data.PlayerDataOperate.Create().ReadPlayerData(ref found);
+            Assert.Equal(2 * count, saved.diamonds);
+            Assert.Equal(0, saved.shopIsFirstBuy[0]);
+        }
+
+        [Fact]
+        public void Map_6_opens_only_on_a_paid_answer_and_an_unpaid_one_leaves_the_current_map()
+        {
+            TestWorld.Started();
+            Application.platform = RuntimePlatform.Android;
+            ShopManager.isShopping = false;
+            new GameObject("SceneryManager").AddComponent<SceneryManager>();
+            GameObject root = new GameObject("PanelLevel");
+            root.SetActive(false);
+            PanelLevel panelLevel = root.AddComponent<PanelLevel>();
+            PanelMapScroll mapScroll = root.AddComponent<PanelMapScroll>();
+            panelLevel.btnLevelPrefab = Template<BtnLevel>().gameObject;
+            panelLevel.btnLevelPrefab.AddComponent<Image>();
+            panelLevel.btnLevelPrefab.AddComponent<BTool.FitScreen>();
+            mapScroll.btnMapItemPrefab = Template<BtnMapItem>().gameObject;
+            Fill(panelLevel);
+            Fill(mapScroll);
+            root.SetActive(true);
+            EngineHost.RunFrame(0.1f);
+            Assert.Equal(0, Global.Self.LevelManager.CurrMapIndex);
+            ButtonListener btnMap6 = mapScroll.mapListHolder.FindChild("BtnMap_5").GetComponent<ButtonListener>();
+
+            btnMap6.OnPointerDown(null);
+            btnMap6.OnPointerUp(null);
+            Assert.True(ShopManager.isShopping);
+            EngineHost.RunFrame(0.1f);
+            Assert.False(ShopManager.isShopping);
+            Assert.False(Global.Self.LevelManager.Maps[5].IsOpen);
+            Assert.Equal(0, Global.Self.LevelManager.CurrMapIndex);
+
+            btnMap6.OnPointerDown(null);
+            btnMap6.OnPointerUp(null);
+            AndoridSDK.Self.Answer(1);
+            Assert.True(Global.Self.LevelManager.Maps[5].IsOpen);
+            Assert.Equal(5, Global.Self.LevelManager.CurrMapIndex);
+            Assert.True(btnMap6.GetComponent<BtnMapItem>().IsOpen);
+            bool found = false;
+            Assert.True(Data.PlayerDataOperate.Create().ReadPlayerData(ref found).maps[5].isOpen);
+        }
+
+        [Fact]
+        public void Focus_loss_saves_except_while_an_order_waits_and_the_return_reads_the_save_back()
+        {
+            Shop shop = AndroidShop(false);
+            ItemManager items = Global.Self.ItemManager;
+            new GameObject("AppFocusListen").AddComponent<AppFocusListen>();
+            EngineHost.PressKey(KeyCode.Home);
+            EngineHost.RunFrame(0.1f);
+            Assert.True(AndoridSDK.Self.isKeyHomePress);
+
+            shop.Item1Cli();
+            items.Stars[1] = 3;
+            EngineHost.SendApplicationFocus(false);
+            EngineHost.SendApplicationFocus(true);
+            Assert.False(AndoridSDK.Self.isKeyHomePress);
+            EngineHost.RunFrame(0.1f);
+            bool found = false;
+            Data.PlayerDataOperate.Create().ReadPlayerData(ref found);
+            Assert.False(found);
+
+            items.Stars[1] = 5;
+            EngineHost.SendApplicationFocus(false);
+            items.Stars[1] = 9;
+            EngineHost.SendApplicationFocus(true);
+            Assert.Equal(5, Global.Self.ItemManager.Stars[1]);
+        }
+
+        /// <summary>
+        /// The shop window on an object named "Shop" on the Android setting, its Start run, and if asked the
+        /// Main scene's objects that a paid answer reaches (scenes are not written).
+        /// </summary>
+        private static Shop AndroidShop(bool mainScreen)
+        {
+            TestWorld.Started();
+            Application.platform = RuntimePlatform.Android;
+            ShopManager.isShopping = false;
+            Application.LoadLevel("Main");
+            if (mainScreen)
+            {
+                MainScreen();
+            }
+
+            Shop shop = new GameObject("Shop").AddComponent<Shop>();
+            shop.countTexts = new Text[4];
+            shop.priceTexts = new Text[4];
+            shop.newsStar = new Shop.NewStarIcon[4];
+            for (int i = 0; i < 4; i++)
+            {
+                shop.countTexts[i] = Child(shop.gameObject, "count" + i).AddComponent<Text>();
+                shop.priceTexts[i] = Child(shop.gameObject, "price" + i).AddComponent<Text>();
+                GameObject news = Child(shop.gameObject, "new" + i);
+                shop.newsStar[i] = new Shop.NewStarIcon { starIcons = new Image[3] };
+                for (int j = 0; j < 3; j++)
+                {
+                    shop.newsStar[i].starIcons[j] = Child(news, "star" + j).AddComponent<Image>();
+                }
+            }
+            EngineHost.RunFrame(0.1f);
+            return shop;
+        }
+
+        /// <summary>
+        /// The Main scene's objects that a paid answer reaches; the main menu stays hidden.
+        /// </summary>
+        private static void MainScreen()
+        {
+            GameObject root = new GameObject("SceneMain");
+            root.SetActive(false);
+            SceneMain sceneMain = root.AddComponent<SceneMain>();
+            sceneMain.diamondNewPoint = Child(root, "diamondNewPoint");
+            sceneMain.diamondText = Child(root, "diamond").AddComponent<Text>();
+            sceneMain.panelMainMenu = Child(root, "PanelMainMenu").AddComponent<PanelMainMenu>();
+            sceneMain.panelMainMenu.gameObject.SetActive(false);
+            sceneMain.panelMainMenu.starList = Child(root, "StarList").AddComponent<StarList>();
+            sceneMain.panelMainMenu.starList.starListItemPrefab = Template<StarListItem_forge>().gameObject;
+            root.SetActive(true);
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        /// <summary>
+        /// A prefab as the scene holds it: an inactive object outside the scene with the script, filled.
+        /// </summary>
+        private static T Template<T>() where T : Component
+        {
+            GameObject holder = new GameObject("prefabs");
+            holder.SetActive(false);
+            return Fill(Child(holder, typeof(T).Name).AddComponent<T>());
+        }
+
+        /// <summary>
+        /// Gives each empty public object or component field of the script its own object (in a holder child,
+        /// as the screens nest them), with a component of the field's type.
+        /// </summary>
+        private static T Fill<T>(T script) where T : Component
+        {
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (field.GetValue(script) == null && (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType)))
+                {
+                    GameObject go = Child(Child(script.gameObject, field.Name), field.Name);
+                    field.SetValue(script, field.FieldType == typeof(GameObject) ? go : field.FieldType == typeof(Transform) ? go.transform : (object)go.AddComponent(field.FieldType));
+                }
+            }
+            return script;
+        }
+    }
+}

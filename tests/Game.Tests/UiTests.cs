@@ -1,0 +1,266 @@
+using System.Collections.Generic;
+using BTool;
+using Core;
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The Main scene's start, the star inlay and the sale of equipment, on the stand-in engine.
+    /// </summary>
+    public class UiTests
+    {
+        [Fact]
+        public void SceneMain_starts_the_game_and_the_next_start_reads_the_save_back()
+        {
+            string save = TestWorld.Fresh();
+            Application.LoadLevel("Main");
+            SceneMain sceneMain = new GameObject("SceneMain").AddComponent<SceneMain>();
+            new GameObject("AppFocusListen").AddComponent<AppFocusListen>();
+
+            Assert.Same(sceneMain, SceneMain.self);
+            Assert.True(Global.Self.hasCreate);
+            Assert.True(Global.Self.hasInit);
+            Assert.Equal(1000, Global.Self.ItemManager.Golds);
+            Assert.Equal("54511", Global.Self.warrior.currWeapon.Id);
+
+            EngineHost.RunFrames(2, 0.1f);
+            AudioSource music = GameObject.Find("BPlayerManager").GetComponent<AudioSource>();
+            Assert.Equal("8101", music.clip.name);
+            Assert.True(music.isPlaying);
+
+            Global.Self.ItemManager.Stars[3] = 7;
+            EngineHost.SendApplicationFocus(false);
+
+            TestWorld.Fresh();
+            Application.persistentDataPath = save;
+            Application.LoadLevel("Main");
+            new GameObject("SceneMain").AddComponent<SceneMain>();
+            Assert.True(Global.Self.hasInit);
+            Assert.Equal(7, Global.Self.ItemManager.Stars[3]);
+        }
+
+        [Fact]
+        public void The_inlay_puts_in_the_best_star_until_full_and_takes_stars_back_until_empty()
+        {
+            TestWorld.Started();
+            MainScreen main = new MainScreen();
+            int[] stars = Global.Self.ItemManager.Stars;
+            stars[1] = 1;
+            stars[3] = 1;
+            Item_Equip sword = new Item_Equip("54513", null, null, null);
+            PanelStarInlay panel = main.sceneMain.panelStarInlay;
+            StarInlayOperate operate = panel.starInlayOperate;
+
+            panel.In(sword);
+            Assert.Equal(3, sword.StarGrooves.Length);
+            Assert.True(panel.StarIsEmpty());
+            Assert.False(panel.StarIsFull());
+            Assert.Equal(3, panel.currSelectColorQuality);
+            Assert.Equal(new[] { false, false, false, true, false }, main.Ticks());
+
+            operate.BtnAddCli();
+            Assert.Equal(3, sword.StarGrooves[0].ColorQuality);
+            Assert.Equal(0, stars[3]);
+            Assert.Equal(1, panel.currSelectColorQuality);
+            Assert.False(panel.StarIsEmpty());
+            Assert.False(panel.StarIsFull());
+
+            operate.BtnAddCli();
+            Assert.Equal(1, sword.StarGrooves[1].ColorQuality);
+            Assert.Equal(new[] { false, false, false, false, false }, main.Ticks());
+
+            // No star left: nothing is ticked, so nothing goes in.
+            operate.BtnAddCli();
+            Assert.Null(sword.StarGrooves[2]);
+            Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { stars[0], stars[1], stars[2], stars[3] });
+
+            stars[0] = 5;
+            panel.SelectTheBest();
+            operate.BtnAddCli();
+            Assert.True(panel.StarIsFull());
+            operate.BtnAddCli();
+            Assert.Equal(4, stars[0]);
+
+            EngineHost.RunFrames(5, 0.1f);
+            operate.BtnReduceCli();
+            operate.BtnReduceCli();
+            operate.BtnReduceCli();
+            Assert.True(panel.StarIsEmpty());
+            Assert.Equal(new[] { 5, 1, 0, 1 }, new[] { stars[0], stars[1], stars[2], stars[3] });
+            operate.BtnReduceCli();
+            Assert.Equal(new[] { 5, 1, 0, 1 }, new[] { stars[0], stars[1], stars[2], stars[3] });
+        }
+
+        [Fact]
+        public void Selling_gives_the_gold_and_the_inlaid_stars_back_and_empties_the_slots()
+        {
+            TestWorld.Started();
+            MainScreen main = new MainScreen();
+            ItemManager items = Global.Self.ItemManager;
+            Item_Equip sword = new Item_Equip("54513", null, null, new[] { new Item_Star(0), new Item_Star(2), null });
+            Item_Equip plate = new Item_Equip("51512", null, null, new[] { new Item_Star(2), null });
+            Item_Equip staff = new Item_Equip("56512", null, null, null);
+            items.AllEquipsInPackage.AddRange(new[] { sword, plate, staff });
+            PanelEquip panelEquip = main.sceneMain.panelEquip;
+            Package package = panelEquip.package;
+            SellEquip sellEquip = panelEquip.sellEquip;
+            package.Init();
+
+            // One equipment, from its info window (EquipInfo.Bt1Cli).
+            panelEquip.ShowSellEquipDialog(0, new List<Item_Equip> { sword });
+            EngineHost.RunFrames(5, 0.1f);
+            Assert.Equal("60", sellEquip.goldText.text);
+            Assert.NotEqual(Vector3.zero, sellEquip.transform.localScale);
+            sellEquip.BtnSellCli();
+            EngineHost.RunFrames(5, 0.1f);
+            Assert.Equal(1060, items.Golds);
+            Assert.Equal(new[] { 1, 0, 1, 0, 0 }, items.Stars);
+            Assert.Null(items.AllEquipsInPackage[0]);
+            Assert.Null(package.GetItem(0).CurrEquip);
+            Assert.Same(plate, package.GetItem(1).CurrEquip);
+            Assert.Equal(Vector3.zero, sellEquip.transform.localScale);
+
+            // Ticked equipment of the multiple sale.
+            package.BtnPackageNextPageCli();
+            package.GetItem(1).Select(true);
+            package.GetItem(2).Select(true);
+            package.BtnPackageNextPageCli();
+            EngineHost.RunFrames(5, 0.1f);
+            Assert.Equal("80", sellEquip.goldText.text);
+            sellEquip.BtnSellCli();
+            Assert.Equal(1140, items.Golds);
+            Assert.Equal(new[] { 1, 0, 2, 0, 0 }, items.Stars);
+            Assert.Equal(Package.State.AllPrice, package.state);
+            Assert.Equal(0, items.GetAllEquipCountInPackage());
+            Assert.Null(package.GetItem(1).CurrEquip);
+
+            bool found = false;
+            Data.PlayerDataStruct saved = Data.PlayerDataOperate.Create().ReadPlayerData(ref found);
+            Assert.Equal(1140, saved.golds);
+            Assert.Equal(new[] { 1, 0, 2, 0, 0 }, saved.stars);
+        }
+
+        /// <summary>
+        /// The Main scene's objects that the inlay and the sale go through, built as the scene
+        /// would hold them (scenes are not written); the scripts wake when the root is activated.
+        /// </summary>
+        private sealed class MainScreen
+        {
+            internal readonly SceneMain sceneMain;
+            private readonly StarListItem_inlay[] inlays = new StarListItem_inlay[5];
+
+            internal MainScreen()
+            {
+                Application.LoadLevel("Main");
+                GameObject root = new GameObject("SceneMain");
+                root.SetActive(false);
+                sceneMain = root.AddComponent<SceneMain>();
+                sceneMain.actors = new[] { Add<SkeletonAnimation>(root, "a0"), Add<SkeletonAnimation>(root, "a1"), Add<SkeletonAnimation>(root, "a2") };
+                sceneMain.goldText = Add<Text>(root, "gold");
+                sceneMain.diamondText = Add<Text>(root, "diamond");
+                sceneMain.icon_gold_bg = Add<Image>(root, "icon_gold_bg").gameObject;
+                sceneMain.icon_diamond_bg = Add<Image>(root, "icon_diamond_bg").gameObject;
+
+                PanelEquip panelEquip = sceneMain.panelEquip = Add<PanelEquip>(root, "PanelEquip");
+                GameObject pe = panelEquip.gameObject;
+                panelEquip.atkText = Add<Text>(pe, "atk");
+                panelEquip.btnBack = Add<Image>(pe, "back").transform;
+                panelEquip.btnShare = Add<Image>(pe, "share").transform;
+                panelEquip.blackboard = Add<Image>(pe, "blackboard");
+                panelEquip.blackboard2 = Add<Image>(pe, "blackboard2");
+                panelEquip.heroInfo = Add<HeroInfo>(pe, "HeroInfo");
+                panelEquip.equipInfo = Add<EquipInfo>(pe, "EquipInfo");
+                panelEquip.skillInfo = Add<SkillInfo>(pe, "SkillInfo");
+                SellEquip sellEquip = panelEquip.sellEquip = Add<SellEquip>(pe, "SellEquip");
+                sellEquip.goldText = Add<Text>(sellEquip.gameObject, "gold");
+                for (int i = 0; i < sellEquip.starTexts.Length; i++)
+                {
+                    sellEquip.starTexts[i] = Add<Text>(Add<Image>(sellEquip.gameObject, "star" + i).gameObject, "count");
+                }
+
+                Package package = panelEquip.package = Add<Package>(pe, "Package");
+                package.panelEquip = panelEquip;
+                package.points = new Transform[0];
+                package.text = Add<Text>(package.gameObject, "count");
+                package.bScroll = Add<BScroll>(package.gameObject, "scroll");
+                for (int i = 0; i < package.btns.Length; i++)
+                {
+                    package.btns[i] = Add<Image>(package.gameObject, "btn" + i).gameObject;
+                    Add<Image>(package.btns[i], "icon");
+                }
+                package.equipItemPrafab = EquipItemTemplate();
+
+                PanelStarInlay panelStarInlay = sceneMain.panelStarInlay = Add<PanelStarInlay>(root, "PanelStarInlay");
+                for (int i = 0; i < inlays.Length; i++)
+                {
+                    StarListItem_inlay item = inlays[i] = Add<StarListItem_inlay>(panelStarInlay.gameObject, "star" + i);
+                    item.star = Add<Image>(item.gameObject, "star");
+                    item.text = Add<Text>(item.gameObject, "text");
+                    item.gou = Add<Image>(item.gameObject, "gou");
+                }
+                panelStarInlay.starListItem_inlays = inlays;
+                StarInlayOperate operate = panelStarInlay.starInlayOperate = Add<StarInlayOperate>(panelStarInlay.gameObject, "operate");
+                GameObject op = operate.gameObject;
+                operate.atarIcons = Add<StarIcons>(op, "stars");
+                for (int i = 0; i < operate.atarIcons.stars.Length; i++)
+                {
+                    operate.atarIcons.stars[i] = Add<Image>(operate.atarIcons.gameObject, "star" + i);
+                }
+                operate.textTop = Add<Text>(op, "textTop");
+                operate.textBottom = Add<Text>(op, "textBottom");
+                operate.iconTop = Add<Image>(op, "iconTop");
+                operate.iconBottom = Add<Image>(op, "iconBottom");
+                operate.btnL = Add<Button>(op, "btnL");
+                operate.btnR = Add<Button>(op, "btnR");
+                operate.equipItem = EquipItemOn(op);
+                operate.btnSkills = new[] { Add<BtnSkill>(op, "skill0"), Add<BtnSkill>(op, "skill1") };
+
+                root.SetActive(true);
+                // The first frame runs the panels' Start: they begin hidden.
+                EngineHost.RunFrame(0.1f);
+                panelEquip.gameObject.SetActive(true);
+            }
+
+            internal bool[] Ticks()
+            {
+                bool[] ticks = new bool[inlays.Length];
+                for (int i = 0; i < inlays.Length; i++)
+                {
+                    ticks[i] = inlays[i].gou.enabled;
+                }
+                return ticks;
+            }
+
+            private static T Add<T>(GameObject parent, string name) where T : Component
+            {
+                GameObject go = new GameObject(name);
+                go.transform.SetParent(parent.transform);
+                return go.AddComponent<T>();
+            }
+
+            private static EquipItem EquipItemOn(GameObject parent)
+            {
+                EquipItem item = Add<EquipItem>(parent, "equip");
+                item.bg = Add<Image>(item.gameObject, "bg");
+                item.icon = Add<Image>(item.gameObject, "icon");
+                item.outline2 = Add<Image>(item.gameObject, "outline2");
+                item.gou = Add<Image>(item.gameObject, "gou");
+                return item;
+            }
+
+            /// <summary>
+            /// The package's slot prefab: an inactive object outside the scene, cloned 80 times.
+            /// </summary>
+            private static GameObject EquipItemTemplate()
+            {
+                GameObject holder = new GameObject("prefabs");
+                holder.SetActive(false);
+                return EquipItemOn(holder).gameObject;
+            }
+        }
+    }
+}
