@@ -8,7 +8,6 @@ internal static class Program
 {
     private static void Main(string[] args)
     {
-        EngineHost.Reset();
         if (args.Length > 0)
         {
             Application.persistentDataPath = Path.GetFullPath(args[0]);

@@ -7,10 +7,6 @@ namespace UnityEngine
 	/// <summary>Values follow the engine's enum.</summary>
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13,
@@ -19,7 +15,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2,
 	}
 
@@ -107,11 +102,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 
-		/// <summary>Seconds of frames since the last EngineHost.Reset.</summary>
-		public static float time
-		{
-			get { return (float)World.now; }
-		}
 	}
 
 	/// <summary>The engine's random numbers; seeded through seed (the 4.x API).</summary>
@@ -141,12 +131,6 @@ namespace UnityEngine
 		{
 			return max > min ? rng.Next(min, max) : min;
 		}
-
-		/// <summary>0 to 1, both inclusive.</summary>
-		public static float value
-		{
-			get { return Range(0f, 1f); }
-		}
 	}
 
 	/// <summary>Writes to the console unless EngineHost.LogToConsole is false.</summary>
@@ -156,12 +140,6 @@ namespace UnityEngine
 		{
 			if (EngineHost.LogToConsole)
 				Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			if (EngineHost.LogToConsole)
-				Console.WriteLine("Warning: " + message);
 		}
 
 		public static void LogError(object message)

@@ -7,7 +7,7 @@ namespace UnityEngine
 		/// <summary>Every placeholder clip lasts this many seconds.</summary>
 		public const float PlaceholderLength = 1f;
 
-		public float length
+		internal float length
 		{
 			get { return PlaceholderLength; }
 		}

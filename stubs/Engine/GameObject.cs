@@ -17,10 +17,6 @@ namespace UnityEngine
 		internal bool active = true;
 		private Transform trans;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
 		}
@@ -83,7 +79,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
 			{
@@ -154,11 +150,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method of that name on every script of this object (active objects only).</summary>
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy)

@@ -7,7 +7,6 @@ namespace UnityEngine
 	/// <summary>Values follow the engine's enum.</summary>
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Home = 278,
 	}
@@ -16,14 +15,11 @@ namespace UnityEngine
 	{
 		Began = 0,
 		Moved = 1,
-		Stationary = 2,
 		Ended = 3,
-		Canceled = 4,
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
@@ -40,11 +36,6 @@ namespace UnityEngine
 		internal static Touch[] touches = new Touch[0];
 
 		public static Vector3 mousePosition { get; internal set; }
-
-		public static bool GetKey(KeyCode key)
-		{
-			return held.Contains(key);
-		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{

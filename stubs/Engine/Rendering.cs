@@ -2,13 +2,8 @@
 // Nothing is drawn and no physics runs.
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public virtual int width { get; internal set; }
-		public virtual int height { get; internal set; }
-	}
-
-	public class Texture2D : Texture
+	/// <summary>A texture that holds no pixels.</summary>
+	public class Texture2D : Object
 	{
 		internal Texture2D()
 		{
@@ -16,8 +11,6 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 
 		/// <summary>Nothing is drawn here, so there is nothing to read.</summary>
@@ -39,7 +32,6 @@ namespace UnityEngine
 	/// <summary>A sprite; placeholders from Resources.Load have an empty texture rect.</summary>
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect textureRect { get; private set; }
 
 		internal Sprite()
@@ -48,7 +40,7 @@ namespace UnityEngine
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, textureRect = rect, name = texture.name };
+			return new Sprite { textureRect = rect, name = texture.name };
 		}
 	}
 

@@ -45,11 +45,6 @@ namespace UnityEngine
 			return systemTypeInstance.IsInstanceOfType(found) ? found : null;
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
-
 		private static TextAsset LoadText(string path)
 		{
 			foreach (string ext in textExtensions)

@@ -5,18 +5,12 @@ using UnityEngine;
 
 namespace Spine
 {
-	public class Animation
-	{
-		public string Name { get; internal set; }
-		public float Duration { get; internal set; }
-	}
-
 	/// <summary>What a track is playing.</summary>
 	public class TrackEntry
 	{
-		public Animation Animation { get; internal set; }
-		public bool Loop { get; internal set; }
-		public float Time { get; internal set; }
+		internal string animationName;
+		internal bool loop;
+		internal float time;
 	}
 
 	/// <summary>
@@ -40,18 +34,13 @@ namespace Spine
 
 		public float TimeScale { get; set; } = 1f;
 
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			return trackIndex < tracks.Count ? tracks[trackIndex] : null;
-		}
-
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
 			while (tracks.Count <= trackIndex)
 				tracks.Add(null);
 			if (tracks[trackIndex] != null && End != null)
 				End(this, trackIndex);
-			TrackEntry entry = new TrackEntry { Animation = new Animation { Name = animationName, Duration = PlaceholderDuration }, Loop = loop };
+			TrackEntry entry = new TrackEntry { animationName = animationName, loop = loop };
 			tracks[trackIndex] = entry;
 			if (Start != null)
 				Start(this, trackIndex);
@@ -66,13 +55,12 @@ namespace Spine
 				TrackEntry entry = tracks[i];
 				if (entry == null)
 					continue;
-				float duration = entry.Animation.Duration;
-				float lastTime = entry.Time;
-				entry.Time += delta;
+				float lastTime = entry.time;
+				entry.time += delta;
 				// A small allowance so that ten frames of 0.1 s end a 1 s animation.
-				int lastCount = (int)((lastTime + 1e-4f) / duration);
-				int count = (int)((entry.Time + 1e-4f) / duration);
-				bool completed = entry.Loop ? count > lastCount : lastCount < 1 && count >= 1;
+				int lastCount = (int)((lastTime + 1e-4f) / PlaceholderDuration);
+				int count = (int)((entry.time + 1e-4f) / PlaceholderDuration);
+				bool completed = entry.loop ? count > lastCount : lastCount < 1 && count >= 1;
 				if (completed && Complete != null)
 					Complete(this, i, count);
 			}

@@ -23,10 +23,10 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTrans; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public Transform root
+		internal Transform root
 		{
 			get { return ReferenceEquals(parentTrans, null) ? this : parentTrans.root; }
 		}
@@ -40,7 +40,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The scale from local to world space (the chain's scales multiplied).</summary>
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return ReferenceEquals(parentTrans, null) ? localScale : Vector3.Scale(parentTrans.lossyScale, localScale); }
 		}
@@ -57,13 +57,8 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The world position and scale are kept, as in the engine.</summary>
 		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		/// <summary>With worldPositionStays the world position and scale are kept, as in the engine.</summary>
-		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 worldPos = position;
 			Vector3 worldScale = lossyScale;
@@ -73,11 +68,8 @@ namespace UnityEngine
 			parentTrans = newParent;
 			if (!ReferenceEquals(newParent, null))
 				newParent.children.Add(this);
-			if (worldPositionStays)
-			{
-				position = worldPos;
-				localScale = ReferenceEquals(newParent, null) ? worldScale : Divide(worldScale, newParent.lossyScale);
-			}
+			position = worldPos;
+			localScale = ReferenceEquals(newParent, null) ? worldScale : Divide(worldScale, newParent.lossyScale);
 			if (wasActive && !go.activeInHierarchy)
 				World.StopInactiveCoroutines();
 			else if (!wasActive && go.activeInHierarchy)

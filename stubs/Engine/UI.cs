@@ -27,7 +27,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
 	}
 }
 
@@ -40,14 +39,9 @@ namespace UnityEngine.UI
 		public virtual Color color { get; set; } = Color.white;
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public float fillAmount { get; set; } = 1f;
 
 		/// <summary>Would size the rect to the sprite; there is no layout here.</summary>
 		public void SetNativeSize()
@@ -55,17 +49,13 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
 		public int fontSize { get; set; } = 14;
 	}
 
-	public class Selectable : UIBehaviour
-	{
-	}
-
-	public class Button : Selectable
+	public class Button : UIBehaviour
 	{
 	}
 }

@@ -31,21 +31,21 @@ namespace Game.Tests
 		{
 			internal readonly List<bool> gameOvers = new List<bool>();
 			internal readonly List<int> flyTypes = new List<int>();
-			internal readonly List<Actor.HurtType> texts = new List<Actor.HurtType>();
+			internal int texts;
 			internal int rageRefreshes;
 		}
 
 		/// <summary>
-		/// Sets the fight up as SceneWar's Awake and Start do, with recorders for its handlers, on
-		/// map 0 at the given level.
+		/// Sets the fight up on map 0, level 1, as SceneWar's Awake and Start do, with recorders for
+		/// its handlers.
 		/// </summary>
-		private static Screen SetUpWar(int levelIndex)
+		private static Screen SetUpWar()
 		{
 			TestWorld.Started();
 			BMonoBehaviour.canUpdate = true;
 			UnityEngine.Random.seed = 7;
 			Global.Self.LevelManager.SetCurrMap(0);
-			Global.Self.LevelManager.CurrMap.SetCurrLevel(levelIndex);
+			Global.Self.LevelManager.CurrMap.SetCurrLevel(0);
 
 			Screen screen = new Screen();
 			Transform battleGround = new GameObject("battleGround").transform;
@@ -58,10 +58,11 @@ namespace Game.Tests
 			war.ChangeCurrEnemyEvent = actor => { };
 			war.RefreshBigStateEnemyGroupEvent = () => { };
 			war.RefreshHeroRageEvent = sound => screen.rageRefreshes++;
-			war.DropTextEvent = (delay, type, hp, pos) => screen.texts.Add(type);
+			war.DropTextEvent = (delay, type, hp, pos) => screen.texts++;
 			war.OnWarGainEventForUIFly = (pos, type, count, color, item) => screen.flyTypes.Add(type);
 			war.GameOverEvent = (isWin, delay) => screen.gameOvers.Add(isWin);
 			Object.Instantiate(Resources.Load(SceneryManager.prefabPaths[Global.Self.LevelManager.CurrMapIndex]));
+			battleGround.SetParent(Scenery.self.moveCtrlObj);
 			new GameObject("SceneWar").AddComponent<WarDriver>();
 			return screen;
 		}
@@ -77,16 +78,56 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Runs frames of 0.05 s until the condition holds; fails after maxFrames.
+		/// </summary>
+		private static void RunUntil(System.Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition())
+				{
+					return;
+				}
+				EngineHost.RunFrame(0.05f);
+			}
+			Assert.True(condition());
+		}
+
+		/// <summary>
+		/// Level 1 of map 0 with the first enemy group standing before the heroes and its first
+		/// attack over; the turns are then held (hasGameOver), so each test makes the moves itself.
+		/// </summary>
+		private static Screen StandingWar()
+		{
+			Screen screen = SetUpWar();
+			WarManager war = WarManager.self;
+			war.StartWar();
+			RunUntil(() => war.CurrEnemy != null && screen.texts > 0, 2000);
+			war.hasGameOver = true;
+			EngineHost.RunFrames(60, 0.05f);
+			return screen;
+		}
+
+		/// <summary>
+		/// One move of an actor: runs frames until its skill state is over.
+		/// </summary>
+		private static void Cast(Actor actor, System.Action move)
+		{
+			move();
+			RunUntil(() => actor.currState.type == ActorState.Type.Attack, 40);
+			RunUntil(() => actor.currState.type != ActorState.Type.Attack, 100);
+		}
+
 		[Fact]
 		public void FightOnMap0Level1IsWonThroughItsThreeGroups()
 		{
-			Screen screen = SetUpWar(0);
+			Screen screen = SetUpWar();
 			WarManager war = WarManager.self;
 			int goldsBefore = Global.Self.ItemManager.Golds;
 			war.StartWar();
 
 			RunUntilGameOver(screen, 40000);
-			System.Console.WriteLine("DIAG frames=" + Time.frameCount + " texts=" + screen.texts.Count + " heroHits=" + screen.texts.FindAll(t => t == Actor.HurtType.Normal).Count + " hp=" + war.heroManager.hp + "/" + war.heroManager.hpMax + " flies=" + string.Join(",", screen.flyTypes) + " golds=" + war.CurrWarGain.golds);
 
 			Assert.Equal(new List<bool> { true }, screen.gameOvers);
 			Assert.True(Global.Self.LevelManager.CurrMap.CurrLevel.IsLastGroup);
@@ -95,8 +136,158 @@ namespace Game.Tests
 			Assert.Equal(1, Global.Self.LevelManager.CurrMap.CurrLevel.StarCount);
 			Assert.Equal(1, Global.Self.ItemManager.Stars[0]);
 			Assert.True(war.CurrWarGain.golds > 0);
-			Assert.Equal(goldsBefore + war.CurrWarGain.golds, Global.Self.ItemManager.Golds);
 			Assert.Contains(9, screen.flyTypes);
+			Assert.NotEmpty(war.CurrWarGain.items);
+			Assert.Contains((Item_Equip)war.CurrWarGain.items[0], Global.Self.ItemManager.AllEquipsInPackage);
+			Global.Self.ReadPlayerData();
+			Assert.Equal(1, Global.Self.LevelManager.Maps[0].Levels[0].StarCount);
+			Assert.Equal(goldsBefore + war.CurrWarGain.golds, Global.Self.ItemManager.Golds);
+		}
+
+		[Fact]
+		public void FightAgainstFarTooStrongEnemiesIsLost()
+		{
+			Screen screen = SetUpWar();
+			Map map = Global.Self.LevelManager.CurrMap;
+			Map.BaseInfo strong = map.CurrBaseInfo;
+			strong.atkBase = 100000;
+			strong.hpBase = 100000;
+			Global.Self.LevelManager.Maps[0] = new Map(map.Levels, strong, map.Suit);
+			WarManager war = WarManager.self;
+			war.StartWar();
+
+			RunUntilGameOver(screen, 4000);
+			EngineHost.RunFrames(60, 0.05f);
+
+			Assert.Equal(new List<bool> { false }, screen.gameOvers);
+			Assert.Equal(0f, war.heroManager.hp);
+			Assert.All(war.heroManager.actors, hero => Assert.Equal(ActorState.Type.Die, hero.currState.type));
+			Assert.Null(war.CurrHero);
+			Assert.Equal(0, war.CurrWarGain.star);
+			Assert.Equal(0, Global.Self.LevelManager.CurrMap.CurrLevel.StarCount);
+		}
+
+		[Fact]
+		public void ShieldTakesHitsBeforeHpAndHealingStopsAtMax()
+		{
+			StandingWar();
+			WarManager war = WarManager.self;
+			HeroManager team = war.heroManager;
+			Actor warrior = team.actors[0];
+			Actor priest = team.actors[2];
+			team.rage = 30;
+
+			// Skill 2 of the warrior: Hudun, a shield of 20% of the team's max HP, for 30 rage.
+			Cast(warrior, warrior.Skill2);
+			float shield = team.hpMax * 0.2f;
+			Assert.Equal(0, team.rage);
+			Assert.Equal(shield, team.hpExtra, 3);
+			Assert.NotNull(team.currGainHPExtraBuff);
+
+			// The cloth's 5% defence off each hit; the shield first, then HP.
+			float hp = team.hp;
+			warrior.BeHurt(shield / 2 / 0.95f, Actor.HurtType.Normal);
+			Assert.Equal(hp, team.hp, 3);
+			Assert.Equal(shield / 2, team.hpExtra, 3);
+			warrior.BeHurt((shield / 2 + 10) / 0.95f, Actor.HurtType.Normal);
+			Assert.Equal(0f, team.hpExtra, 3);
+			Assert.Equal(hp - 10, team.hp, 3);
+			Assert.Null(team.currGainHPExtraBuff);
+
+			// Skill 1 of the priest: Zhangji heals 10% of max HP, no more than max.
+			team.hp = team.hpMax - 5;
+			Cast(priest, priest.Skill1);
+			Assert.Equal(team.hpMax, team.hp);
+		}
+
+		[Fact]
+		public void RageChargesUpToMaxAndSkillsSpendIt()
+		{
+			Screen screen = StandingWar();
+			WarManager war = WarManager.self;
+			HeroManager team = war.heroManager;
+			Actor warrior = team.actors[0];
+
+			// Skill 1 of the warrior (Shunpi, free) charges 10 rage, capped at 300.
+			team.rage = 295;
+			Cast(warrior, warrior.Skill1);
+			Assert.Equal(300, team.rage);
+			Assert.True(screen.rageRefreshes > 0);
+
+			// Skill 4 (Zhansha) spends 90; without 90 the turn is a basic attack.
+			Cast(warrior, warrior.Skill4);
+			Assert.Equal(210, team.rage);
+			Assert.IsType<Skill_Zhansha>(warrior.currSkill);
+			team.rage = 89;
+			Cast(warrior, warrior.Skill4);
+			Assert.Equal(89, team.rage);
+			Assert.IsType<Attack_Shunpi>(warrior.currSkill);
+		}
+
+		[Fact]
+		public void StunHoldsTheAttacksForItsTurns()
+		{
+			StandingWar();
+			WarManager war = WarManager.self;
+			Actor assasin = war.heroManager.actors[1];
+			Actor enemy = war.CurrEnemy;
+			war.heroManager.rage = 30;
+
+			// Skill 2 of the assassin: Zaoji stuns the enemy for one turn.
+			Cast(assasin, assasin.Skill2);
+			enemy.currSkill = null;
+			enemy.SkillAtt(0);
+			Assert.Null(enemy.currSkill);
+
+			war.EnemyBuffTimerEvent();
+			enemy.SkillAtt(0);
+			Assert.NotNull(enemy.currSkill);
+		}
+
+		[Fact]
+		public void DoubleHurtDoublesTheTeamsHitsForItsTurns()
+		{
+			StandingWar();
+			WarManager war = WarManager.self;
+			Actor warrior = war.heroManager.actors[0];
+			Actor priest = war.heroManager.actors[2];
+			Actor enemy = war.CurrEnemy;
+			war.heroManager.rage = 30;
+
+			// Skill 2 of the priest: Daoyan doubles the whole team's hits for one turn.
+			Cast(priest, priest.Skill2);
+			Assert.All(war.heroManager.actors, hero => Assert.True(hero.IsDoubleHurt()));
+			enemy.HP = 1000;
+			Cast(warrior, () => warrior.SkillAtt(0));
+			Assert.Equal(1000 - 2 * warrior.currWeapon.Atk, enemy.HP, 3);
+
+			war.HeroBuffTimerEvent();
+			Assert.False(warrior.IsDoubleHurt());
+		}
+
+		[Fact]
+		public void EnemysDeathCountsTheKillAndDropsItsLoot()
+		{
+			Screen screen = StandingWar();
+			WarManager war = WarManager.self;
+			Actor warrior = war.heroManager.actors[0];
+			Enemy enemy = (Enemy)war.CurrEnemy;
+			Level level = Global.Self.LevelManager.CurrMap.CurrLevel;
+			enemy.ratioInfo.dropItem1Percent = 100;
+			enemy.ratioInfo.dropItem2Percent = 0;
+			enemy.HP = 1;
+
+			Cast(warrior, () => warrior.SkillAtt(0));
+
+			Assert.True(enemy.HasDie);
+			Assert.Equal(ActorState.Type.Die, enemy.currState.type);
+			Assert.DoesNotContain(enemy, war.enemyManager.actors);
+			Assert.Equal(1, level.killMonsterCount);
+			Assert.Equal(1, Global.Self.LevelManager.CurrMap.monsterAchievement.AllAchievement[0, 0]);
+			// Monster row 20100 on map 0: 3 times the gold base 5, and its item 1 (type 4, colour 0).
+			Assert.Equal(15, war.CurrWarGain.golds);
+			Assert.Equal(new List<int> { 9, 4 }, screen.flyTypes);
+			Assert.Single(war.CurrWarGain.items);
 		}
 	}
 }

@@ -92,6 +92,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_share_gives_its_star_only_when_the_service_reports_it_and_only_once()
+        {
+            TestWorld.Started();
+            Application.platform = RuntimePlatform.Android;
+            int[] stars = Global.Self.ItemManager.Stars;
+            int before = stars[2];
+            BtnShare btnShare = Child(new GameObject("PanelEquip"), "BtnShare").AddComponent<BtnShare>();
+            EngineHost.RunFrame(0.1f);
+
+            btnShare.FirstShareIconCli();
+            EngineHost.RunFrames(3, 0.1f);
+            Assert.Equal(before, stars[2]);
+            AndoridSDK.Self.AnswerShared();
+            Assert.Equal(before + 1, stars[2]);
+            bool found = false;
+            Assert.True(Data.PlayerDataOperate.Create().ReadPlayerData(ref found).hasShare);
+
+            btnShare.FirstShareIconCli();
+            EngineHost.RunFrames(3, 0.1f);
+            AndoridSDK.Self.AnswerShared();
+            Assert.Equal(before + 1, stars[2]);
+        }
+
+        [Fact]
         public void Focus_loss_saves_except_while_an_order_waits_and_the_return_reads_the_save_back()
         {
             Shop shop = AndroidShop(false);

@@ -144,6 +144,44 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 0, 2, 0, 0 }, saved.stars);
         }
 
+        [Fact]
+        public void A_lucky_box_is_paid_drawn_and_its_items_taken_and_an_unpaid_one_does_nothing()
+        {
+            TestWorld.Started();
+            MainScreen main = new MainScreen();
+            Random.seed = 5;
+            ItemManager items = Global.Self.ItemManager;
+            PanelStarLucky panel = main.sceneMain.panelStarLucky;
+            panel.In();
+            Assert.Equal("500", panel.luckyPays[0].btnText.text);
+
+            int starsBefore = items.Stars[0] + items.Stars[1];
+            panel.BtnBoxCli(0);
+            Assert.Equal(500, items.Golds);
+            Assert.True(panel.resultBoard.activeSelf);
+            // The box spins for a second, then each item comes out and can be taken 1.4 s later.
+            EngineHost.RunFrames(25, 0.1f);
+            List<LuckyItem> shown = new List<LuckyItem>(panel.lucktItems).FindAll(item => item.gameObject.activeSelf);
+            Assert.NotEmpty(shown);
+            int starsWon = shown.FindAll(item => item.item is Item_Star).Count;
+            Assert.Equal(starsBefore + starsWon, items.Stars[0] + items.Stars[1]);
+            Assert.Equal(shown.Count - starsWon, items.GetAllEquipCountInPackage());
+
+            foreach (LuckyItem item in shown)
+            {
+                item.ItemCli();
+                EngineHost.RunFrames(5, 0.1f);
+            }
+            Assert.False(panel.resultBoard.activeSelf);
+            Assert.All(panel.lucktItems, item => Assert.False(item.gameObject.activeSelf));
+
+            // Box 2 costs diamonds, which a new profile has none of.
+            panel.BtnBoxCli(2);
+            Assert.False(panel.resultBoard.activeSelf);
+            Assert.Equal(starsBefore + starsWon, items.Stars[0] + items.Stars[1]);
+            Assert.Equal(500, items.Golds);
+        }
+
         /// <summary>
         /// The Main scene's objects that the inlay and the sale go through, built as the scene
         /// would hold them (scenes are not written); the scripts wake when the root is activated.
@@ -218,6 +256,33 @@ namespace Game.Tests
                 operate.btnR = Add<Button>(op, "btnR");
                 operate.equipItem = EquipItemOn(op);
                 operate.btnSkills = new[] { Add<BtnSkill>(op, "skill0"), Add<BtnSkill>(op, "skill1") };
+
+                PanelStarLucky lucky = sceneMain.panelStarLucky = Add<PanelStarLucky>(root, "PanelStarLucky");
+                GameObject pl = lucky.gameObject;
+                lucky.resultBoard = Add<Image>(pl, "resultBoard").gameObject;
+                lucky.luckyPackageIcon = Add<LuckyPackageIcon>(pl, "package");
+                lucky.luckyPackageIcon.text = Add<Text>(Add<Image>(lucky.luckyPackageIcon.gameObject, "badge").gameObject, "count");
+                for (int i = 0; i < 4; i++)
+                {
+                    LuckyPay pay = lucky.luckyPays[i] = Add<LuckyPay>(pl, "box" + i);
+                    pay.texts = new[] { Add<Text>(pay.gameObject, "t0"), Add<Text>(pay.gameObject, "t1"), Add<Text>(pay.gameObject, "t2"), Add<Text>(pay.gameObject, "t3") };
+                    pay.btnText = Add<Text>(pay.gameObject, "price");
+                    pay.box = Add<Image>(pay.gameObject, "box").transform;
+                    for (int j = 0; j < 4; j++)
+                    {
+                        pay.icons[j] = Add<Image>(pay.gameObject, "icon" + j).transform;
+                    }
+                    LuckyItem item = lucky.lucktItems[i] = Add<LuckyItem>(pl, "item" + i);
+                    item.shine = Add<Image>(item.gameObject, "shine").transform;
+                    item.starItem = Add<Image>(item.gameObject, "star");
+                    item.equipItem = EquipItemOn(item.gameObject);
+                    lucky.resultPoints[i] = Add<Image>(pl, "point" + i).transform;
+                }
+                for (int i = 0; i < lucky.starListItems.Length; i++)
+                {
+                    lucky.starListItems[i] = Add<StarListItem_lucky>(pl, "count" + i);
+                    lucky.starListItems[i].text = Add<Text>(lucky.starListItems[i].gameObject, "text");
+                }
 
                 root.SetActive(true);
                 // The first frame runs the panels' Start: they begin hidden.

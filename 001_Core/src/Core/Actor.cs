@@ -9,7 +9,7 @@ namespace Core
 	/// A fighter of either side: its figure on the battle ground, its states, its skills, its buffs
 	/// and debuffs, and the hits it takes.
 	/// </summary>
-	internal class Actor
+	internal abstract class Actor
 	{
 		/// <summary>
 		/// 伤害类型
@@ -112,13 +112,13 @@ namespace Core
 		}
 
 		#region 属性
-		internal virtual float HP { get; set; }
-		internal virtual float HPMAX { get { return 0; } }
-		internal virtual float HPExtra { get; set; }
-		internal virtual int Rage { get; set; }
-		internal virtual int RageMAX { get { return 0; } }
-		internal virtual bool HasDie { get; set; }
-		internal virtual Buff CurrGainHPExtraBuff { get; set; }
+		internal abstract float HP { get; set; }
+		internal abstract float HPMAX { get; }
+		internal abstract float HPExtra { get; set; }
+		internal abstract int Rage { get; set; }
+		internal abstract int RageMAX { get; }
+		internal abstract bool HasDie { get; set; }
+		internal abstract Buff CurrGainHPExtraBuff { get; set; }
 
 		/// <summary>
 		/// The figure's width and height on the battle ground.
@@ -193,12 +193,9 @@ namespace Core
 		/// </summary>
 		internal void Destroy()
 		{
-			if (warManager != null)
-			{
-				warManager.MoveEvent -= OnMove;
-				warManager.HeroBuffTimerEvent -= OnBuffTimer;
-				warManager.EnemyBuffTimerEvent -= OnBuffTimer;
-			}
+			warManager.MoveEvent -= OnMove;
+			warManager.HeroBuffTimerEvent -= OnBuffTimer;
+			warManager.EnemyBuffTimerEvent -= OnBuffTimer;
 			for (int i = 0; i < buffs.Count; i++)
 			{
 				buffs[i].Finish();
@@ -209,10 +206,7 @@ namespace Core
 				debuffs[i].Finish();
 			}
 			debuffs.Clear();
-			if (go)
-			{
-				Object.Destroy(go);
-			}
+			Object.Destroy(go);
 		}
 		#endregion
 
@@ -222,10 +216,6 @@ namespace Core
 		/// </summary>
 		internal void Update()
 		{
-			if (currState == null)
-			{
-				return;
-			}
 			currState.Update();
 			if (currSkill != null)
 			{
@@ -315,9 +305,10 @@ namespace Core
 		}
 
 		/// <summary>
-		/// Called when the actor becomes the one its side fights with.
+		/// Called when the actor becomes the one its side fights with; the fight's screen refreshes
+		/// itself through WarManager's events, so the actor has nothing more to do.
 		/// </summary>
-		internal virtual void OnBeCurrAtkActor()
+		internal void OnBeCurrAtkActor()
 		{
 		}
 		#endregion

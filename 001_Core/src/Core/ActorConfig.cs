@@ -7,7 +7,7 @@ namespace Core
 	/// The script on an actor prefab: the names of its animations, its scale and tint, and the actor
 	/// it belongs to in a fight, which it runs each frame while the fight is not paused.
 	/// </summary>
-	public class ActorConfig : BMonoBehaviour
+	internal class ActorConfig : BMonoBehaviour
 	{
 		public string idle = "idle";
 		public string walk = "walk";

@@ -169,6 +169,8 @@ namespace UI
             // The current map index picks the prefab path; an index outside prefabPaths throws
             // here.
             Instantiate(Resources.Load(SceneryManager.prefabPaths[Global.Self.LevelManager.CurrMapIndex]));
+            // The battle ground rides on the scenery's moveCtrlObj, which holds the front hero in place.
+            battleGround.SetParent(Scenery.self.moveCtrlObj);
             #endregion
         }
 
