@@ -288,6 +288,9 @@ namespace Core
 			currState.AttackMsg(delay);
 		}
 
+		/// <summary>
+		/// The four skill buttons, one turn each (WarManager.HeroTurnToToDoEvent); only heroes have them.
+		/// </summary>
 		internal virtual void Skill1()
 		{
 		}

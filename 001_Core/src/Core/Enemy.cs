@@ -151,19 +151,19 @@ namespace Core
 		/// </summary>
 		protected override Skill ChooseSkill()
 		{
+			Skill chosen = base.ChooseSkill();
 			Rage += rageAddPerTurn;
 			if (Rage >= RageMAX && skill != null)
 			{
 				Rage = 0;
-				warManager.RefreshBigStateEnemySliderEvent(this, true);
-				return skill;
+				chosen = skill;
 			}
-			if (Rage > RageMAX)
+			else if (Rage > RageMAX)
 			{
 				Rage = RageMAX;
 			}
 			warManager.RefreshBigStateEnemySliderEvent(this, true);
-			return base.ChooseSkill();
+			return chosen;
 		}
 
 		/// <summary>
