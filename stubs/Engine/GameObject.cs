@@ -164,21 +164,13 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>Finds an active scene object by name (or by a path "Root/Child").</summary>
+		/// <summary>Finds an active scene object by name.</summary>
 		public static GameObject Find(string name)
 		{
-			string[] parts = name.TrimStart('/').Split('/');
 			foreach (GameObject go in World.objects)
 			{
-				if (go.destroyed || go.name != parts[0] || !go.activeInHierarchy)
-					continue;
-				if (parts.Length == 1)
+				if (!go.destroyed && go.name == name && go.activeInHierarchy)
 					return go;
-				if (!ReferenceEquals(go.trans.parentTrans, null))
-					continue;
-				Transform t = go.trans.FindChild(name.TrimStart('/').Substring(parts[0].Length + 1));
-				if (t != null && t.go.activeInHierarchy)
-					return t.go;
 			}
 			return null;
 		}
