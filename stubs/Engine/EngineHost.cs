@@ -67,6 +67,7 @@ namespace UnityEngine
 			Random.seed = Environment.TickCount;
 			ResourcesPath = DefaultResourcesPath;
 			Resources.ClearCache();
+			Triggers.Clear();
 			HasQuit = false;
 		}
 
@@ -188,6 +189,7 @@ namespace UnityEngine
 					if (!b.destroyed && b.isActiveAndEnabled && (mb == null || mb.started))
 						Messages.Send(b, "Update", null);
 				}
+				Triggers.Step();
 				foreach (PendingInvoke inv in invokes.ToArray())
 				{
 					if (inv.due > now + Epsilon || !invokes.Remove(inv) || inv.owner.destroyed)

@@ -66,7 +66,7 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>No physics runs here: nothing sends OnTriggerEnter2D.</summary>
+	/// <summary>Trigger contacts between box colliders send OnTriggerEnter2D (Triggers); no other physics runs.</summary>
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
@@ -74,5 +74,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
+		public Vector2 size = new Vector2(1f, 1f);
+		public Vector2 offset;
 	}
 }

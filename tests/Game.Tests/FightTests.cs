@@ -266,6 +266,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AssassinsDartHitsTheEnemyItFliesInto()
+		{
+			StandingWar();
+			WarManager war = WarManager.self;
+			Actor assasin = war.heroManager.actors[1];
+			Actor enemy = war.CurrEnemy;
+			enemy.HP = 1000;
+
+			// Skill 1 of the assassin: Feibiao hits only when its flying dart touches the enemy.
+			Cast(assasin, assasin.Skill1);
+			Assert.IsType<Skill_Feibiao>(assasin.currSkill);
+			RunUntil(() => enemy.HP < 1000, 100);
+		}
+
+		[Fact]
 		public void EnemysDeathCountsTheKillAndDropsItsLoot()
 		{
 			Screen screen = StandingWar();
