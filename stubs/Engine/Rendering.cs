@@ -1,5 +1,5 @@
 // Plain stand-ins for the engine's sprites, renderers and 2D colliders (UnityEngine 4.x API): not the real engine.
-// Nothing is drawn and no physics runs.
+// Nothing is drawn; the only physics is the trigger contacts of Triggers.cs.
 namespace UnityEngine
 {
 	/// <summary>A texture that holds no pixels.</summary>
