@@ -15,7 +15,7 @@ namespace Game.Tests
     public class ShopTests
     {
         [Fact]
-        public void A_diamond_bundle_is_granted_only_by_a_paid_answer_and_gives_its_first_buy_stars_once()
+        public void ADiamondBundleIsGrantedOnlyByAPaidAnswerAndGivesItsFirstBuyStarsOnce()
         {
             Shop shop = AndroidShop(true);
             ItemManager items = Global.Self.ItemManager;
@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Map_6_opens_only_on_a_paid_answer_and_an_unpaid_one_leaves_the_current_map()
+        public void Map6OpensOnlyOnAPaidAnswerAndAnUnpaidOneLeavesTheCurrentMap()
         {
             TestWorld.Started();
             Application.platform = RuntimePlatform.Android;
@@ -92,7 +92,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_share_gives_its_star_only_when_the_service_reports_it_and_only_once()
+        public void AShareGivesItsStarOnlyWhenTheServiceReportsItAndOnlyOnce()
         {
             TestWorld.Started();
             Application.platform = RuntimePlatform.Android;
@@ -116,7 +116,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Focus_loss_saves_except_while_an_order_waits_and_the_return_reads_the_save_back()
+        public void FocusLossSavesExceptWhileAnOrderWaitsAndTheReturnReadsTheSaveBack()
         {
             Shop shop = AndroidShop(false);
             ItemManager items = Global.Self.ItemManager;

@@ -14,7 +14,7 @@ namespace Game.Tests
     public class UiTests
     {
         [Fact]
-        public void SceneMain_starts_the_game_and_the_next_start_reads_the_save_back()
+        public void SceneMainStartsTheGameAndTheNextStartReadsTheSaveBack()
         {
             string save = TestWorld.Fresh();
             Application.LoadLevel("Main");
@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_inlay_puts_in_the_best_star_until_full_and_takes_stars_back_until_empty()
+        public void TheInlayPutsInTheBestStarUntilFullAndTakesStarsBackUntilEmpty()
         {
             TestWorld.Started();
             MainScreen main = new MainScreen();
@@ -96,7 +96,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Selling_gives_the_gold_and_the_inlaid_stars_back_and_empties_the_slots()
+        public void SellingGivesTheGoldAndTheInlaidStarsBackAndEmptiesTheSlots()
         {
             TestWorld.Started();
             MainScreen main = new MainScreen();
@@ -145,7 +145,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_lucky_box_is_paid_drawn_and_its_items_taken_and_an_unpaid_one_does_nothing()
+        public void ALuckyBoxIsPaidDrawnAndItsItemsTakenAndAnUnpaidOneDoesNothing()
         {
             TestWorld.Started();
             MainScreen main = new MainScreen();
