@@ -19,6 +19,12 @@ namespace Core
 		/// </summary>
 		private Skill[] skills = new Skill[4];
 
+		/// <summary>
+		/// The weapon and cloth that skills were taken from. The equipment screen (EquipInfo) wears a
+		/// new piece by setting currWeapon or currCloth, so GetSkills takes the skills again then.
+		/// </summary>
+		private Item_Equip skillsWeapon, skillsCloth;
+
 		protected Hero(string prefabPath, Profession profession) : base(prefabPath, profession)
 		{
 			isHero = true;
@@ -85,6 +91,10 @@ namespace Core
 
 		internal Skill GetSkills(int index)
 		{
+			if (skillsWeapon != currWeapon || skillsCloth != currCloth)
+			{
+				SetEquipsAndSkills(currWeapon, currCloth);
+			}
 			return skills[index];
 		}
 
@@ -94,8 +104,8 @@ namespace Core
 		/// </summary>
 		internal void SetEquipsAndSkills(Item_Equip weapon, Item_Equip cloth)
 		{
-			currWeapon = weapon;
-			currCloth = cloth;
+			currWeapon = skillsWeapon = weapon;
+			currCloth = skillsCloth = cloth;
 			for (int i = 0; i < skills.Length; i++)
 			{
 				skills[i] = null;
@@ -170,7 +180,7 @@ namespace Core
 			}
 			Rage -= cost;
 			warManager.RefreshHeroRageEvent(false);
-			Attack(skills[index], 0);
+			Attack(GetSkills(index), 0);
 		}
 		#endregion
 
