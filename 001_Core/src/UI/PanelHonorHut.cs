@@ -129,7 +129,8 @@ namespace UI
             targetStarCount = int.Parse(rightEquips[1]);
             for (int i = 0; i < equipGrooves.Length; i++)
             {
-                Item_Equip equip = new Item_Equip(equipIds[i], null, null, null);
+                // No skill positions, as a drop without skills has: the piece may go back to the bag.
+                Item_Equip equip = new Item_Equip(equipIds[i], new int[0], null, null);
                 equipGrooves[i].SetNeedEquip(i, equip);
             }
             Item_Equip targetEquipObj = new Item_Equip(targetEquipId, null, null, null);
