@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestWorld;
 
 namespace Game.Tests
 {
@@ -286,27 +287,19 @@ namespace Game.Tests
 		/// </summary>
 		private static Package NewPackage()
 		{
-			GameObject root = new GameObject("Package");
-			root.SetActive(false);
+			GameObject root = Inactive("Package");
 			Package package = root.AddComponent<Package>();
 			for (int i = 0; i < package.btns.Length; i++)
 			{
 				package.btns[i] = new GameObject("Btn" + i);
-				NewChild(package.btns[i], "icon").AddComponent<Image>();
+				Add<Image>(package.btns[i], "icon");
 			}
-			package.points = new Transform[] { NewChild(root, "point0").transform, NewChild(root, "point1").transform };
+			package.points = new Transform[] { Child(root, "point0").transform, Child(root, "point1").transform };
 			package.bScroll = new GameObject("Scroll").AddComponent<BScroll>();
 			package.bScroll.pageCount = 2;
 			package.equipItemPrafab = NewEquipItemPrefab();
 			root.SetActive(true);
 			return package;
-		}
-
-		private static GameObject NewChild(GameObject parent, string name)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(parent.transform);
-			return child;
 		}
 
 		/// <summary>
@@ -316,13 +309,13 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject("EquipItem");
 			EquipItem item = go.AddComponent<EquipItem>();
-			item.bg = NewChild(go, "bg").AddComponent<Image>();
-			item.icon = NewChild(go, "icon").AddComponent<Image>();
-			item.outline = NewChild(go, "outline").AddComponent<Image>();
-			item.outline2 = NewChild(go, "outline2").AddComponent<Image>();
-			item.newPoint = NewChild(go, "newPoint").AddComponent<Image>();
-			item.haveStarIcon = NewChild(go, "haveStarIcon").AddComponent<Image>();
-			item.gou = NewChild(go, "gou").AddComponent<Image>();
+			item.bg = Add<Image>(go, "bg");
+			item.icon = Add<Image>(go, "icon");
+			item.outline = Add<Image>(go, "outline");
+			item.outline2 = Add<Image>(go, "outline2");
+			item.newPoint = Add<Image>(go, "newPoint");
+			item.haveStarIcon = Add<Image>(go, "haveStarIcon");
+			item.gou = Add<Image>(go, "gou");
 			return go;
 		}
 	}

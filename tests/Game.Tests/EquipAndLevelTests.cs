@@ -1,12 +1,10 @@
-using System;
-using System.Reflection;
 using BTool;
-using BTool.ButtonEvent;
 using Core;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestWorld;
 using Random = UnityEngine.Random;
 
 namespace Game.Tests
@@ -109,12 +107,6 @@ namespace Game.Tests
 			Assert.True(levels.FindChild("BtnLevel_1").GetComponent<BtnLevel>().IsOpen);
 		}
 
-		private static void Press(Transform button)
-		{
-			button.GetComponent<ButtonListener>().OnPointerDown(null);
-			button.GetComponent<ButtonListener>().OnPointerUp(null);
-		}
-
 		/// <summary>
 		/// The Level scene's level panel and map scroll, started.
 		/// </summary>
@@ -149,119 +141,26 @@ namespace Game.Tests
 			BigState_Enemy bigStateEnemy = scene.bigStateEnemy = Part<BigState_Enemy>(root);
 			foreach (Image icon in bigStateEnemy.icons)
 			{
-				Child(icon.gameObject, "text").AddComponent<Text>();
+				Add<Text>(icon.gameObject, "text");
 			}
-			Child(bigStateEnemy.scoreIcon, "text").AddComponent<Text>();
+			Add<Text>(bigStateEnemy.scoreIcon, "text");
 			GameObject head = Child(root, "EnemyStateHead");
 			head.AddComponent<SkeletonAnimation>();
 			head.AddComponent<MeshRenderer>();
 			scene.enemyStateHead = head.AddComponent<EnemyStateHead>();
-			scene.skillBtns = Child(root, "SkillBtns").AddComponent<SkillBtns>();
+			scene.skillBtns = Add<SkillBtns>(root, "SkillBtns");
 			scene.skillBtns.btns = new SkillBtns.Btn[4];
 			foreach (SkillBtns.Btn btn in Fill(scene.skillBtns).btns)
 			{
 				btn.btn.gameObject.AddComponent<Image>();
 			}
-			PanelGameOver gameOver = scene.panelGameOver = Child(root, "PanelGameOver").AddComponent<PanelGameOver>();
+			PanelGameOver gameOver = scene.panelGameOver = Add<PanelGameOver>(root, "PanelGameOver");
 			gameOver.equipPrefab = Template<EquipItem>().gameObject;
 			gameOver.crystalPrefab = Template<CrystalItem>().gameObject;
 			Fill(gameOver);
-			Child(root, "ItemFlyParent").AddComponent<ItemFlyParent>().floorY = Child(root, "floor").transform;
+			Add<ItemFlyParent>(root, "ItemFlyParent").floorY = Child(root, "floor").transform;
 			root.SetActive(true);
 			return scene;
-		}
-
-		private static GameObject Inactive(string name)
-		{
-			GameObject root = new GameObject(name);
-			root.SetActive(false);
-			return root;
-		}
-
-		private static GameObject Child(GameObject parent, string name)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(parent.transform);
-			return go;
-		}
-
-		private static T Part<T>(GameObject root) where T : Component
-		{
-			return Fill(Child(root, typeof(T).Name).AddComponent<T>());
-		}
-
-		/// <summary>
-		/// A prefab as the scene holds it: an inactive object outside the scene with the script, filled.
-		/// </summary>
-		private static T Template<T>() where T : Component
-		{
-			return Part<T>(Inactive("prefabs"));
-		}
-
-		private static readonly Type[] widgets = { typeof(GameObject), typeof(Transform), typeof(Text), typeof(Image), typeof(Button),
-			typeof(SkeletonAnimation), typeof(BSlider), typeof(BScroll), typeof(EffectPlayer), typeof(BtnSkill), typeof(StarIcons), typeof(EquipItem) };
-
-		/// <summary>
-		/// Gives each empty public widget field of the script (and of its serializable holders) its own
-		/// widget, filled in turn, and each empty array three; panels are left to the test.
-		/// </summary>
-		private static T Fill<T>(T script) where T : Component
-		{
-			Fill(script, script.gameObject);
-			return script;
-		}
-
-		private static void Fill(object target, GameObject owner)
-		{
-			foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				object value = field.GetValue(target);
-				Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-				if (value == null && field.FieldType.IsArray)
-				{
-					field.SetValue(target, value = Array.CreateInstance(type, 3));
-				}
-				if (value is Array)
-				{
-					Array array = (Array)value;
-					for (int i = 0; i < array.Length; i++)
-					{
-						array.SetValue(array.GetValue(i) ?? Widget(type, owner, field.Name + i), i);
-					}
-				}
-				else if (value == null)
-				{
-					field.SetValue(target, Widget(type, owner, field.Name));
-				}
-			}
-		}
-
-		/// <summary>
-		/// A widget on its own object in a holder (some scripts reach the holder), or null for a type that is none.
-		/// </summary>
-		private static object Widget(Type type, GameObject owner, string name)
-		{
-			if (type.IsClass && type.IsSerializable && type.IsNested)
-			{
-				object holder = Activator.CreateInstance(type);
-				Fill(holder, Child(owner, name));
-				return holder;
-			}
-			if (Array.IndexOf(widgets, type) < 0)
-			{
-				return null;
-			}
-			GameObject go = Child(Child(owner, name), name);
-			if (type == typeof(GameObject) || type == typeof(Transform))
-			{
-				return type == typeof(Transform) ? (object)go.transform : go;
-			}
-			Component component = go.AddComponent(type);
-			if (type.Assembly == typeof(Global).Assembly)
-			{
-				Fill(component, go);
-			}
-			return component;
 		}
 	}
 }

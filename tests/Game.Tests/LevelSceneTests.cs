@@ -1,10 +1,10 @@
 using System;
 using System.Reflection;
-using BTool.ButtonEvent;
 using Core;
 using UI;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestWorld;
 
 namespace Game.Tests
 {
@@ -132,13 +132,6 @@ namespace Game.Tests
             return Data.PlayerDataOperate.Create().ReadPlayerData(ref found);
         }
 
-        private static void Press(Transform button)
-        {
-            ButtonListener listener = button.GetComponent<ButtonListener>();
-            listener.OnPointerDown(null);
-            listener.OnPointerUp(null);
-        }
-
         /// <summary>
         /// The Level scene's objects on map 0 (scenes are not written): the huts, the achievements and the
         /// package, each script's fields given objects; the level panel stays idle.
@@ -148,33 +141,24 @@ namespace Game.Tests
             TestWorld.Started();
             Global.Self.LevelManager.SetCurrMap(0);
             Application.LoadLevel("Level");
-            GameObject root = new GameObject("SceneLevel");
-            root.SetActive(false);
+            GameObject root = Inactive("SceneLevel");
             SceneLevel scene = root.AddComponent<SceneLevel>();
-            scene.panelLevel = Child(root, "PanelLevel").AddComponent<PanelLevel>();
+            scene.panelLevel = Add<PanelLevel>(root, "PanelLevel");
             scene.panelLevel.enabled = false;
-            Package package = scene.package = Child(root, "Package").AddComponent<Package>();
+            Package package = scene.package = Add<Package>(root, "Package");
             Fill(scene, root);
             package.panelHonorHut = scene.panelHonorHut;
             package.alchemistHutOperate = scene.panelAlchemistHut.alchemistHutOperate;
-            GameObject prefabs = new GameObject("prefabs");
-            prefabs.SetActive(false);
-            package.equipItemPrafab = Fill(Child(prefabs, "EquipItem").AddComponent<EquipItem>(), prefabs).gameObject;
+            GameObject prefabs = Inactive("prefabs");
+            package.equipItemPrafab = Fill(Add<EquipItem>(prefabs, "EquipItem"), prefabs).gameObject;
             Fill(package, package.gameObject);
             foreach (GameObject btn in package.btns)
             {
-                Child(btn, "icon").AddComponent<UnityEngine.UI.Image>();
+                Add<UnityEngine.UI.Image>(btn, "icon");
             }
             root.SetActive(true);
             EngineHost.RunFrame(0.1f);
             return scene;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go;
         }
 
         /// <summary>

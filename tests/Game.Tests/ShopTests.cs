@@ -1,10 +1,10 @@
-using System.Reflection;
 using BTool.ButtonEvent;
 using Core;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestWorld;
 
 namespace Game.Tests
 {
@@ -163,13 +163,13 @@ namespace Game.Tests
             shop.newsStar = new Shop.NewStarIcon[4];
             for (int i = 0; i < 4; i++)
             {
-                shop.countTexts[i] = Child(shop.gameObject, "count" + i).AddComponent<Text>();
-                shop.priceTexts[i] = Child(shop.gameObject, "price" + i).AddComponent<Text>();
+                shop.countTexts[i] = Add<Text>(shop.gameObject, "count" + i);
+                shop.priceTexts[i] = Add<Text>(shop.gameObject, "price" + i);
                 GameObject news = Child(shop.gameObject, "new" + i);
                 shop.newsStar[i] = new Shop.NewStarIcon { starIcons = new Image[3] };
                 for (int j = 0; j < 3; j++)
                 {
-                    shop.newsStar[i].starIcons[j] = Child(news, "star" + j).AddComponent<Image>();
+                    shop.newsStar[i].starIcons[j] = Add<Image>(news, "star" + j);
                 }
             }
             EngineHost.RunFrame(0.1f);
@@ -181,50 +181,15 @@ namespace Game.Tests
         /// </summary>
         private static void MainScreen()
         {
-            GameObject root = new GameObject("SceneMain");
-            root.SetActive(false);
+            GameObject root = Inactive("SceneMain");
             SceneMain sceneMain = root.AddComponent<SceneMain>();
             sceneMain.diamondNewPoint = Child(root, "diamondNewPoint");
-            sceneMain.diamondText = Child(root, "diamond").AddComponent<Text>();
-            sceneMain.panelMainMenu = Child(root, "PanelMainMenu").AddComponent<PanelMainMenu>();
+            sceneMain.diamondText = Add<Text>(root, "diamond");
+            sceneMain.panelMainMenu = Add<PanelMainMenu>(root, "PanelMainMenu");
             sceneMain.panelMainMenu.gameObject.SetActive(false);
-            sceneMain.panelMainMenu.starList = Child(root, "StarList").AddComponent<StarList>();
+            sceneMain.panelMainMenu.starList = Add<StarList>(root, "StarList");
             sceneMain.panelMainMenu.starList.starListItemPrefab = Template<StarListItem_forge>().gameObject;
             root.SetActive(true);
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go;
-        }
-
-        /// <summary>
-        /// A prefab as the scene holds it: an inactive object outside the scene with the script, filled.
-        /// </summary>
-        private static T Template<T>() where T : Component
-        {
-            GameObject holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            return Fill(Child(holder, typeof(T).Name).AddComponent<T>());
-        }
-
-        /// <summary>
-        /// Gives each empty public object or component field of the script its own object (in a holder child,
-        /// as the screens nest them), with a component of the field's type.
-        /// </summary>
-        private static T Fill<T>(T script) where T : Component
-        {
-            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (field.GetValue(script) == null && (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType)))
-                {
-                    GameObject go = Child(Child(script.gameObject, field.Name), field.Name);
-                    field.SetValue(script, field.FieldType == typeof(GameObject) ? go : field.FieldType == typeof(Transform) ? go.transform : (object)go.AddComponent(field.FieldType));
-                }
-            }
-            return script;
         }
     }
 }

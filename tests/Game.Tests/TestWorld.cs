@@ -1,7 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
+using BTool;
+using BTool.ButtonEvent;
+using Core;
+using UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Game.Tests
 {
@@ -39,6 +44,111 @@ namespace Game.Tests
             Fresh();
             Core.Global.Self.Create();
             Core.Global.Self.Init();
+        }
+
+        internal static void Press(Transform button)
+        {
+            ButtonListener listener = button.GetComponent<ButtonListener>();
+            listener.OnPointerDown(null);
+            listener.OnPointerUp(null);
+        }
+
+        internal static GameObject Inactive(string name)
+        {
+            GameObject root = new GameObject(name);
+            root.SetActive(false);
+            return root;
+        }
+
+        internal static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        internal static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        internal static T Part<T>(GameObject root) where T : Component
+        {
+            return Fill(Add<T>(root, typeof(T).Name));
+        }
+
+        /// <summary>
+        /// A prefab as the scene holds it: an inactive object outside the scene with the script, filled.
+        /// </summary>
+        internal static T Template<T>() where T : Component
+        {
+            return Part<T>(Inactive("prefabs"));
+        }
+
+        private static readonly Type[] widgets = { typeof(GameObject), typeof(Transform), typeof(Text), typeof(Image), typeof(Button),
+            typeof(SkeletonAnimation), typeof(BSlider), typeof(BScroll), typeof(EffectPlayer), typeof(BtnSkill), typeof(StarIcons), typeof(EquipItem) };
+
+        /// <summary>
+        /// Gives each empty public widget field of the script (and of its serializable holders) its own
+        /// widget, filled in turn, and each empty array three; panels are left to the test.
+        /// </summary>
+        internal static T Fill<T>(T script) where T : Component
+        {
+            Fill(script, script.gameObject);
+            return script;
+        }
+
+        private static void Fill(object target, GameObject owner)
+        {
+            foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object value = field.GetValue(target);
+                Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+                if (value == null && field.FieldType.IsArray)
+                {
+                    field.SetValue(target, value = Array.CreateInstance(type, 3));
+                }
+                if (value is Array)
+                {
+                    Array array = (Array)value;
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        array.SetValue(array.GetValue(i) ?? Widget(type, owner, field.Name + i), i);
+                    }
+                }
+                else if (value == null)
+                {
+                    field.SetValue(target, Widget(type, owner, field.Name));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A widget on its own object in a holder (some scripts reach the holder), or null for a type that is none.
+        /// </summary>
+        private static object Widget(Type type, GameObject owner, string name)
+        {
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.IsNested)
+            {
+                object holder = Activator.CreateInstance(type);
+                Fill(holder, Child(owner, name));
+                return holder;
+            }
+            if (Array.IndexOf(widgets, type) < 0)
+            {
+                return null;
+            }
+            GameObject go = Child(Child(owner, name), name);
+            if (type == typeof(GameObject) || type == typeof(Transform))
+            {
+                return type == typeof(Transform) ? (object)go.transform : go;
+            }
+            Component component = go.AddComponent(type);
+            if (type.Assembly == typeof(Global).Assembly)
+            {
+                Fill(component, go);
+            }
+            return component;
         }
     }
 }

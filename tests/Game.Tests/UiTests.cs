@@ -5,6 +5,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestWorld;
 
 namespace Game.Tests
 {
@@ -194,8 +195,7 @@ namespace Game.Tests
             internal MainScreen()
             {
                 Application.LoadLevel("Main");
-                GameObject root = new GameObject("SceneMain");
-                root.SetActive(false);
+                GameObject root = Inactive("SceneMain");
                 sceneMain = root.AddComponent<SceneMain>();
                 sceneMain.actors = new[] { Add<SkeletonAnimation>(root, "a0"), Add<SkeletonAnimation>(root, "a1"), Add<SkeletonAnimation>(root, "a2") };
                 sceneMain.goldText = Add<Text>(root, "gold");
@@ -300,13 +300,6 @@ namespace Game.Tests
                 return ticks;
             }
 
-            private static T Add<T>(GameObject parent, string name) where T : Component
-            {
-                GameObject go = new GameObject(name);
-                go.transform.SetParent(parent.transform);
-                return go.AddComponent<T>();
-            }
-
             private static EquipItem EquipItemOn(GameObject parent)
             {
                 EquipItem item = Add<EquipItem>(parent, "equip");
@@ -322,9 +315,7 @@ namespace Game.Tests
             /// </summary>
             private static GameObject EquipItemTemplate()
             {
-                GameObject holder = new GameObject("prefabs");
-                holder.SetActive(false);
-                return EquipItemOn(holder).gameObject;
+                return EquipItemOn(Inactive("prefabs")).gameObject;
             }
         }
     }
