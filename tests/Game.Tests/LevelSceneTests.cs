@@ -136,7 +136,7 @@ namespace Game.Tests
         /// The Level scene's objects on map 0 (scenes are not written): the huts, the achievements and the
         /// package, each script's fields given objects; the level panel stays idle.
         /// </summary>
-        private static SceneLevel LevelScreen()
+        internal static SceneLevel LevelScreen()
         {
             TestWorld.Started();
             Global.Self.LevelManager.SetCurrMap(0);

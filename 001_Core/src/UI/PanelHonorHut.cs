@@ -362,6 +362,8 @@ namespace UI
             // achievement and saved, and only after that is the package unlocked again.
             SceneLevel.self.package.PutEquipToFirstEmptyGroove(targetEquip.CurrEquip);
 			Global.Self.AchievementManager.GainANewEquip (targetEquip.CurrEquip.Id);
+			// A new target, so a second forge in this visit rolls its own piece, not the one just put in the bag.
+			targetEquip.SetContent (new Item_Equip (targetEquipId, null, null, null));
 			Global.Self.SavePlayerData ();
 			SceneLevel.self.package.Lock(false);
 			canPutBackToPackage = true;
