@@ -297,26 +297,9 @@ namespace Game.Tests
 			package.points = new Transform[] { Child(root, "point0").transform, Child(root, "point1").transform };
 			package.bScroll = new GameObject("Scroll").AddComponent<BScroll>();
 			package.bScroll.pageCount = 2;
-			package.equipItemPrafab = NewEquipItemPrefab();
+			package.equipItemPrafab = EquipItemTemplate();
 			root.SetActive(true);
 			return package;
-		}
-
-		/// <summary>
-		/// The bag slot as its prefab holds it: an EquipItem with its images on children.
-		/// </summary>
-		private static GameObject NewEquipItemPrefab()
-		{
-			GameObject go = new GameObject("EquipItem");
-			EquipItem item = go.AddComponent<EquipItem>();
-			item.bg = Add<Image>(go, "bg");
-			item.icon = Add<Image>(go, "icon");
-			item.outline = Add<Image>(go, "outline");
-			item.outline2 = Add<Image>(go, "outline2");
-			item.newPoint = Add<Image>(go, "newPoint");
-			item.haveStarIcon = Add<Image>(go, "haveStarIcon");
-			item.gou = Add<Image>(go, "gou");
-			return go;
 		}
 	}
 }

@@ -72,6 +72,28 @@ namespace Game.Tests
             return Child(parent, name).AddComponent<T>();
         }
 
+        /// <summary>
+        /// The bag slot as its prefab holds it: an EquipItem with its images on children.
+        /// </summary>
+        internal static EquipItem EquipItemOn(GameObject parent)
+        {
+            EquipItem item = Add<EquipItem>(parent, "equip");
+            GameObject go = item.gameObject;
+            item.bg = Add<Image>(go, "bg");
+            item.icon = Add<Image>(go, "icon");
+            item.outline = Add<Image>(go, "outline");
+            item.outline2 = Add<Image>(go, "outline2");
+            item.newPoint = Add<Image>(go, "newPoint");
+            item.haveStarIcon = Add<Image>(go, "haveStarIcon");
+            item.gou = Add<Image>(go, "gou");
+            return item;
+        }
+
+        internal static GameObject EquipItemTemplate()
+        {
+            return EquipItemOn(Inactive("prefabs")).gameObject;
+        }
+
         internal static T Part<T>(GameObject root) where T : Component
         {
             return Fill(Add<T>(root, typeof(T).Name));

@@ -299,24 +299,6 @@ namespace Game.Tests
                 }
                 return ticks;
             }
-
-            private static EquipItem EquipItemOn(GameObject parent)
-            {
-                EquipItem item = Add<EquipItem>(parent, "equip");
-                item.bg = Add<Image>(item.gameObject, "bg");
-                item.icon = Add<Image>(item.gameObject, "icon");
-                item.outline2 = Add<Image>(item.gameObject, "outline2");
-                item.gou = Add<Image>(item.gameObject, "gou");
-                return item;
-            }
-
-            /// <summary>
-            /// The package's slot prefab: an inactive object outside the scene, cloned 80 times.
-            /// </summary>
-            private static GameObject EquipItemTemplate()
-            {
-                return EquipItemOn(Inactive("prefabs")).gameObject;
-            }
         }
     }
 }
