@@ -244,25 +244,58 @@ namespace Game.Tests
 			Assert.NotNull(enemy.currSkill);
 		}
 
-		[Fact]
-		public void DoubleHurtDoublesTheTeamsHitsForItsTurns()
+		/// <summary>
+		/// Level 1 of map 0 with the first enemy group standing and WarManager running the turns, the
+		/// enemy before the heroes made too strong to die; from then on each hero turn adds an entry
+		/// with the hurt type and HP of each hit that lands in it.
+		/// </summary>
+		private static List<List<(Actor.HurtType type, int hp)>> HitsPerHeroTurn()
 		{
-			StandingWar();
+			Screen screen = SetUpWar();
 			WarManager war = WarManager.self;
-			Actor warrior = war.heroManager.actors[0];
-			Actor priest = war.heroManager.actors[2];
-			Actor enemy = war.CurrEnemy;
+			war.StartWar();
+			RunUntil(() => war.CurrEnemy != null && screen.texts > 0, 2000);
+			war.CurrEnemy.HP = 100000;
+			List<List<(Actor.HurtType type, int hp)>> turns = new List<List<(Actor.HurtType type, int hp)>>();
+			war.HeroBuffTimerEvent += () => turns.Add(new List<(Actor.HurtType type, int hp)>());
+			war.DropTextEvent = (delay, type, hp, pos) =>
+			{
+				if (war.isHeroTurn && turns.Count > 0)
+				{
+					turns[turns.Count - 1].Add((type, hp));
+				}
+			};
+			return turns;
+		}
+
+		[Fact]
+		public void RallyDoublesTheHeroesHitsInTheirNextTurn()
+		{
+			List<List<(Actor.HurtType type, int hp)>> turns = HitsPerHeroTurn();
+			WarManager war = WarManager.self;
+			int atk = (int)war.heroManager.actors[0].currWeapon.Atk;
+
+			// Skill 2 of the priest, level 1: Daoyan doubles the team's hits for one turn.
 			war.heroManager.rage = 30;
+			war.HeroTurnToToDoEvent = war.heroManager.actors[2].Skill2;
+			RunUntil(() => turns.Count == 4, 2000);
 
-			// Skill 2 of the priest: Daoyan doubles the whole team's hits for one turn.
-			Cast(priest, priest.Skill2);
-			Assert.All(war.heroManager.actors, hero => Assert.True(hero.IsDoubleHurt()));
-			enemy.HP = 1000;
-			Cast(warrior, () => warrior.SkillAtt(0));
-			Assert.Equal(1000 - 2 * warrior.currWeapon.Atk, enemy.HP, 3);
+			Assert.Empty(turns[0]);
+			Assert.Equal(new[] { (Actor.HurtType.Normal, 2 * atk) }, turns[1]);
+			Assert.Equal(new[] { (Actor.HurtType.Normal, atk) }, turns[2]);
+		}
 
-			war.HeroBuffTimerEvent();
-			Assert.False(warrior.IsDoubleHurt());
+		[Fact]
+		public void CritTakesTwiceTheHit()
+		{
+			List<List<(Actor.HurtType type, int hp)>> turns = HitsPerHeroTurn();
+			UnityEngine.Random.seed = 14;
+			int atk = (int)WarManager.self.heroManager.actors[0].currWeapon.Atk;
+
+			RunUntil(() => turns.Count == 4, 2000);
+
+			Assert.Contains((Actor.HurtType.Crit, 2 * atk), turns[0]);
+			Assert.Contains((Actor.HurtType.Normal, atk), turns[1]);
 		}
 
 		[Fact]

@@ -85,6 +85,11 @@ namespace Core
 		protected Skill atkSkill;
 
 		protected WarManager warManager;
+
+		/// <summary>
+		/// Whether a double-hurt buff held when the current attack started.
+		/// </summary>
+		private bool isAttackDoubleHurt;
 		protected List<Buff> buffs = new List<Buff>();
 		protected List<Debuff> debuffs = new List<Debuff>();
 
@@ -283,6 +288,7 @@ namespace Core
 		protected void Attack(Skill skill, float delay)
 		{
 			currSkill = skill;
+			isAttackDoubleHurt = HasBuff(Buff.Type.DoubleHurt);
 			currSkill.InitForWar(this);
 			currSkill.target = isHero ? warManager.CurrEnemy : warManager.CurrHero;
 			currState.AttackMsg(delay);
@@ -318,13 +324,18 @@ namespace Core
 
 		#region 受伤
 		/// <summary>
-		/// Takes the hit from the shield (HPExtra) first and the rest from HP, shows it, and dies at zero HP.
+		/// Takes the hit (twice over for a crit) from the shield (HPExtra) first and the rest from HP, shows
+		/// it, and dies at zero HP.
 		/// </summary>
 		internal virtual void BeHurt(float hurt, HurtType hurtType)
 		{
 			if (HasDie)
 			{
 				return;
+			}
+			if (hurtType == HurtType.Crit)
+			{
+				hurt *= 2;
 			}
 			bool hpExtraEnoughReduce = true;
 			float hurtHP = hurt;
@@ -409,11 +420,21 @@ namespace Core
 			debuffs.Add(debuff);
 		}
 
+		/// <summary>
+		/// The current attack doubles its hurt when it started under a double-hurt buff, even after the
+		/// side's buff timer (which ticks right after the attack starts) has ended the buff: a buff of
+		/// N turns covers the side's next N attacks.
+		/// </summary>
 		internal bool IsDoubleHurt()
+		{
+			return isAttackDoubleHurt;
+		}
+
+		private bool HasBuff(Buff.Type type)
 		{
 			for (int i = 0; i < buffs.Count; i++)
 			{
-				if (buffs[i].type == Buff.Type.DoubleHurt)
+				if (buffs[i].type == type)
 				{
 					return true;
 				}
