@@ -183,6 +183,23 @@ namespace Game.Tests
             Assert.Equal(500, items.Golds);
         }
 
+        [Fact]
+        public void TheBagShowsTheEquipmentWonInALuckyBox()
+        {
+            TestWorld.Started();
+            MainScreen main = new MainScreen();
+            Random.seed = 5;
+            Package package = main.sceneMain.panelEquip.package;
+            package.Init();
+            main.sceneMain.panelStarLucky.In();
+
+            main.sceneMain.panelStarLucky.BtnBoxCli(0);
+            Item_Equip won = Global.Self.ItemManager.AllEquipsInPackage[0];
+            Assert.NotNull(won);
+            Assert.Same(won, package.GetItem(0).CurrEquip);
+            Assert.Equal("1/80", package.text.text);
+        }
+
         /// <summary>
         /// The Main scene's objects that the inlay and the sale go through, built as the scene
         /// would hold them (scenes are not written); the scripts wake when the root is activated.

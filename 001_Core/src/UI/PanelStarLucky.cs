@@ -98,6 +98,7 @@ namespace UI
             resultBoard.SetActive(true);
             currBoxIndex = index;
             currResult = starLuckyManager.GetLuckyResult(index);
+            SceneMain.self.panelEquip.package.Init();
             luckyPays[index].StartRotate(true);
             Invoke("ShowResult", rotateTime);
             SoundManager.Self.OpenWindow_BtnNormal();
