@@ -200,6 +200,21 @@ namespace Game.Tests
             Assert.Equal("1/80", package.text.text);
         }
 
+        [Fact]
+        public void TheFirstTapInTheAlchemistHutShowsTheUpgradePanelAtItsHome()
+        {
+            // The scene hides the hut before the upgrade panel's Start has run.
+            SceneLevel scene = LevelSceneTests.LevelScreen();
+            Transform operate = scene.panelAlchemistHut.alchemistHutOperate.transform;
+            Vector3 home = operate.localPosition;
+            Global.Self.ItemManager.AllEquipsInPackage.Add(new Item_Equip("51011", null, null, null));
+            scene.panelAlchemistHut.In();
+            EngineHost.RunFrame(0.1f);
+
+            Press(scene.package.GetItem(0).transform);
+            Assert.Equal(home, operate.localPosition);
+        }
+
         /// <summary>
         /// The Main scene's objects that the inlay and the sale go through, built as the scene
         /// would hold them (scenes are not written); the scripts wake when the root is activated.

@@ -17,6 +17,8 @@ namespace UI
         /// </summary>
         public CrystalItemText[] items = new CrystalItemText[4];
 
+        private bool hasIn;
+
         void Awake()
         {
             for (int i = 0; i < items.Length; i++)
@@ -40,7 +42,14 @@ namespace UI
             SceneLevel.self.package.Lock(false);
             SceneLevel.self.package.state = Package.State.Upgrade;
             SceneLevel.self.package.RefreshCanUpgrade();
-            alchemistHutOperate.Out();
+            // Hides the upgrade panel left shown by the last visit. Before the first visit that
+            // panel's own Start hides it (it may not have run yet: moved before it, the panel
+            // would take x = 1000 as its home).
+            if (hasIn)
+            {
+                alchemistHutOperate.Out();
+            }
+            hasIn = true;
             RefreshCrystal();
         }
 
