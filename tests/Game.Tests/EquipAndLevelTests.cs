@@ -128,7 +128,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The War scene's objects that SceneWar joins to the fight, awake.
 		/// </summary>
-		private static SceneWar WarScene()
+		internal static SceneWar WarScene()
 		{
 			GameObject root = Inactive("SceneWar");
 			SceneWar scene = root.AddComponent<SceneWar>();

@@ -10,7 +10,8 @@ using static Game.Tests.TestWorld;
 namespace Game.Tests
 {
     /// <summary>
-    /// The Main scene's start, the star inlay and the sale of equipment, on the stand-in engine.
+    /// The Main scene's start, the star inlay, the sale of equipment, the lucky boxes, the alchemist's
+    /// upgrade panel and the pause dialog, on the stand-in engine.
     /// </summary>
     public class UiTests
     {
@@ -213,6 +214,26 @@ namespace Game.Tests
 
             Press(scene.package.GetItem(0).transform);
             Assert.Equal(home, operate.localPosition);
+        }
+
+        [Fact]
+        public void PausingAgainWhileThePauseDialogClosesLeavesOneOpenDialog()
+        {
+            TestWorld.Started();
+            Global.Self.LevelManager.SetCurrMap(0);
+            Global.Self.LevelManager.CurrMap.SetCurrLevel(0);
+            Application.LoadLevel("War");
+            SceneWar scene = EquipAndLevelTests.WarScene();
+            EngineHost.RunFrame(0.05f);
+            scene.BtnPauseCli();
+            GameObject.Find("DialogPause(Clone)").GetComponent<DialogPause>().BtPlayCli();
+            EngineHost.RunFrame(0.1f);
+
+            scene.BtnPauseCli();
+            EngineHost.RunFrames(5, 0.1f);
+            Assert.False(BMonoBehaviour.canUpdate);
+            DialogPause open = Assert.Single(GameObject.Find("Popups").GetComponentsInChildren<DialogPause>(false));
+            Assert.Equal(Vector3.one, open.transform.localScale);
         }
 
         /// <summary>

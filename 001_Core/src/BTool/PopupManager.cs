@@ -30,14 +30,14 @@ namespace BTool
 		private readonly Dictionary<string, Window> windows = new Dictionary<string, Window>();
 
 		/// <summary>
-		/// Shows the prefab's window at pos, instantiating it unless it is open already (then it is
-		/// shown again). With isMask a dark mask lies behind the window; with maskClose releasing a
-		/// press on the mask sends the window out.
+		/// Shows the prefab's window at pos, instantiating it unless it is open already and not going
+		/// out (then it is shown again). With isMask a dark mask lies behind the window; with
+		/// maskClose releasing a press on the mask sends the window out.
 		/// </summary>
 		internal Window Popup(GameObject prefab, Vector3 pos, bool isMask = true, bool maskClose = false)
 		{
 			Window window;
-			if (!windows.TryGetValue(prefab.name, out window) || !window)
+			if (!windows.TryGetValue(prefab.name, out window) || !window || window.isOut)
 			{
 				GameObject go = (GameObject)Object.Instantiate(prefab);
 				go.transform.SetParent(Folder.Get("Popups").transform);

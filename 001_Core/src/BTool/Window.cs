@@ -13,6 +13,11 @@ namespace BTool
 
 		private Action startOutEvent;
 
+		/// <summary>
+		/// Out has begun: the window is on its way to removal.
+		/// </summary>
+		internal bool isOut;
+
 		internal void SetStartOutEvent(Action callback)
 		{
 			startOutEvent = callback;
@@ -20,6 +25,7 @@ namespace BTool
 
 		internal void Out()
 		{
+			isOut = true;
 			if (startOutEvent != null)
 			{
 				startOutEvent();
