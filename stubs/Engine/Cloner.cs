@@ -9,8 +9,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Copies a GameObject with its components and children. Script fields are copied shallowly by reflection
 	/// (private and base-class ones too; events and delegates are not, as the engine does not serialise them);
-	/// a reference to an object or component inside the copied hierarchy points to its copy, arrays and lists are
-	/// new ones. The copy is in the scene, named "&lt;name&gt;(Clone)", and its active components get Awake.
+	/// a reference to an object or component inside the copied hierarchy points to its copy, arrays, lists and
+	/// [Serializable] holders (the script's own classes) are new ones. The copy is in the scene, named "&lt;name&gt;(Clone)", and its active components get Awake.
 	/// </summary>
 	internal static class Cloner
 	{
@@ -107,6 +107,13 @@ namespace UnityEngine
 				foreach (object item in list)
 					copy.Add(Remap(item, map));
 				return copy;
+			}
+			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
+			{
+				object holder = memberwiseClone.Invoke(value, null);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(holder, Remap(f.GetValue(value), map));
+				return holder;
 			}
 			return value;
 		}

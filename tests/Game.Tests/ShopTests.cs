@@ -52,6 +52,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APaidBundleHidesItsOwnFirstBuyStarsInTheOpenWindow()
+        {
+            Shop shop = AndroidShop(true);
+
+            shop.Item1Cli();
+            AndoridSDK.Self.Answer(ShopManager.Create().Counts[0]);
+            Assert.False(shop.transform.FindChild("new0").gameObject.activeSelf);
+            Assert.True(shop.transform.FindChild("new1").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void Map6OpensOnlyOnAPaidAnswerAndAnUnpaidOneLeavesTheCurrentMap()
         {
             TestWorld.Started();
@@ -143,8 +154,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The shop window on an object named "Shop" on the Android setting, its Start run, and if asked the
-        /// Main scene's objects that a paid answer reaches (scenes are not written).
+        /// The shop window opened from its prefab "Shop" as the main menu opens it, on the Android setting, its
+        /// Start run, and if asked the Main scene's objects that a paid answer reaches (scenes are not written).
         /// </summary>
         private static Shop AndroidShop(bool mainScreen)
         {
@@ -157,7 +168,8 @@ namespace Game.Tests
                 MainScreen();
             }
 
-            Shop shop = new GameObject("Shop").AddComponent<Shop>();
+            Shop shop = Add<Shop>(Inactive("prefabs"), "Shop");
+            shop.gameObject.AddComponent<BTool.Window>();
             shop.countTexts = new Text[4];
             shop.priceTexts = new Text[4];
             shop.newsStar = new Shop.NewStarIcon[4];
@@ -172,6 +184,7 @@ namespace Game.Tests
                     shop.newsStar[i].starIcons[j] = Add<Image>(news, "star" + j);
                 }
             }
+            shop = BTool.PopupManager.Self.Popup(shop.gameObject, Vector3.zero).GetComponent<Shop>();
             EngineHost.RunFrame(0.1f);
             return shop;
         }
