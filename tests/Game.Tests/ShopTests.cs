@@ -63,6 +63,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnIPhoneWithoutNetworkThePressShowsTheNetworkDialogThatItsMaskCloses()
+        {
+            Shop shop = AndroidShop(false);
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            Application.internetReachability = NetworkReachability.NotReachable;
+
+            shop.Item1Cli();
+            GameObject dialog = GameObject.Find("DialogNetwork(Clone)");
+            Assert.True(dialog.activeInHierarchy);
+            Press(dialog.transform.FindChild("Mask"));
+            EngineHost.RunFrames(3, 0.1f);
+            Assert.True(dialog == null);
+        }
+
+        [Fact]
         public void Map6OpensOnlyOnAPaidAnswerAndAnUnpaidOneLeavesTheCurrentMap()
         {
             TestWorld.Started();
