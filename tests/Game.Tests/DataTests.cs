@@ -128,11 +128,43 @@ namespace Game.Tests
                 picks[path] = picks.ContainsKey(path) ? picks[path] + 1 : 1;
             }
 
-            // Weights 10 for the monster, 20 for the fighters (mage 2): the header row and its
+            // Weights 10 for the monster, 26 for the fighters (mages 4): the header row and its
             // empty weight cell are walked too and never picked.
             Assert.Equal(new[] { "Actors/20100", "Actors/20111", "Actors/20112", "Actors/20113", "Actors/20114" },
                 new SortedSet<string>(picks.Keys));
-            Assert.InRange(picks["Actors/20100"], 150, 250);
+            Assert.InRange(picks["Actors/20100"], 120, 220);
+        }
+
+        [Fact]
+        public void TheMonsterRowsDropEveryEquipmentNumberAndPickEveryKindTheAchievementsCount()
+        {
+            TestWorld.Started();
+            CsvData monsters = Global.Self.LevelManager.MonsterConfig;
+            HashSet<string> found = new HashSet<string>();
+            for (int row = 1; row < monsters.RowLeng; row++)
+            {
+                if (int.Parse(monsters.GetDataByIndex(row, 2)) > 0)
+                {
+                    found.Add(monsters.GetDataByIndex(row, 0).Substring(3));
+                }
+                found.Add("drop " + monsters.GetDataByIndex(row, 8)[0]);
+                found.Add("drop " + monsters.GetDataByIndex(row, 9)[0]);
+            }
+
+            // Colour 0 is the monster; colours 1 to 4 each have warrior, assassin, priest and mage.
+            List<string> wanted = new List<string> { "00" };
+            for (int colour = 1; colour <= 4; colour++)
+            {
+                for (int kind = 1; kind <= 4; kind++)
+                {
+                    wanted.Add("" + colour + kind);
+                }
+            }
+            for (int number = 1; number <= 6; number++)
+            {
+                wanted.Add("drop " + number);
+            }
+            Assert.Subset(found, new HashSet<string>(wanted));
         }
 
         [Fact]
