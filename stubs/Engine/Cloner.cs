@@ -10,7 +10,8 @@ namespace UnityEngine
 	/// Copies a GameObject with its components and children. Script fields are copied shallowly by reflection
 	/// (private and base-class ones too; events and delegates are not, as the engine does not serialise them);
 	/// a reference to an object or component inside the copied hierarchy points to its copy, arrays, lists and
-	/// [Serializable] holders (the script's own classes) are new ones. The copy is in the scene, named "&lt;name&gt;(Clone)", and its active components get Awake.
+	/// [Serializable] holders (the script's own classes) are new ones. The copy is in the scene, named
+	/// "&lt;name&gt;(Clone)", and its active components get Awake.
 	/// </summary>
 	internal static class Cloner
 	{
