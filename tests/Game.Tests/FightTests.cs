@@ -96,15 +96,24 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Level 1 of map 0 with the first enemy group standing before the heroes and its first
-		/// attack over; the turns are then held (hasGameOver), so each test makes the moves itself.
+		/// attack over, WarManager running the turns.
 		/// </summary>
-		private static Screen StandingWar()
+		private static Screen FightingWar()
 		{
 			Screen screen = SetUpWar();
 			WarManager war = WarManager.self;
 			war.StartWar();
 			RunUntil(() => war.CurrEnemy != null && screen.texts > 0, 2000);
-			war.hasGameOver = true;
+			return screen;
+		}
+
+		/// <summary>
+		/// The fighting war with its turns then held (hasGameOver), so each test makes the moves itself.
+		/// </summary>
+		private static Screen StandingWar()
+		{
+			Screen screen = FightingWar();
+			WarManager.self.hasGameOver = true;
 			EngineHost.RunFrames(60, 0.05f);
 			return screen;
 		}
@@ -245,16 +254,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Level 1 of map 0 with the first enemy group standing and WarManager running the turns, the
-		/// enemy before the heroes made too strong to die; from then on each hero turn adds an entry
-		/// with the hurt type and HP of each hit that lands in it.
+		/// The fighting war, the enemy before the heroes made too strong to die; from then on each hero
+		/// turn adds an entry with the hurt type and HP of each hit that lands in it.
 		/// </summary>
 		private static List<List<(Actor.HurtType type, int hp)>> HitsPerHeroTurn()
 		{
-			Screen screen = SetUpWar();
+			FightingWar();
 			WarManager war = WarManager.self;
-			war.StartWar();
-			RunUntil(() => war.CurrEnemy != null && screen.texts > 0, 2000);
 			war.CurrEnemy.HP = 100000;
 			List<List<(Actor.HurtType type, int hp)>> turns = new List<List<(Actor.HurtType type, int hp)>>();
 			war.HeroBuffTimerEvent += () => turns.Add(new List<(Actor.HurtType type, int hp)>());
