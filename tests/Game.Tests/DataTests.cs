@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using BTool;
 using Core;
@@ -190,6 +191,30 @@ namespace Game.Tests
             Global.Self.LevelManager.SetCurrMap(0);
             Assert.Equal(8f, first.CurrBaseInfo.atkBase);
             Assert.Equal(40f, first.CurrBaseInfo.hpBase);
+        }
+
+        [Fact]
+        public void TheTablesReadTheSameOnADeviceWithACommaForTheDecimalPoint()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                TestWorld.Started();
+                LevelManager levels = Global.Self.LevelManager;
+                levels.SetCurrMap(0);
+                levels.CurrMap.SetCurrLevel(0);
+                levels.SetCurrLevelEnemysForWar();
+
+                // Level 1's third group is A+B1+A: B1 is row 20111, atk and HP ratio 1.2 on map 0.
+                Enemy fighter = (Enemy)levels.CurrMap.CurrLevel.Groups[2][1];
+                Assert.Equal(1.2f, fighter.ratioInfo.atkRatio);
+                Assert.Equal(48f, fighter.HPMAX, 3);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

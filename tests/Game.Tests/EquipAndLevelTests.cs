@@ -71,6 +71,12 @@ namespace Game.Tests
 			Assert.Equal("55513", saved.onActorsBody.assasin.weapon.id);
 			Assert.Equal(3, saved.onActorsBody.assasin.weapon.skillLevels[0]);
 			Assert.Equal(oldDagger.Id, saved.allEquipsInPackage[slot].id);
+
+			// Showing the hero already shown moves nobody and leaves the bag to be pressed.
+			panel.ChangeHeroPosTo(assasin);
+			EngineHost.RunFrames(5, 0.1f);
+			Press(package.GetItem(slot).transform);
+			Assert.StartsWith("20", panel.equipInfo.infoBottom.text1.text);
 		}
 
 		[Fact]

@@ -253,6 +253,30 @@ namespace Game.Tests
 			Assert.NotNull(enemy.currSkill);
 		}
 
+		[Fact]
+		public void ACastCutOffByAMoveLeavesNoHitToTheNextCastBeforeItsAnimation()
+		{
+			StandingWar();
+			WarManager war = WarManager.self;
+			Actor warrior = war.heroManager.actors[0];
+			Actor enemy = war.CurrEnemy;
+			enemy.HP = 100000;
+			war.heroManager.rage = 300;
+
+			// Skill 4 of the warrior (Zhansha): its animation starts 0.5 s into the cast and hits 0.6 s later.
+			warrior.Skill4();
+			RunUntil(() => warrior.currState.type == ActorState.Type.Attack, 40);
+			EngineHost.RunFrames(18, 0.05f);
+			war.MoveEvent(true);
+			war.MoveEvent(false);
+			warrior.Skill4();
+			RunUntil(() => warrior.currState.type == ActorState.Type.Attack, 40);
+			EngineHost.RunFrames(8, 0.05f);
+
+			Assert.Equal(100000, enemy.HP);
+			RunUntil(() => enemy.HP < 100000, 40);
+		}
+
 		/// <summary>
 		/// The fighting war, the enemy before the heroes made too strong to die; from then on each hero
 		/// turn adds an entry with the hurt type and HP of each hit that lands in it.

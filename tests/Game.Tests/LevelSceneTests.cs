@@ -39,6 +39,14 @@ namespace Game.Tests
             Assert.Equal("51012", saved.allEquipsInPackage[0].id);
             Assert.Equal(0, saved.maps[0].crystals[1]);
             Assert.Equal(1, saved.maps[0].equipAchievement.row2[0]);
+
+            // The new skill of colour 0's row, at either position, leaves a skill at position 1 in place.
+            for (int seed = 0; seed < 4; seed++)
+            {
+                UnityEngine.Random.seed = seed;
+                Item_Equip up = ItemManager.GetAUpgradeEquip(new Item_Equip("51011", new[] { 1 }, new[] { 0, 2 }, null));
+                Assert.Equal(2, up.skillsInEquip[1].Level);
+            }
         }
 
         [Fact]
@@ -76,6 +84,32 @@ namespace Game.Tests
             Assert.Equal(5, saved.maps[0].badges);
             Assert.Equal(1, saved.maps[0].crystals[2]);
             Assert.Contains(saved.allEquipsInPackage, e => e.id == "51015");
+        }
+
+        [Fact]
+        public void AForgeIntoABagOfEightySortedFullKeepsThePieceWithNoSlotAndSaves()
+        {
+            SceneLevel scene = LevelScreen();
+            ItemManager items = Global.Self.ItemManager;
+            foreach (string id in new[] { "51013", "52013", "53013", "54013", "55013", "56013", "54014" })
+            {
+                items.AllEquipsInPackage.Add(new Item_Equip(id, null, null, null));
+            }
+            for (int i = 0; i < 80; i++)
+            {
+                items.AllEquipsInPackage.Add(new Item_Equip("51011", null, null, null));
+            }
+            scene.panelHonorHut.In();
+            EngineHost.RunFrame(0.1f);
+            scene.panelHonorHut.equipGrooves[0].EquipCli();
+            scene.package.BtnUpAllCli();
+            EngineHost.RunFrames(14, 0.1f);
+
+            // Sorted while the forge runs: the 80 left fill every slot, and the piece comes after them.
+            scene.package.BtnSortOutCli();
+            EngineHost.RunFrames(30, 0.1f);
+            Assert.Equal("51015", items.AllEquipsInPackage[80].Id);
+            Assert.Equal(81, Saved().allEquipsInPackage.Length);
         }
 
         [Fact]

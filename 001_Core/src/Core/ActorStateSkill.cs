@@ -41,6 +41,8 @@ namespace Core
             startAnimTimer = actor.currSkill.animDelay;
             canStartAnimTimer = true;
             hasSkillAnimPlay = false;
+            // A cast cut off by a move leaves its effect timer running; it starts anew in OnAnimStart.
+            canEffectTimer = false;
 
             if (actor.isHero)
             {
@@ -470,11 +472,11 @@ namespace Core
             if (hurtType == Actor.HurtType.Crit)
             {
                 // Crit hits enlarge some effects, and one effect is swapped for a crit variant.
-                if (effectPrefPath.Equals(Effect_Table.Effeck18))
+                if (Effect_Table.Effeck18.Equals(effectPrefPath))
                 {
                     offscale = 1.5f;
                 }
-                else if (effectPrefPath.Equals(Effect_Table.Effeck6))
+                else if (Effect_Table.Effeck6.Equals(effectPrefPath))
                 {
                     offscale = 1.2f;
                     effectPrefPath = Effect_Table.Effeck13;

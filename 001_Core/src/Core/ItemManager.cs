@@ -84,7 +84,7 @@ namespace Core
         internal int Golds{get{return golds;}}
         private int diamonds;
         internal int Diamonds{get{return diamonds;}}
-        private int[] stars = new int[4];
+        private int[] stars = new int[5];
         internal int[] Stars { get { return stars; } }
         private bool minToMax;
 
@@ -311,19 +311,19 @@ namespace Core
             bool hasThirdSkill = !string.IsNullOrEmpty(skillLevelStr);
             bool hasFourthSkill = !string.IsNullOrEmpty(skillLevelStr1);
 
-            // Only one of the two columns filled still yields a single skill, and its level is
-            // always rolled from column 2 even when only column 3 holds data.
+            // Only one of the two columns filled still yields a single skill, its level rolled
+            // from the column that holds data.
             if (hasThirdSkill && !hasFourthSkill || !hasThirdSkill && hasFourthSkill)
             {
                 if (Random.Range(0, 100) < 50)
                 {
                     targetSkillPosOfEquip = new int[1] { 0 };
-                    skillLevels[0] = GetSkillLevel(colorQuality + 1, 2);
+                    skillLevels[0] = GetSkillLevel(colorQuality + 1, hasThirdSkill ? 2 : 3);
                 }
                 else
                 {
                     targetSkillPosOfEquip = new int[1] { 1 };
-                    skillLevels[1] = GetSkillLevel(colorQuality + 1, 2);
+                    skillLevels[1] = GetSkillLevel(colorQuality + 1, hasThirdSkill ? 2 : 3);
                 }
             }
             if (hasThirdSkill && hasFourthSkill)
@@ -368,13 +368,13 @@ namespace Core
                 bool hasFourthSkill = !string.IsNullOrEmpty(skillLevelStr1);
 
                 // One new skill: a random position gets the rolled level only if it beats the
-                // level already there.
+                // level already there; a skill at the other position is kept.
                 if (hasThirdSkill && !hasFourthSkill)
                 {
                     int newSkillLevel = GetSkillLevel(originalEquiip.ColorQuality + 6, 2);
                     if (Random.Range(0, 100) < 50)
                     {
-                        newCanUseSkillsIndex = new int[1] { 0 };
+                        newCanUseSkillsIndex = originalEquiip.HasSkill(1) ? new int[2] { 0, 1 } : new int[1] { 0 };
                         if (newSkillLevel > skillLevels[0])
                         {
                             skillLevels[0] = newSkillLevel;
@@ -382,7 +382,7 @@ namespace Core
                     }
                     else
                     {
-                        newCanUseSkillsIndex = new int[1] { 1 };
+                        newCanUseSkillsIndex = originalEquiip.HasSkill(0) ? new int[2] { 0, 1 } : new int[1] { 1 };
                         if (newSkillLevel > skillLevels[1])
                         {
                             skillLevels[1] = newSkillLevel;
@@ -591,7 +591,7 @@ namespace Core
         {
             minToMax = !minToMax;
             List<Item_Equip> sortResult = new List<Item_Equip>();
-            for (int i = allEquipsInPackage.Count, j = 0; j < i; j++)
+            for (int i = AllEquipsInPackage.Count, j = 0; j < i; j++)
             {
                 Item_Equip item = AllEquipsInPackage[j];
                 if (item != null)
@@ -611,7 +611,7 @@ namespace Core
         internal void SortOutAllEquipsInPackageByProfession(Actor.Profession profession)
         {
             List<Item_Equip> sortResult = new List<Item_Equip>();
-            for (int i = allEquipsInPackage.Count, j = 0; j < i; j++)
+            for (int i = AllEquipsInPackage.Count, j = 0; j < i; j++)
             {
                 Item_Equip item = AllEquipsInPackage[j];
                 if (item != null)

@@ -3,6 +3,7 @@ using UnityEngine;
 using BTool;
 using UI;
 using Data;
+using System.Globalization;
 
 namespace Core
 {
@@ -100,7 +101,7 @@ namespace Core
                         addAtk += int.Parse(Global.Self.ItemManager.StarConfig.GetDataByID("" + StarGrooves[i].ColorQuality, 2));
                     }
                 }
-                float atk = float.Parse(taozhuangCsvData.GetDataByID(id, equipAtk_col)) + addAtk;
+                float atk = float.Parse(taozhuangCsvData.GetDataByID(id, equipAtk_col), CultureInfo.InvariantCulture) + addAtk;
                 return atk;
             }
         }
@@ -108,21 +109,21 @@ namespace Core
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipCrit_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipCrit_col), CultureInfo.InvariantCulture);
             }
         }
 		internal float AtkOriginal
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipAtk_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipAtk_col), CultureInfo.InvariantCulture);
             }
         }
         internal float CritOriginal
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipCrit_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipCrit_col), CultureInfo.InvariantCulture);
             }
         }
 
@@ -141,7 +142,7 @@ namespace Core
                         addHp += int.Parse(Global.Self.ItemManager.StarConfig.GetDataByID("" + StarGrooves[i].ColorQuality, 3)) * 1;
                     }
                 }
-                float hp = float.Parse(taozhuangCsvData.GetDataByID(id, equipHP_col)) + addHp;
+                float hp = float.Parse(taozhuangCsvData.GetDataByID(id, equipHP_col), CultureInfo.InvariantCulture) + addHp;
                 return hp;
             }
         }
@@ -149,7 +150,7 @@ namespace Core
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipDef_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipDef_col), CultureInfo.InvariantCulture);
             }
         }
 
@@ -157,14 +158,14 @@ namespace Core
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipHP_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipHP_col), CultureInfo.InvariantCulture);
             }
         }
         internal float DefOriginal
         {
             get
             {
-                return float.Parse(taozhuangCsvData.GetDataByID(id, equipDef_col));
+                return float.Parse(taozhuangCsvData.GetDataByID(id, equipDef_col), CultureInfo.InvariantCulture);
             }
         }
         #endregion

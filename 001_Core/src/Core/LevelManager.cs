@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BTool;
 using UnityEngine;
 using System;
+using System.Globalization;
 namespace Core
 {
     /// <summary>
@@ -102,8 +103,8 @@ namespace Core
         {
             int newMapIndex = Global.Self.LevelManager.Maps.Length;
             Map.BaseInfo mapBaseInfo;
-            mapBaseInfo.atkBase = float.Parse(MapConfig.GetDataByIndex(newMapIndex + 1, 3));
-            mapBaseInfo.hpBase = float.Parse(MapConfig.GetDataByIndex(newMapIndex + 1, 4));
+            mapBaseInfo.atkBase = float.Parse(MapConfig.GetDataByIndex(newMapIndex + 1, 3), CultureInfo.InvariantCulture);
+            mapBaseInfo.hpBase = float.Parse(MapConfig.GetDataByIndex(newMapIndex + 1, 4), CultureInfo.InvariantCulture);
             mapBaseInfo.goldDropBase = int.Parse(MapConfig.GetDataByIndex(newMapIndex + 1, 5));
             string[] baseskillInfoArr = MapConfig.GetDataByIndex(newMapIndex + 1, 6).Split('|');
             mapBaseInfo.skillBaseLevel = int.Parse(baseskillInfoArr[0].Trim());
@@ -360,10 +361,10 @@ namespace Core
             info.colorQuality = int.Parse(monsterFullID.Substring(monsterFullID.Length - 2, 1));
 
             string content = monsterConfig.GetDataByID(monsterFullID, 3);
-            info.atkRatio = string.IsNullOrEmpty(content) ? 0 : float.Parse(content);
+            info.atkRatio = string.IsNullOrEmpty(content) ? 0 : float.Parse(content, CultureInfo.InvariantCulture);
 
             content = monsterConfig.GetDataByID(monsterFullID, 4);
-            info.hpRatio = string.IsNullOrEmpty(content) ? 0 : float.Parse(content);
+            info.hpRatio = string.IsNullOrEmpty(content) ? 0 : float.Parse(content, CultureInfo.InvariantCulture);
 
             content = monsterConfig.GetDataByID(monsterFullID, 5);
             // Without a skill cell the level defaults to 1 and skillId is left unset.
@@ -379,7 +380,7 @@ namespace Core
             }
 
             content = monsterConfig.GetDataByID(monsterFullID, 6);
-            info.scale = string.IsNullOrEmpty(content) ? 0 : float.Parse(content);
+            info.scale = string.IsNullOrEmpty(content) ? 0 : float.Parse(content, CultureInfo.InvariantCulture);
 
             content = monsterConfig.GetDataByID(monsterFullID, 7);
             info.dropGoldCount = string.IsNullOrEmpty(content) ? 0 : int.Parse(content);

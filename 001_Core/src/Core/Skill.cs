@@ -148,7 +148,7 @@ namespace Core
 			{
 				// Throws FormatException on any entry that is not a number, including an empty
 				// entry from "||".
-				varr[i] = float.Parse(strArr[i]);
+				varr[i] = float.Parse(strArr[i], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return varr;
 		}

@@ -2,6 +2,7 @@ using UnityEngine;
 using BTool;
 using System.Collections.Generic;
 using Core;
+using System.Globalization;
 
 namespace DataPlayer
 {
@@ -119,8 +120,8 @@ namespace DataPlayer
 					}
 				}
 				Map.BaseInfo baseInfo = new Map.BaseInfo();
-				baseInfo.atkBase = float.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 3));
-				baseInfo.hpBase = float.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 4));
+				baseInfo.atkBase = float.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 3), CultureInfo.InvariantCulture);
+				baseInfo.hpBase = float.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 4), CultureInfo.InvariantCulture);
 				baseInfo.goldDropBase = int.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 5));
 				// Column 6 holds "level|skillId". Both parts are required, or the indexing or
 				// parse throws.

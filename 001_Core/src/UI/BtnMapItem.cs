@@ -50,6 +50,7 @@ namespace UI
                 bg.color = Color.black;
 
                 text.enabled = true;
+                text.transform.localScale = Vector3.one;
 
                 int totalStar = 0;
                 // An index beyond the loaded maps shows 0 stars instead of throwing.

@@ -59,6 +59,8 @@ namespace UI
         internal void StartScale(List<int> canScaleIndex)
         {
             float duration = 1.5F;
+            // Copies still fading from an earlier call go now, so each call's DelGo removes its own.
+            DelGo();
             for (int i = 0; i < canScaleIndex.Count; i++)
             {
                 int index = canScaleIndex[i];

@@ -116,6 +116,10 @@ namespace UI
 
 		internal void ChangeState (State state)
 		{
+			//包裹装备数量为0，则不切换状态
+			if (state == State.MultiSell && Global.Self.ItemManager.AllEquipsInPackage.Count == 0) {
+				return;
+			}
 			this.state = state;
 
 			// AllPrice resets the two buttons to sort and multi-select icons and hides every tick
@@ -131,11 +135,6 @@ namespace UI
 					equipBtns [i].gou.enabled = false;
 				}
 			} else if (state == State.MultiSell) {
-				//包裹装备数量为0，则不切换状态
-				if (Global.Self.ItemManager.AllEquipsInPackage.Count == 0) {
-					return;
-				}
-
 				btnsIcon [0].sprite = Resources.Load ("UI/2005", typeof(Sprite)) as Sprite;
 				btnsIcon [0].SetNativeSize ();
 				btnsIcon [1].sprite = Resources.Load ("UI/2010", typeof(Sprite)) as Sprite;
@@ -364,13 +363,19 @@ namespace UI
 			for (int i = 0; i < Global.Self.ItemManager.AllEquipsInPackage.Count; i++) {
 				if (Global.Self.ItemManager.AllEquipsInPackage [i] == null) {
 					Global.Self.ItemManager.AllEquipsInPackage [i] = equip;
+					// A bag entry past the 80 slots is kept, with no slot to show it.
+					if (i >= tableCount) {
+						return null;
+					}
 					equipBtns [i].ContentChangeToNewEquip (equip);
 					return equipBtns [i];
 				}
 			}
 
-			// Appending beyond 80 items would index past equipBtns.
 			Global.Self.ItemManager.AllEquipsInPackage.Add (equip);
+			if (Global.Self.ItemManager.AllEquipsInPackage.Count > tableCount) {
+				return null;
+			}
 			equipBtns [Global.Self.ItemManager.AllEquipsInPackage.Count - 1].ContentChangeToNewEquip (equip);
 			return equipBtns [Global.Self.ItemManager.AllEquipsInPackage.Count - 1];
 		}

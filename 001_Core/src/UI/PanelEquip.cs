@@ -155,9 +155,9 @@ namespace UI
 			Global.Self.assasin.anim.state.SetAnimation (0, Global.Self.assasin.actorConfig.idle, true);
 			Global.Self.priest.anim.state.SetAnimation (0, Global.Self.priest.actorConfig.idle, true);
 
-			// The package is unlocked only after a real move, and not while an equip change is
-			// still in progress.
-			if (SceneMain.self.isActorMoving && !package.isChangeEquip) {
+			// The package is unlocked, whether the heroes moved or not, but not while an equip
+			// change is still in progress.
+			if (!package.isChangeEquip) {
 				package.Lock (false);
 			}
 			SceneMain.self.isActorMoving = false;

@@ -209,7 +209,8 @@ namespace UI
         {
             Item_Equip recycleEquip = equip.targetForgeGroove.equipItem.CurrEquip;
 			if (equip.HasStar) {	//包含了星星
-                StartCoroutine(GiveBackStars(equip));
+                // Run by the scene, so leaving the hall does not stop the stars coming back.
+                SceneLevel.self.StartCoroutine(GiveBackStars(equip));
             }
             
             equip.targetForgeGroove.equipItem.ContentChangeToNewEquip(equip);

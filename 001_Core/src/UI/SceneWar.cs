@@ -203,14 +203,13 @@ namespace UI
         protected override void BUpdate()
         {
             base.BUpdate();
-            // warManager stays null when Awake returned early for the Main reload; the rotate
-            // check below still reads it without this guard.
+            // warManager stays null when Awake returned early for the Main reload.
             if (warManager != null)
             {
                 warManager.Update();
             }
             #region 如果等待换人,那么换位置按钮图标持续旋转
-            if (warManager.isWaitingForChangePos)
+            if (warManager != null && warManager.isWaitingForChangePos)
             {
                 // Turns the icon 100 degrees a second clockwise while a position swap is queued;
                 // StopBtChangePosIconRotate resets the angle.

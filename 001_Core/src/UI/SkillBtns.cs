@@ -347,20 +347,20 @@ namespace UI
             iconClone.transform.localScale = go.transform.localScale;
             //克隆对象播放变大并消失的动画
             BTools.Scale(iconClone.transform, new Vector3(2, 2, 2), 0.5f);
-            BTools.Alpha(iconClone.transform, 0, 0.5f, AlphaEnd);
+            GameObject clone = iconClone;
+            BTools.Alpha(iconClone.transform, 0, 0.5f, () => AlphaEnd(clone));
             #endregion
             // Cleared last because the lines above index btns with it; calling this while it is -1
             // throws.
             currWaitBtnIndex = -1;
         }
-        private void AlphaEnd()
+        private void AlphaEnd(GameObject clone)
         {
-            // A new clone made before the old fade ends replaces iconClone, so only the latest
-            // clone is destroyed here.
-            if (iconClone != null)
+            // Each fade destroys its own clone, so a newer clone made before an older fade ends
+            // plays to its end.
+            if (clone != null)
             {
-                Destroy(iconClone);
-                iconClone = null;
+                Destroy(clone);
             }
         }
         #endregion

@@ -110,7 +110,7 @@ namespace UI
 
                 Core.Global.Self.SavePlayerData();
 
-                Core.SoundManager.Self.StarInlay_StarUpgrade_EquipUpgrade();
+                Core.SoundManager.Self.StarUnload_StarDowngrade();
             }
         }
 
@@ -159,7 +159,7 @@ namespace UI
                         SceneMain.self.panelStarInlay.SelectTheBest();
                     }
 
-                    Core.SoundManager.Self.StarUnload_StarDowngrade();
+                    Core.SoundManager.Self.StarInlay_StarUpgrade_EquipUpgrade();
                 }
             }
         }
