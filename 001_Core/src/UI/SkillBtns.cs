@@ -72,11 +72,6 @@ namespace UI
         Hero currHero;
 
         /// <summary>
-        /// 技能按钮旋转动画期间的clone--只是用来播放旋转动作的
-        /// </summary>
-        GameObject iconClone;
-
-        /// <summary>
         /// 得到按钮的对应颜色框 注:本地
         /// </summary>
         /// <param name="index"></param>
@@ -340,15 +335,14 @@ namespace UI
             #region 播点击技能图片变大消失
             GameObject go = btns[currWaitBtnIndex].bg.gameObject;
             //克隆对象
-            iconClone = (GameObject)Instantiate(go);
+            GameObject iconClone = (GameObject)Instantiate(go);
             iconClone.transform.SetParent(go.transform.parent);
             iconClone.transform.localPosition = go.transform.localPosition;
             iconClone.transform.localEulerAngles = go.transform.localEulerAngles;
             iconClone.transform.localScale = go.transform.localScale;
             //克隆对象播放变大并消失的动画
             BTools.Scale(iconClone.transform, new Vector3(2, 2, 2), 0.5f);
-            GameObject clone = iconClone;
-            BTools.Alpha(iconClone.transform, 0, 0.5f, () => AlphaEnd(clone));
+            BTools.Alpha(iconClone.transform, 0, 0.5f, () => AlphaEnd(iconClone));
             #endregion
             // Cleared last because the lines above index btns with it; calling this while it is -1
             // throws.
