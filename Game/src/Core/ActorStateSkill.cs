@@ -389,7 +389,7 @@ namespace Core
                     }
                     if (actor.CurrGainHPExtraBuff == null)
                     {
-                        EffectPlayer buffEffect = EffectHit(actor, hurtType, Effect_Table.Effeck15);
+                        EffectPlayer buffEffect = EffectHit(actor, hurtType, Effect_Table.Kaidun);
                         Buff buff = new Buff_GainHPExtra(buffEffect, 0);
                         buff.RefreshPos(actor);
                         actor.AddBuff(buff);
@@ -472,14 +472,14 @@ namespace Core
             if (hurtType == Actor.HurtType.Crit)
             {
                 // Crit hits enlarge some effects, and one effect is swapped for a crit variant.
-                if (Effect_Table.Effeck18.Equals(effectPrefPath))
+                if (Effect_Table.HuoqiuHit.Equals(effectPrefPath))
                 {
                     offscale = 1.5f;
                 }
-                else if (Effect_Table.Effeck6.Equals(effectPrefPath))
+                else if (Effect_Table.Shouji.Equals(effectPrefPath))
                 {
                     offscale = 1.2f;
-                    effectPrefPath = Effect_Table.Effeck13;
+                    effectPrefPath = Effect_Table.ShouBaoji;
                 }
             }
             EffectPlayer hitEffect = null;

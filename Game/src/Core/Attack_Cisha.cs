@@ -15,8 +15,8 @@ namespace Core
 			base.InitForWar(actor);
 			this.isAtk = true;
 			animName = actor.actorConfig.attack;
-			shootEffPrefPath = Effect_Table.Effeck3;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			shootEffPrefPath = Effect_Table.Chuanci;
+			hitEffPrefPath = Effect_Table.Shouji;
 			// Lowered so the thrust lines up with the fighter's weapon height.
 			shootEffPosAdd = new UnityEngine.Vector3(0,  -0.35f , 0);
 			if (actor.isHero)

@@ -15,8 +15,8 @@ namespace Core
 			base.InitForWar(actor);
 			this.isAtk = true;
 			animName = actor.actorConfig.attack;
-			readyEffPrefPath = Effect_Table.Effeck17;
-			hitEffPrefPath = Effect_Table.Effeck18;
+			readyEffPrefPath = Effect_Table.Huoqiu;
+			hitEffPrefPath = Effect_Table.HuoqiuHit;
 
 			if (actor.isHero)
 			{

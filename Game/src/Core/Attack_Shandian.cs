@@ -15,8 +15,8 @@ namespace Core
 			base.InitForWar(actor);
 			this.isAtk = true;
 			animName = actor.actorConfig.attack;
-			readyEffPrefPath = Effect_Table.Effeck19;
-			hitEffPrefPath = Effect_Table.Effeck7;
+			readyEffPrefPath = Effect_Table.Shandian;
+			hitEffPrefPath = Effect_Table.Leidian;
 
 			// The offset is mirrored by side so the effect appears in front of the caster.
 			if (actor.isHero)

@@ -15,8 +15,8 @@ namespace Core
 			base.InitForWar(actor);
 			this.isAtk = true;
 			this.animName = actor.actorConfig.attack;
-			shootEffPrefPath = Effect_Table.Effeck2;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			shootEffPrefPath = Effect_Table.Daoguang;
+			hitEffPrefPath = Effect_Table.Shouji;
 			// Mirrored by side; the two angles differ because the effect art is not symmetric.
 			shootEffPosAdd = new UnityEngine.Vector3(actor.isHero ? 0.6f : -0.6f, 0f, 0f);
 			shootEffAngle = actor.isHero ? -170f : -70f;

@@ -16,9 +16,9 @@ namespace Core
 		{
 			base.InitForWar(actor);
 			animName = actor.actorConfig.skill;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck4;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Chongzhuang;
+			hitEffPrefPath = Effect_Table.Shouji;
 			readyDelay = actor.atkReadyDelay;
 			shootDelay = actor.atkShootDelay;
 			// A negative x flips the effect so it faces the enemy side.

@@ -18,9 +18,9 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck3;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Chuanci;
+			hitEffPrefPath = Effect_Table.Shouji;
 			shootEffPosAdd = new UnityEngine.Vector3(0,  -0.35f , 0);
 			if (actor.isHero)
 			{

@@ -18,9 +18,9 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck11;
-			hitEffPrefPath = Effect_Table.Effeck16;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Guwu;
+			hitEffPrefPath = Effect_Table.Rexue;
 			hitEffScale = new UnityEngine.Vector3(2f, 2f, 2f);
 			shootOnGround = true;
 			hitOnGround = true;

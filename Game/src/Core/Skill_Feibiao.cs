@@ -18,8 +18,8 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0f;
 			changeTurnDelay = 2f;
-			shootEffPrefPath = Effect_Table.Effeck5;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			shootEffPrefPath = Effect_Table.Feibiao;
+			hitEffPrefPath = Effect_Table.Shouji;
 			// Hits only when the flying effect touches someone, not at a set moment.
 			hitByTrigger = true;
 			shootEffAngle = 180;

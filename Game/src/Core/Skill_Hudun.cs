@@ -18,8 +18,8 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck8;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Fangdun;
 			targetIsTeammate = true;
 			shootEffScale = new UnityEngine.Vector3(1.5f, 1.5f, 1.5f);
 			skillTypes = new SkillType[]

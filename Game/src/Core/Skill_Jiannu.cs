@@ -17,8 +17,8 @@ namespace Core
 		{
 			base.InitForWar(actor);
 			animName = actor.actorConfig.skill;
-			shootEffPrefPath = Effect_Table.Effeck2;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			shootEffPrefPath = Effect_Table.Daoguang;
+			hitEffPrefPath = Effect_Table.Shouji;
 			readyDelay = actor.atkReadyDelay;
 			shootDelay = actor.atkShootDelay;
 			shootEffPosAdd = new UnityEngine.Vector3(actor.isHero ? 0.6f : -0.6f, 0f, 0f);

@@ -18,9 +18,9 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck10;
-			hitEffPrefPath = Effect_Table.Effeck7;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Leiyun;
+			hitEffPrefPath = Effect_Table.Leidian;
 			hitEffScale = new UnityEngine.Vector3(2.5f, 2.5f, 2.5f);
 			if (actor.isHero)
 			{

@@ -16,8 +16,8 @@ namespace Core
 		{
 			base.InitForWar(actor);
 			animName = actor.actorConfig.skill;
-			shootEffPrefPath = Effect_Table.Effeck2;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			shootEffPrefPath = Effect_Table.Daoguang;
+			hitEffPrefPath = Effect_Table.Shouji;
 			// Uses the basic attack delays in place of the skill delays set by the base.
 			readyDelay = actor.atkReadyDelay;
 			shootDelay = actor.atkShootDelay;

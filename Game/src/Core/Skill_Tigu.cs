@@ -18,8 +18,8 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck14;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			readyEffPrefPath = Effect_Table.DaChuanci;
+			hitEffPrefPath = Effect_Table.Shouji;
 			readyEffPosAdd = new UnityEngine.Vector3(0f, 0.25f, 0f);
 			if (actor.isHero)
 			{

@@ -18,9 +18,9 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck3;
-			hitEffPrefPath = Effect_Table.Effeck12;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Chuanci;
+			hitEffPrefPath = Effect_Table.Xuanyun;
 			shootEffScale = actor.isHero ? new UnityEngine.Vector3(-2f, 2f, 2f) : new UnityEngine.Vector3(2f, 2f, 2f);
 			hitEffPosAdd = new UnityEngine.Vector3(0f, 0.5f, 0f);
 			hitEffScale = new UnityEngine.Vector3(1f, 1f, 1f);

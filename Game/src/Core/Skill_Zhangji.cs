@@ -18,8 +18,8 @@ namespace Core
 			animName = actor.actorConfig.attack;
 			animDelay = 0.1f;
 			changeTurnDelay = 2f;
-			shootEffPrefPath = Effect_Table.Effeck9;
-			hitEffPrefPath = Effect_Table.Effeck20;
+			shootEffPrefPath = Effect_Table.Zhiliao;
+			hitEffPrefPath = Effect_Table.ShouZhangji;
 			shootOnGround = true;
 			shootEffPosAdd = new UnityEngine.Vector3(0f, 0.5f, 0f);
 			shootEffScale = new UnityEngine.Vector3(1.5f, 1.5f, 1.5f);

@@ -18,9 +18,9 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			shootEffPrefPath = Effect_Table.Effeck2;
-			hitEffPrefPath = Effect_Table.Effeck6;
+			readyEffPrefPath = Effect_Table.Xuli;
+			shootEffPrefPath = Effect_Table.Daoguang;
+			hitEffPrefPath = Effect_Table.Shouji;
 			shootEffAngle = -170f;
 			shootEffScale = actor.isHero ? new UnityEngine.Vector3(3f, 3f, 3f) : new UnityEngine.Vector3(-3f, 3f, 3f);
 			hitEffScale = new UnityEngine.Vector3(3f, 3f, 3f);

@@ -18,8 +18,8 @@ namespace Core
 			animName = actor.actorConfig.skill;
 			animDelay = 0.5f;
 			changeTurnDelay = 2f;
-			readyEffPrefPath = Effect_Table.Effeck1;
-			hitEffPrefPath = Effect_Table.Effeck9;
+			readyEffPrefPath = Effect_Table.Xuli;
+			hitEffPrefPath = Effect_Table.Zhiliao;
 			shootEffPosAdd = new UnityEngine.Vector3(0f, 0.5f, 0f);
 			shootEffScale = new UnityEngine.Vector3(3f, 3f, 3f);
 			skillTypes = new SkillType[]
