@@ -249,7 +249,7 @@ namespace Game.Tests
 			Assert.True(music.isPlaying);
 
 			// The win track plays once; a track that has ended is not resumed.
-			SoundManager.Self.PlayerWinMusic();
+			SoundManager.Self.PlayWinMusic();
 			EngineHost.RunFrames(15, 0.1f);
 			Assert.False(music.isPlaying);
 			SoundManager.Self.ResumeMusic();

@@ -64,7 +64,7 @@ namespace Game.Tests
 			Assert.Equal("40", panel.heroInfo.text1.text);
 			// Atk x 10 + Atk x Crit x 0.1: 40 and 9% against 20 and 5%.
 			Assert.Equal(capacity + 436 - 210, float.Parse(panel.atkText.text));
-			Assert.Same(dagger.skillsInEquip[0], assasin.GetSkills(1));
+			Assert.Same(dagger.skillsInEquip[0], assasin.GetSkill(1));
 			Assert.Equal(Resources.Load("UI/1015", typeof(Sprite)).name, panel.heroInfo.btnSkill2.bg.sprite.name);
 			bool found = false;
 			Data.PlayerDataStruct saved = Data.PlayerDataOperate.Create().ReadPlayerData(ref found);

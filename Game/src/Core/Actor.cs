@@ -49,7 +49,7 @@ namespace Core
 		internal ActorState injured;
 		internal ActorState escape;
 		internal ActorState die;
-		internal ActorState settiingPos;
+		internal ActorState settingPos;
 
 		internal bool isHero;
 		internal Profession profession;
@@ -162,7 +162,7 @@ namespace Core
 			idle = new ActorStateIdle(warManager, this);
 			injured = new ActorStateInjured(warManager, this);
 			attack = new ActorStateSkill(warManager, this);
-			settiingPos = new ActorStateSettingPos(warManager, this);
+			settingPos = new ActorStateSettingPos(warManager, this);
 			if (isHero)
 			{
 				walk = new ActorStateWalk_Hero(warManager, this);

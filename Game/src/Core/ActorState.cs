@@ -125,7 +125,7 @@ namespace Core
                     case Type.Injured: actor.currState = actor.injured; break;
                     case Type.Escape: actor.currState = actor.escape; break;
                     case Type.Die: actor.currState = actor.die; break;
-                    case Type.SettingPos: actor.currState = actor.settiingPos; break;
+                    case Type.SettingPos: actor.currState = actor.settingPos; break;
                 }
                 actor.currState.Start();
             }

@@ -8,7 +8,7 @@ namespace Core
 	/// </summary>
 	class ActorStateEscape : ActorState
 	{
-		protected Actor farestActor;
+		protected Actor farthestActor;
 
 		internal ActorStateEscape(WarManager warManager, Actor actor) : base(warManager, actor)
 		{
@@ -23,7 +23,7 @@ namespace Core
 			SetAnimation(actor.actorConfig.walk, true);
 			// The reference actor is chosen once, when the state starts. Its position is read
 			// again every frame.
-			this.farestActor = GetLastActor();
+			this.farthestActor = GetLastActor();
 		}
 
 		/// <summary>
@@ -57,7 +57,7 @@ namespace Core
 			this.actor.trans.Translate(warManager.enemyManager.MoveSpeed * 15f, 0f, 0f);
 			// Retreat stops past the back actor's far edge plus 1.2 of its own width. For example,
 			// back actor at x 10 with width 2 and own width 1 gives 10 + 1 + 1.2 = 12.2.
-			if (actor.trans.localPosition.x > farestActor.trans.localPosition.x + farestActor.BodySize.x * 0.5f + actor.BodySize.x * 1.2f)
+			if (actor.trans.localPosition.x > farthestActor.trans.localPosition.x + farthestActor.BodySize.x * 0.5f + actor.BodySize.x * 1.2f)
 			{
 				// The retreating actor rejoins the current fighter's movement: walk if it walks,
 				// otherwise idle.
@@ -112,7 +112,7 @@ namespace Core
 			base.Update();
 			// Heroes retreat toward -x at twice the hero move speed.
 			this.actor.trans.Translate(-warManager.heroManager.MoveSpeed * 2f, 0f, 0f);
-			if (actor.trans.localPosition.x < farestActor.trans.localPosition.x - farestActor.BodySize.x * 0.5f - actor.BodySize.x * 1.2f)
+			if (actor.trans.localPosition.x < farthestActor.trans.localPosition.x - farthestActor.BodySize.x * 0.5f - actor.BodySize.x * 1.2f)
 			{
 				if (warManager.CurrHero.currState.type == Type.Walk)
 				{

@@ -186,8 +186,8 @@ namespace Core
 			int index = warManager.enemyManager.actors.IndexOf(this);
 			if (index > 0)
 			{
-				Actor privious = warManager.enemyManager.actors[index - 1];
-				((ActorStateSettingPos)settiingPos).SetTargetPosX(privious.trans.localPosition.x + privious.BodySize.x * 0.5f + BodySize.x * 1.2f);
+				Actor previous = warManager.enemyManager.actors[index - 1];
+				((ActorStateSettingPos)settingPos).SetTargetPosX(previous.trans.localPosition.x + previous.BodySize.x * 0.5f + BodySize.x * 1.2f);
 				currState.SettingPosMsg();
 			}
 		}

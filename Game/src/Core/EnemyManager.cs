@@ -63,9 +63,9 @@ namespace Core
                 }
                 else
                 {
-                    Actor priviousActor = actors[i - 1];
+                    Actor previousActor = actors[i - 1];
                     Vector3 pos = actors[i].trans.localPosition;
-                    pos.x = (priviousActor.trans.localPosition.x) + (priviousActor.BodySize.x * 0.5f) + (actors[i].BodySize.x * 1.2f);
+                    pos.x = (previousActor.trans.localPosition.x) + (previousActor.BodySize.x * 0.5f) + (actors[i].BodySize.x * 1.2f);
                     actors[i].trans.localPosition = pos;
                 }
             }

@@ -21,7 +21,7 @@ namespace Core
 
 		/// <summary>
 		/// The weapon and cloth that skills were taken from. The equipment screen (EquipInfo) wears a
-		/// new piece by setting currWeapon or currCloth, so GetSkills takes the skills again then.
+		/// new piece by setting currWeapon or currCloth, so GetSkill takes the skills again then.
 		/// </summary>
 		private Item_Equip skillsWeapon, skillsCloth;
 
@@ -89,7 +89,7 @@ namespace Core
 			return hero;
 		}
 
-		internal Skill GetSkills(int index)
+		internal Skill GetSkill(int index)
 		{
 			if (skillsWeapon != currWeapon || skillsCloth != currCloth)
 			{
@@ -180,7 +180,7 @@ namespace Core
 			}
 			Rage -= cost;
 			warManager.RefreshHeroRageEvent(false);
-			Attack(GetSkills(index), 0);
+			Attack(GetSkill(index), 0);
 		}
 		#endregion
 

@@ -68,9 +68,9 @@ namespace Core
                 }
                 else
                 {
-                    Actor privateActor = actors[i - 1];
+                    Actor previousActor = actors[i - 1];
                     Vector3 pos = actors[i].trans.localPosition;
-                    pos.x = (privateActor.trans.localPosition.x) - (privateActor.BodySize.x * 0.5f) - (actors[i].BodySize.x * 1.2f);
+                    pos.x = (previousActor.trans.localPosition.x) - (previousActor.BodySize.x * 0.5f) - (actors[i].BodySize.x * 1.2f);
                     actors[i].trans.localPosition = pos;
                 }
             }
@@ -97,13 +97,13 @@ namespace Core
             {
 
                 WarManager.self.Move(true);
-                ArrayChangeFirstToEnd();
+                ListChangeFirstToEnd();
                 WarManager.self.CurrHero.currState.EscapeMsg();
                 WarManager.self.CurrHero = actors[0];
             }
         }
 
-        void ArrayChangeFirstToEnd()
+        void ListChangeFirstToEnd()
         {
             if (actors.Count > 1)
             {

@@ -109,7 +109,7 @@ namespace Core
         /// <summary>
         /// Replaces the gold total from the save and then notifies listeners.
         /// </summary>
-        internal void SetImportantValue1(PlayerDataStruct playerDataStruct)
+        internal void SetGolds(PlayerDataStruct playerDataStruct)
         {
             golds = playerDataStruct.golds;
             if (OnHaveGoldUpdate != null)
@@ -120,7 +120,7 @@ namespace Core
         /// <summary>
         /// Replaces the diamond total from the save and then notifies listeners.
         /// </summary>
-        internal void SetImportantValue2(PlayerDataStruct playerDataStruct)
+        internal void SetDiamonds(PlayerDataStruct playerDataStruct)
         {
             diamonds = playerDataStruct.diamonds;
             if (OnHaveDiamondUpdate != null)
@@ -206,12 +206,12 @@ namespace Core
         /// <summary>
         /// 根据存档初始化角色身上的装备
         /// </summary>
-        internal void InitActors(ref Hero hero, PlayerDataStruct.OnActorsBody.Actor ators)
+        internal void InitActors(ref Hero hero, PlayerDataStruct.OnActorsBody.Actor actorData)
         {
-            Item_Star[] weaponStars = Item_Star.ChangeStarsToStarGrooves(ators.weapon.stars);
-            Item_Equip weapon = new Item_Equip(ators.weapon.id, ators.weapon.canUseSkillsIndex, ators.weapon.skillLevels, weaponStars);
-            Item_Star[] clothStars = Item_Star.ChangeStarsToStarGrooves(ators.cloth.stars);
-            Item_Equip cloth = new Item_Equip(ators.cloth.id, ators.cloth.canUseSkillsIndex, ators.cloth.skillLevels, clothStars);
+            Item_Star[] weaponStars = Item_Star.ChangeStarsToStarGrooves(actorData.weapon.stars);
+            Item_Equip weapon = new Item_Equip(actorData.weapon.id, actorData.weapon.canUseSkillsIndex, actorData.weapon.skillLevels, weaponStars);
+            Item_Star[] clothStars = Item_Star.ChangeStarsToStarGrooves(actorData.cloth.stars);
+            Item_Equip cloth = new Item_Equip(actorData.cloth.id, actorData.cloth.canUseSkillsIndex, actorData.cloth.skillLevels, clothStars);
             hero.SetEquipsAndSkills(weapon, cloth);
         }
 
@@ -341,29 +341,29 @@ namespace Core
         /// <summary>
         /// 锻造升级装备
         /// </summary>
-        internal static Item_Equip GetAUpgradeEquip(Item_Equip originalEquiip)
+        internal static Item_Equip GetAUpgradeEquip(Item_Equip originalEquip)
         {
             Item_Equip newEquip = null;
-            if(originalEquiip.ColorQuality < 4)
+            if(originalEquip.ColorQuality < 4)
             {
-                string nextEquipId = originalEquiip.Id.Substring(0,4) +(int.Parse(originalEquiip.Id.Substring(4,1)) + 1);
-                Item_Star[] starGrooves = new Item_Star[originalEquiip.StarGrooves.Length + 1];
-                for (int i = 0; i < originalEquiip.StarGrooves.Length; i++)
+                string nextEquipId = originalEquip.Id.Substring(0,4) +(int.Parse(originalEquip.Id.Substring(4,1)) + 1);
+                Item_Star[] starGrooves = new Item_Star[originalEquip.StarGrooves.Length + 1];
+                for (int i = 0; i < originalEquip.StarGrooves.Length; i++)
                 {
-                    if (originalEquiip.StarGrooves[i] != null)
+                    if (originalEquip.StarGrooves[i] != null)
                     {
-                        starGrooves[i] = originalEquiip.StarGrooves[i];
+                        starGrooves[i] = originalEquip.StarGrooves[i];
                     }
                 }
                 newEquip = new Item_Equip(nextEquipId, null, null, starGrooves);
                 // Starts from the old skill positions and levels; the evolution row is quality
                 // plus 6.
-                int[] newCanUseSkillsIndex = originalEquiip.CanUseSkillsIndex;
+                int[] newCanUseSkillsIndex = originalEquip.CanUseSkillsIndex;
                 int[] skillLevels = new int[2];
-                skillLevels[0] = originalEquiip.HasSkill(0) ? originalEquiip.skillsInEquip[0].Level : 0;
-                skillLevels[1] = originalEquiip.HasSkill(1) ? originalEquiip.skillsInEquip[1].Level : 0;
-                string skillLevelStr = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquiip.ColorQuality + 6, 2);
-                string skillLevelStr1 = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquiip.ColorQuality + 6, 3);
+                skillLevels[0] = originalEquip.HasSkill(0) ? originalEquip.skillsInEquip[0].Level : 0;
+                skillLevels[1] = originalEquip.HasSkill(1) ? originalEquip.skillsInEquip[1].Level : 0;
+                string skillLevelStr = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 2);
+                string skillLevelStr1 = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 3);
                 bool hasThirdSkill = !string.IsNullOrEmpty(skillLevelStr);
                 bool hasFourthSkill = !string.IsNullOrEmpty(skillLevelStr1);
 
@@ -371,10 +371,10 @@ namespace Core
                 // level already there; a skill at the other position is kept.
                 if (hasThirdSkill && !hasFourthSkill)
                 {
-                    int newSkillLevel = GetSkillLevel(originalEquiip.ColorQuality + 6, 2);
+                    int newSkillLevel = GetSkillLevel(originalEquip.ColorQuality + 6, 2);
                     if (Random.Range(0, 100) < 50)
                     {
-                        newCanUseSkillsIndex = originalEquiip.HasSkill(1) ? new int[2] { 0, 1 } : new int[1] { 0 };
+                        newCanUseSkillsIndex = originalEquip.HasSkill(1) ? new int[2] { 0, 1 } : new int[1] { 0 };
                         if (newSkillLevel > skillLevels[0])
                         {
                             skillLevels[0] = newSkillLevel;
@@ -382,7 +382,7 @@ namespace Core
                     }
                     else
                     {
-                        newCanUseSkillsIndex = originalEquiip.HasSkill(0) ? new int[2] { 0, 1 } : new int[1] { 1 };
+                        newCanUseSkillsIndex = originalEquip.HasSkill(0) ? new int[2] { 0, 1 } : new int[1] { 1 };
                         if (newSkillLevel > skillLevels[1])
                         {
                             skillLevels[1] = newSkillLevel;
@@ -392,8 +392,8 @@ namespace Core
                 else if (!hasThirdSkill && hasFourthSkill)
                 {
                     newCanUseSkillsIndex = new int[2] { 0, 1 };
-                    int newSkillLevel = GetSkillLevel(originalEquiip.ColorQuality + 6, 3);
-                    if (!originalEquiip.HasSkill(0))
+                    int newSkillLevel = GetSkillLevel(originalEquip.ColorQuality + 6, 3);
+                    if (!originalEquip.HasSkill(0))
                     {
                         if (newSkillLevel > skillLevels[0])
                         {
@@ -416,7 +416,7 @@ namespace Core
                     {
                         if (skillLevels[newCanUseSkillsIndex[i]] == 2)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquiip.ColorQuality + 6, 4);
+                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 4);
                             if (!string.IsNullOrEmpty(price))
                             {
                                 int probability = int.Parse(price);
@@ -428,7 +428,7 @@ namespace Core
                         }
                         else if (skillLevels[newCanUseSkillsIndex[i]] == 3)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquiip.ColorQuality + 6, 5);
+                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 5);
                             if (!string.IsNullOrEmpty(price))
                             {
                                 int probability = int.Parse(price);
@@ -440,7 +440,7 @@ namespace Core
                         }
                         else if (skillLevels[newCanUseSkillsIndex[i]] == 4)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquiip.ColorQuality + 6, 6);
+                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 6);
                             if (!string.IsNullOrEmpty(price))
                             {
                                 int probability = int.Parse(price);
@@ -526,7 +526,7 @@ namespace Core
         {
             if(allSuitsCsv[index] == null)
             {
-                allSuitsCsv[index] = Global.Self.GameConfig.ReadEquipSuiConfig(index);
+                allSuitsCsv[index] = Global.Self.GameConfig.ReadEquipSuitConfig(index);
             }
             return allSuitsCsv[index];
         }
@@ -678,14 +678,14 @@ namespace Core
             /// </summary>
             int IComparer<Item_Equip>.Compare(Item_Equip equip1, Item_Equip equip2)
             {
-                string prefession1 = equip1.Id.Substring(1, 1);
-                string prefession2 = equip2.Id.Substring(1, 1);
+                string profession1 = equip1.Id.Substring(1, 1);
+                string profession2 = equip2.Id.Substring(1, 1);
                 int weightOne = 0;
                 int weightTwo = 0;
 
                 if (profession == Actor.Profession.Warrior)
                 {
-                    if (prefession1.Equals("4") || prefession1.Equals("1"))
+                    if (profession1.Equals("4") || profession1.Equals("1"))
                     {
                         weightOne = 0;
                     }
@@ -693,7 +693,7 @@ namespace Core
                     {
                         weightOne = 1;
                     }
-                    if (prefession2.Equals("4") || prefession2.Equals("1"))
+                    if (profession2.Equals("4") || profession2.Equals("1"))
                     {
                         weightTwo = 0;
                     }
@@ -704,7 +704,7 @@ namespace Core
                 }
                 else if (profession == Actor.Profession.Asassin)
                 {
-                    if (prefession1.Equals("5") || prefession1.Equals("2"))
+                    if (profession1.Equals("5") || profession1.Equals("2"))
                     {
                         weightOne = 0;
                     }
@@ -712,7 +712,7 @@ namespace Core
                     {
                         weightOne = 1;
                     }
-                    if (prefession2.Equals("5") || prefession2.Equals("2"))
+                    if (profession2.Equals("5") || profession2.Equals("2"))
                     {
                         weightTwo = 0;
                     }
@@ -723,7 +723,7 @@ namespace Core
                 }
                 else if (profession == Actor.Profession.Priest)
                 {
-                    if (prefession1.Equals("6") || prefession1.Equals("3"))
+                    if (profession1.Equals("6") || profession1.Equals("3"))
                     {
                         weightOne = 0;
                     }
@@ -731,7 +731,7 @@ namespace Core
                     {
                         weightOne = 1;
                     }
-                    if (prefession2.Equals("6") || prefession2.Equals("3"))
+                    if (profession2.Equals("6") || profession2.Equals("3"))
                     {
                         weightTwo = 0;
                     }

@@ -244,7 +244,7 @@ namespace Core
         /// <summary>
         /// Unknown profession codes fall back to Warrior.
         /// </summary>
-        private Actor.Profession GetpProfessionBEquipId(string equipId)
+        private Actor.Profession GetProfessionByEquipId(string equipId)
         {
             Actor.Profession result = Actor.Profession.Warrior;
             string professionCode = equipId.Substring(1, 1);
@@ -308,7 +308,7 @@ namespace Core
         /// </summary>
         internal Item_Equip(string id, int[] canUseSkillIndex, int[] skillLevels, Item_Star[] starGrooves)
         {
-            profession = GetpProfessionBEquipId(id);
+            profession = GetProfessionByEquipId(id);
             taozhuangCsvData = Global.Self.ItemManager.GetCsvByEquipId(id);
             this.id = id;
             colorQuality = int.Parse(taozhuangCsvData.GetDataByID(id, equipColor_col));

@@ -60,8 +60,8 @@ namespace Core
         /// <summary>
         /// Badge cost of a crystal by color index; color 0 costs nothing.
         /// </summary>
-        int[] crystalPricees = new int[5] { 0, 10, 25, 100, 500 };//购买高级结晶时的花费
-        public int[] CrystalPricees{get { return crystalPricees; }}
+        int[] crystalPrices = new int[5] { 0, 10, 25, 100, 500 };//购买高级结晶时的花费
+        public int[] CrystalPrices{get { return crystalPrices; }}
 
         int endlessLevelScore;
         public int EndlessLevelScore { get { return endlessLevelScore; } }
@@ -104,7 +104,7 @@ namespace Core
         {
             badges = count;
         }
-        internal void SetCryatal(int[] crystals)
+        internal void SetCrystals(int[] crystals)
         {
             this.crystals = crystals;
         }
@@ -169,7 +169,7 @@ namespace Core
         internal void BuyCrystal(int targetCrystalColor)
         {
             // No balance check here, so badges can go below zero.
-            badges -= CrystalPricees[targetCrystalColor];
+            badges -= CrystalPrices[targetCrystalColor];
         }
         /// <summary>
         /// Keeps only the best endless score.

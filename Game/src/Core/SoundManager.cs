@@ -34,11 +34,11 @@ namespace Core
         {
             bPlayerManager.PlayMusic("Sounds/8102",true);
         }
-        internal void PlayerWinMusic()
+        internal void PlayWinMusic()
         {
             bPlayerManager.PlayMusic("Sounds/8103",false);
         }
-        internal void PlayerLoseMusic()
+        internal void PlayLoseMusic()
         {
             bPlayerManager.PlayMusic("Sounds/8104", false);
         }

@@ -17,7 +17,7 @@ namespace Core
         internal class Lucky
         {
             //幸运钻石 有各种概率获得
-            internal int[] radios = new int[4];
+            internal int[] ratios = new int[4];
             internal string[] equipsArr1;
             internal string[] equipsArr2;
             internal int pay;
@@ -29,15 +29,15 @@ namespace Core
             internal void SetContent(CsvData starLuckyConfig, int row1, int row2, int row3, int row4, int col)
             {
                 pay = int.Parse(starLuckyConfig.GetDataByIndex(1, col));
-                radios[0] = int.Parse(starLuckyConfig.GetDataByIndex(row1, col));
-                radios[1] = int.Parse(starLuckyConfig.GetDataByIndex(row2, col));
+                ratios[0] = int.Parse(starLuckyConfig.GetDataByIndex(row1, col));
+                ratios[1] = int.Parse(starLuckyConfig.GetDataByIndex(row2, col));
 
                 string[] contentArr = starLuckyConfig.GetDataByIndex(row3, col).Trim().Split('|');
-                radios[2] = int.Parse(contentArr[0]);
+                ratios[2] = int.Parse(contentArr[0]);
                 equipsArr1 = contentArr[1].Split('/');
 
                 contentArr = starLuckyConfig.GetDataByIndex(row4, col).Trim().Split('|');
-                radios[3] = int.Parse(contentArr[0]);
+                ratios[3] = int.Parse(contentArr[0]);
                 equipsArr2 = contentArr[1].Split('/');
             }
         }
@@ -62,10 +62,10 @@ namespace Core
 
             // The last equipment chance is doubled after loading, so a table value of 30 becomes
             // 60 percent.
-            luckyBoxes[0].radios[3] *= 2;
-            luckyBoxes[1].radios[3] *= 2;
-            luckyBoxes[2].radios[3] *= 2;
-            luckyBoxes[3].radios[3] *= 2;
+            luckyBoxes[0].ratios[3] *= 2;
+            luckyBoxes[1].ratios[3] *= 2;
+            luckyBoxes[2].ratios[3] *= 2;
+            luckyBoxes[3].ratios[3] *= 2;
         }
 
         internal Lucky[] LuckyBoxes
@@ -110,24 +110,24 @@ namespace Core
 
             Item[] result = new Item[4];
             // Range(0,100) gives 0..99, so a ratio of 100 always hits and 0 never does.
-            result[0] = UnityEngine.Random.Range(0,100) < LuckyBoxes[index].radios[0] ? new Item_Star(index):null;
+            result[0] = UnityEngine.Random.Range(0,100) < LuckyBoxes[index].ratios[0] ? new Item_Star(index):null;
             if(result[0] != null)
                 Global.Self.ItemManager.Stars[result[0].ColorQuality]++;
 
             // The second star is one quality above the box index, so box 3 asks for Item_Star(4).
-            result[1] = UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].radios[1] ? new Item_Star(index+1) : null;
+            result[1] = UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].ratios[1] ? new Item_Star(index+1) : null;
             if (result[1] != null)
                 Global.Self.ItemManager.Stars[result[1].ColorQuality]++;
 
 
-            if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].radios[2])
+            if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].ratios[2])
             {
                 string typeStr = LuckyBoxes[index].equipsArr1[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr1.Length)];
                 result[2] = ItemManager.GetALuckyEquip(typeStr);
                 Global.Self.ItemManager.PutEquipInPackageAtFirstNullIndex(result[2] as Item_Equip);
             }
 
-            if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].radios[3])
+            if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].ratios[3])
             {
 
                 string typeStr = LuckyBoxes[index].equipsArr2[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr2.Length)];

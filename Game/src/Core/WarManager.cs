@@ -142,7 +142,7 @@ namespace Core
 		/// <summary>
 		/// 刷新英雄怒气值的委托类型
 		/// </summary>
-		internal delegate void RefreshHeroRageDelegate(bool playerSound);
+		internal delegate void RefreshHeroRageDelegate(bool playSound);
 
 		/// <summary>
 		/// 刷新英雄怒气值

@@ -47,7 +47,7 @@ namespace Data
 		/// <summary>
 		/// Suit table i: 0 to 2 the suits 51 to 53, 3 to 14 the suits of maps 01 to 12.
 		/// </summary>
-		internal CsvData ReadEquipSuiConfig(int i) { return Read("Suit" + suitCodes[i]); }
+		internal CsvData ReadEquipSuitConfig(int i) { return Read("Suit" + suitCodes[i]); }
 
 		internal CsvData ReadForgeConfig() { return Read("Forge"); }
 

@@ -94,8 +94,8 @@ namespace DataPlayer
 		/// </summary>
 		private void InitToGame()
 		{
-			Global.Self.ItemManager.SetImportantValue1(playerDataStruct);
-			Global.Self.ItemManager.SetImportantValue2(playerDataStruct);
+			Global.Self.ItemManager.SetGolds(playerDataStruct);
+			Global.Self.ItemManager.SetDiamonds(playerDataStruct);
 			Global.Self.ItemManager.SetStars(playerDataStruct);
 			Global.Self.ItemManager.InitActors(ref Global.Self.warrior, playerDataStruct.onActorsBody.warrior);
 			Global.Self.ItemManager.InitActors(ref Global.Self.assasin, playerDataStruct.onActorsBody.assasin);
@@ -131,7 +131,7 @@ namespace DataPlayer
 				
 				Map map = new Map(levels, baseInfo, Global.Self.ItemManager.GetCsvData(i + 3));
 				map.SetBadges(playerDataStruct.maps[i].badges);
-				map.SetCryatal(playerDataStruct.maps[i].crystals);
+				map.SetCrystals(playerDataStruct.maps[i].crystals);
 				map.SetEndlessLevelScore(playerDataStruct.maps[i].endlessLevelScore);
 
                 // The first map is always forced open, so a save can never lock it.

@@ -44,10 +44,10 @@ namespace UI
 			text2.text = string.Empty + panelEquip.currHero.currWeapon.Crit + "%";
 			text3.text = string.Empty + panelEquip.currHero.currCloth.HP;
 			text4.text = string.Empty + panelEquip.currHero.currCloth.Def + "%";
-            btnSkill1.SetContent(panelEquip.currHero.GetSkills(0));
-            btnSkill2.SetContent(panelEquip.currHero.GetSkills(1));
-            btnSkill3.SetContent(panelEquip.currHero.GetSkills(2));
-            btnSkill4.SetContent(panelEquip.currHero.GetSkills(3));
+            btnSkill1.SetContent(panelEquip.currHero.GetSkill(0));
+            btnSkill2.SetContent(panelEquip.currHero.GetSkill(1));
+            btnSkill3.SetContent(panelEquip.currHero.GetSkill(2));
+            btnSkill4.SetContent(panelEquip.currHero.GetSkill(3));
 
             starIcon1.SetContent(panelEquip.currHero.currWeapon );
             starIcon2.SetContent(panelEquip.currHero.currCloth );
@@ -120,19 +120,19 @@ namespace UI
 
         public void Skill1Cli()
         {
-            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkills(0));
+            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkill(0));
         }
         public void Skill2Cli()
         {
-            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkills(1));
+            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkill(1));
         }
         public void Skill3Cli()
         {
-            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkills(2));
+            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkill(2));
         }
         public void Skill4Cli()
         {
-            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkills(3));
+            panelEquip.ShowSkillInfo(panelEquip.currHero.GetSkill(3));
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace UI
                 crystalIcons[i].sprite = (Sprite)Resources.Load(UISpritePath.MapIcons.icons[Core.Global.Self.LevelManager.CurrMapIndex], typeof(Sprite));
                 badgeIcons[i].sprite = (Sprite)Resources.Load(UISpritePath.MapIcons.badgeIcons[Core.Global.Self.LevelManager.CurrMapIndex], typeof(Sprite));
                 // Prices are read from slots 1 to 4, so card i shows the price for crystal i + 1.
-                texts[i].text = "" + Core.Global.Self.LevelManager.CurrMap.CrystalPricees[i + 1];
+                texts[i].text = "" + Core.Global.Self.LevelManager.CurrMap.CrystalPrices[i + 1];
             }
         }
 
@@ -30,7 +30,7 @@ namespace UI
         {
             // Not enough badges only shakes the badge counter and plays the error sound; nothing
             // is spent and nothing is saved.
-            if (Core.Global.Self.LevelManager.CurrMap.Badges < Core.Global.Self.LevelManager.CurrMap.CrystalPricees[index])
+            if (Core.Global.Self.LevelManager.CurrMap.Badges < Core.Global.Self.LevelManager.CurrMap.CrystalPrices[index])
             {
                 // 如果徽章不够
                 BTool.BTools.Shake(SceneLevel.self.panelHonorHut.badgeCountText.transform.parent, 5, 0.5f);
@@ -45,7 +45,7 @@ namespace UI
                 Core.Global.Self.LevelManager.CurrMap.Crystals[index]+=1;
                 // 产生飘字
                 RemindFly.ShowNewRemind(RemindFly.RemindFlyType.Crystal, index, "+" + 1);
-                SceneLevel.self.panelHonorHut.RefreshBedgeCount();
+                SceneLevel.self.panelHonorHut.RefreshBadgeCount();
                 SceneLevel.self.panelHonorHut.RefreshCrystal();
                 Core.Global.Self.SavePlayerData();
                 Core.SoundManager.Self.StarInlay_StarUpgrade_EquipUpgrade();

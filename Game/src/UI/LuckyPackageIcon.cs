@@ -10,12 +10,12 @@ namespace UI
     {
         public UnityEngine.UI.Text text;
 
-        Vector3 defualtScale;
+        Vector3 defaultScale;
         void Awake()
         {
             // The parent's scale is stored at Awake so the pulse animation always returns to this
             // scale.
-            defualtScale = text.transform.parent.localScale;
+            defaultScale = text.transform.parent.localScale;
         }
         internal void Refresh(bool bigAnim)
         {
@@ -58,7 +58,7 @@ namespace UI
                 }
                 if (bigAnim)
                 {
-                    BTool.BTools.Scale(text.transform.parent, defualtScale * 2, 0.1F, BigEnd);
+                    BTool.BTools.Scale(text.transform.parent, defaultScale * 2, 0.1F, BigEnd);
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace UI
         void BigEnd()
         {
             // Passing BigEnd as its own callback starts the shrink again each time it finishes.
-            BTool.BTools.Scale(text.transform.parent, defualtScale, 0.1F, BigEnd);
+            BTool.BTools.Scale(text.transform.parent, defaultScale, 0.1F, BigEnd);
         }
 
         public void SelfCli() 

@@ -24,12 +24,12 @@ namespace UI
 
         internal void Init(StarLuckyManager.Lucky starLucky)
         {
-            texts[0].text = starLucky.radios[0] + "%";
-            texts[1].text = starLucky.radios[1] + "%";
-            texts[2].text = starLucky.radios[2] + "%";
-            // The fourth odds value is halved before it is shown, using integer division if radios
+            texts[0].text = starLucky.ratios[0] + "%";
+            texts[1].text = starLucky.ratios[1] + "%";
+            texts[2].text = starLucky.ratios[2] + "%";
+            // The fourth odds value is halved before it is shown, using integer division if ratios
             // holds integers; for example, 15 would be shown as "7%".
-            texts[3].text = starLucky.radios[3] / 2 + "%";
+            texts[3].text = starLucky.ratios[3] / 2 + "%";
 
             btnText.text = starLucky.pay + "";
 

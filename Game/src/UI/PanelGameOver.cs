@@ -31,9 +31,9 @@ namespace UI
 
         private bool isWin;
 
-        private TestScaleAnim goldTextAnim;
-        private TestScaleAnim badgeTextAnim;
-        private TestScaleAnim starTextAnim;
+        private TextScaleAnim goldTextAnim;
+        private TextScaleAnim badgeTextAnim;
+        private TextScaleAnim starTextAnim;
 
         void Start()
         {
@@ -56,9 +56,9 @@ namespace UI
             textBadge.color = Color.white;
             textStar.color = Color.white;
 
-            goldTextAnim = new TestScaleAnim(textGold, TextType.Gold);
-            badgeTextAnim = new TestScaleAnim(textBadge, TextType.Badge);
-            starTextAnim = new TestScaleAnim(textStar, TextType.Star);
+            goldTextAnim = new TextScaleAnim(textGold, TextType.Gold);
+            badgeTextAnim = new TextScaleAnim(textBadge, TextType.Badge);
+            starTextAnim = new TextScaleAnim(textStar, TextType.Star);
 
             badgeIcon.sprite = Resources.Load(UISpritePath.MapIcons.badgeIcons[Global.Self.LevelManager.CurrMapIndex], typeof(Sprite)) as Sprite;
 
@@ -68,7 +68,7 @@ namespace UI
             // after the scene.
             gameObject.SetActive(false);
 
-            currTestScaleAnim = 0;
+            currTextScaleAnim = 0;
         }
 
         void SetItems()
@@ -221,7 +221,7 @@ namespace UI
             {
                 titleLost.enabled = true;
                 BTool.BTools.Move(titleLost.transform, new Vector3(0, 267, 0), 1f, false, BTool.BTween.EaseType.BounceEaseOut, new BTool.BTween.EndHandler(TitleInEnd));
-                SoundManager.Self.PlayerLoseMusic();
+                SoundManager.Self.PlayLoseMusic();
 
             }
         }
@@ -230,33 +230,33 @@ namespace UI
         {
             if (isWin)
             {
-                SoundManager.Self.PlayerWinMusic();
+                SoundManager.Self.PlayWinMusic();
             }
 
             // Starts the count-up chain: 1 is gold, 2 is badges, 3 is stars, and anything higher
             // stops it.
-            currTestScaleAnim = 1;
+            currTextScaleAnim = 1;
         }
 
         /// <summary>
         /// Static so each nested anim can move to the next stage; this means only one panel's
         /// sequence can run at a time.
         /// </summary>
-        private static int currTestScaleAnim;
+        private static int currTextScaleAnim;
 
         private int pageCount;
 
         private void Update()
         {
-            if (currTestScaleAnim == 1)
+            if (currTextScaleAnim == 1)
             {
                 goldTextAnim.Update();
             }
-            else if (currTestScaleAnim == 2)
+            else if (currTextScaleAnim == 2)
             {
                 badgeTextAnim.Update();
             }
-            else if (currTestScaleAnim == 3)
+            else if (currTextScaleAnim == 3)
             {
                 starTextAnim.Update();
             }
@@ -273,7 +273,7 @@ namespace UI
         /// Counts a text up to its battle total, then plays a pop effect and hands over to the next
         /// stage.
         /// </summary>
-        private class TestScaleAnim
+        private class TextScaleAnim
         {
             private Text text;
 
@@ -282,7 +282,7 @@ namespace UI
 
             private TextType textType;
 
-            public TestScaleAnim(Text text, TextType textType)
+            public TextScaleAnim(Text text, TextType textType)
             {
                 this.text = text;
                 this.textType = textType;
@@ -354,34 +354,34 @@ namespace UI
                         {
 
                             //放个文字放大+淡出的动画
-                            newTestGo = GameObject.Instantiate(text.gameObject) as GameObject;
-                            newTestGo.transform.SetParent(text.transform.parent);
-                            newTestGo.transform.localPosition = text.transform.localPosition;
-                            newTestGo.transform.localScale = text.transform.localScale;
+                            newTextGo = GameObject.Instantiate(text.gameObject) as GameObject;
+                            newTextGo.transform.SetParent(text.transform.parent);
+                            newTextGo.transform.localPosition = text.transform.localPosition;
+                            newTextGo.transform.localScale = text.transform.localScale;
 
-                            BTool.BTools.Scale(newTestGo.transform, text.transform.localScale * 3, 0.7f);
-                            BTool.BTools.Alpha(newTestGo.transform, 0, 0.7f, new BTool.BTween.EndHandler(ScaleEnd));
+                            BTool.BTools.Scale(newTextGo.transform, text.transform.localScale * 3, 0.7f);
+                            BTool.BTools.Alpha(newTextGo.transform, 0, 0.7f, new BTool.BTween.EndHandler(ScaleEnd));
 
-                            currTestScaleAnim++;
+                            currTextScaleAnim++;
                         }
 
 
                     }
                     else
                     {
-                        currTestScaleAnim++;
+                        currTextScaleAnim++;
                     }
                 }
             }
             /// <summary>
             /// Only the latest copy is tracked; ScaleEnd destroys that one.
             /// </summary>
-            GameObject newTestGo;
+            GameObject newTextGo;
             void ScaleEnd()
             {
-                if (newTestGo)
+                if (newTextGo)
                 {
-                    Destroy(newTestGo);
+                    Destroy(newTextGo);
                 }
             }
         }

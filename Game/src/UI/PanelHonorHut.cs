@@ -66,7 +66,7 @@ namespace UI
             InitEquipIds();
             badgeCountIcon.sprite = (Sprite)Resources.Load (UISpritePath.MapIcons.badgeIcons[Global.Self.LevelManager.CurrMapIndex], typeof(Sprite));
 			honorHutCards.Refresh ();
-			RefreshBedgeCount ();
+			RefreshBadgeCount ();
 			RefreshCrystal ();
 			SceneLevel.self.package.state = Package.State.Forge;
 		}
@@ -441,7 +441,7 @@ namespace UI
 			return b;
         }
 
-		internal void RefreshBedgeCount ()
+		internal void RefreshBadgeCount ()
         {
 			badgeCountText.text =  "" + Global.Self.LevelManager.CurrMap.Badges;
 		}

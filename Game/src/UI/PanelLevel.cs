@@ -192,22 +192,22 @@ namespace UI
 			{
 				// The level's config row is i + 1, column 4. Its first letter picks the colour,
 				// and anything other than B, C or D stays green.
-				string aectorABC = Global.Self.LevelManager.LevelsConfig.GetDataByIndex (i + 1, 4);
+				string actorABC = Global.Self.LevelManager.LevelsConfig.GetDataByIndex (i + 1, 4);
 				Color color = Color.green;
-				if (aectorABC.Substring (0, 1).Equals ("B")) 
+				if (actorABC.Substring (0, 1).Equals ("B")) 
 				{
 					color = Enemy.colors [1];
 				}
-				else if (aectorABC.Substring (0, 1).Equals ("C")) 
+				else if (actorABC.Substring (0, 1).Equals ("C")) 
 				{
 					color = Enemy.colors [2];
 				}
-				else if (aectorABC.Substring (0, 1).Equals ("D")) 
+				else if (actorABC.Substring (0, 1).Equals ("D")) 
 				{
 					color = Enemy.colors [3];
 				}
 
-				string pathName = Global.Self.LevelManager.GetActorPrefabPathByABC (Global.Self.LevelManager.CurrMapIndex, aectorABC);
+				string pathName = Global.Self.LevelManager.GetActorPrefabPathByABC (Global.Self.LevelManager.CurrMapIndex, actorABC);
 				GameObject pre = Resources.Load (pathName, typeof(GameObject)) as GameObject;
 
 				SkeletonAnimation sa = pre.GetComponent<SkeletonAnimation> ();

@@ -28,7 +28,7 @@ namespace UI
 
         private bool canDrag = false;
         private bool isTouching = false;
-        private Vector3 crrTouchDelta = Vector3.zero;
+        private Vector3 currTouchDelta = Vector3.zero;
         public float dragSpeed = 1.0f;
         private float itemW = 165.0f;
         private int mapCount = 12;
@@ -106,7 +106,7 @@ namespace UI
                 float btnMapsMinX = -((mapCount * itemW) - itemW * 2.7f) + i * itemW;
                 float btnMapsMaxX = -(280) + i * itemW;
 
-                tPos.x = BScroll.ScrollUpdate(tPos.x, crrTouchDelta.x, btnMapsMinX, btnMapsMaxX, 100.0f, isTouching, 0.2f);
+                tPos.x = BScroll.ScrollUpdate(tPos.x, currTouchDelta.x, btnMapsMinX, btnMapsMaxX, 100.0f, isTouching, 0.2f);
 
                 if (tPos.x < leftX)
                 {
@@ -155,9 +155,9 @@ namespace UI
             // 减速
             if (!isTouching)
             {
-                crrTouchDelta += (Vector3.zero - crrTouchDelta) * 0.2f;
-                if (crrTouchDelta.magnitude < 0.01f)
-                    crrTouchDelta = Vector3.zero;
+                currTouchDelta += (Vector3.zero - currTouchDelta) * 0.2f;
+                if (currTouchDelta.magnitude < 0.01f)
+                    currTouchDelta = Vector3.zero;
             }
 
             // 监听拖拽事件
@@ -190,14 +190,14 @@ namespace UI
             canDrag = true;
             if (canDrag)
             {
-                crrTouchDelta = Vector3.zero;
+                currTouchDelta = Vector3.zero;
                 isTouching = true;
             }
         }
         private void OnMove()
         {
             if (canDrag)
-                crrTouchDelta = BTools.Self.GetDragDelta() * dragSpeed;
+                currTouchDelta = BTools.Self.GetDragDelta() * dragSpeed;
         }
         private void OnUp()
         {

@@ -80,7 +80,7 @@ namespace UI
         {
             // Loads the coloured frame for the current hero's skill at this index; currHero must
             // have been set by ChangeSkillIcon.
-            return (Resources.Load(currHero.GetSkills(index).GetBgSpritePath(true), typeof(Sprite)) as Sprite);
+            return (Resources.Load(currHero.GetSkill(index).GetBgSpritePath(true), typeof(Sprite)) as Sprite);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace UI
                     }
                     #endregion
                     #region 替换技能icon
-                    btns[i].btnImage.sprite = (Sprite)Resources.Load(currHero.GetSkills(i).iconPath, typeof(Sprite));
+                    btns[i].btnImage.sprite = (Sprite)Resources.Load(currHero.GetSkill(i).iconPath, typeof(Sprite));
                     #endregion
                 }
             }
@@ -162,7 +162,7 @@ namespace UI
         /// <summary>
         /// 刷新怒气条
         /// </summary>
-        internal void RefreshRage(bool playerSound)
+        internal void RefreshRage(bool playSound)
         {
             float rage = SceneWar.self.warManager.heroManager.rage;
             // Rage fills three bars of 100 each; 150 shows bar 1 full and bar 2 at 0.5, and the
@@ -232,7 +232,7 @@ namespace UI
                 }
             }
             #endregion
-            if (playerSound)
+            if (playSound)
             {
                 #region 播放满足后音效
                 effect.Play();

@@ -10,7 +10,7 @@ namespace UI
     {
         public GameObject starListItemPrefab;
 
-        StarListItem_forge[] itmes;
+        StarListItem_forge[] items;
 
         float itemOutX = -400f;
 
@@ -21,23 +21,23 @@ namespace UI
 
         private void CreateItems()
         {
-            if (itmes == null)
+            if (items == null)
             {
-                itmes = new StarListItem_forge[5];
+                items = new StarListItem_forge[5];
 
-                for (int i = 0; i < itmes.Length; ++i)
+                for (int i = 0; i < items.Length; ++i)
                 {
                     GameObject go = (GameObject)Instantiate(starListItemPrefab);
                     go.transform.SetParent(this.transform);
                     go.transform.localPosition = new Vector3(itemOutX, -40 + i * 72, 0);
                     go.transform.localScale = new Vector3(0.55f, 0.55f, 0.55f);
-                    itmes[i] = go.GetComponent<StarListItem_forge>();
-                    itmes[i].star.sprite = (Sprite)Resources.Load(UISpritePath.Star.colors[i],typeof(Sprite));
+                    items[i] = go.GetComponent<StarListItem_forge>();
+                    items[i].star.sprite = (Sprite)Resources.Load(UISpritePath.Star.colors[i],typeof(Sprite));
 
                     if (i == 0)
-                        itmes[i].btnL.gameObject.SetActive(false);
+                        items[i].btnL.gameObject.SetActive(false);
                     if (i == 4)
-                        itmes[i].btnR.gameObject.SetActive(false);
+                        items[i].btnR.gameObject.SetActive(false);
                 }
             }
         }
@@ -51,13 +51,13 @@ namespace UI
 
         IEnumerator InDelay()
         {
-            for (int i = 0; i < itmes.Length; ++i)
+            for (int i = 0; i < items.Length; ++i)
             {
-                if (itmes[i].gameObject.activeSelf)
+                if (items[i].gameObject.activeSelf)
                 {
-                    if (itmes[i].transform.localPosition.x < -10f)
+                    if (items[i].transform.localPosition.x < -10f)
                     {
-                        BTools.Move(itmes[i].transform, new Vector3(0, itmes[i].transform.localPosition.y, itmes[i].transform.localPosition.z),0.3f);
+                        BTools.Move(items[i].transform, new Vector3(0, items[i].transform.localPosition.y, items[i].transform.localPosition.z),0.3f);
 
                         yield return new WaitForSeconds(0.1f);
                     }
@@ -69,9 +69,9 @@ namespace UI
 
         internal void Out()
         {
-            for (int i = 0; i < itmes.Length; ++i)
+            for (int i = 0; i < items.Length; ++i)
             {
-                itmes[i].transform.localPosition = new Vector3(itemOutX, itmes[i].transform.localPosition.y, itmes[i].transform.localPosition.z);
+                items[i].transform.localPosition = new Vector3(itemOutX, items[i].transform.localPosition.y, items[i].transform.localPosition.z);
             }
         }
 
@@ -79,31 +79,31 @@ namespace UI
         {
             for (int i = 4; i >= 0; --i)
             {
-                itmes[i].SetContent(i, Global.Self.ItemManager.Stars[i]);
+                items[i].SetContent(i, Global.Self.ItemManager.Stars[i]);
 
-                if (itmes[i].count == 0)
+                if (items[i].count == 0)
                 {
                     if (i > 0)
                     {
                         if (i == 4)
                         {
-                            itmes[i].gameObject.SetActive(false);
-                            itmes[i].transform.localPosition = new Vector3(itemOutX, itmes[i].transform.localPosition.y, itmes[i].transform.localPosition.z);
+                            items[i].gameObject.SetActive(false);
+                            items[i].transform.localPosition = new Vector3(itemOutX, items[i].transform.localPosition.y, items[i].transform.localPosition.z);
                         }
                         else
                         {
-                            bool b = itmes[i + 1].gameObject.activeSelf;
+                            bool b = items[i + 1].gameObject.activeSelf;
 
-                            itmes[i].gameObject.SetActive(b);
+                            items[i].gameObject.SetActive(b);
 
                             if (!b)
-                                itmes[i].transform.localPosition = new Vector3(itemOutX, itmes[i].transform.localPosition.y, itmes[i].transform.localPosition.z);
+                                items[i].transform.localPosition = new Vector3(itemOutX, items[i].transform.localPosition.y, items[i].transform.localPosition.z);
                         }
                     }
                 }
                 else
                 {
-                    itmes[i].gameObject.SetActive(true);
+                    items[i].gameObject.SetActive(true);
                 }
             }
 
