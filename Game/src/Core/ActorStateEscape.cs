@@ -80,10 +80,10 @@ namespace Core
 			Actor lastActor = warManager.enemyManager.actors[0];
 			for (int i = 0; i < warManager.enemyManager.actors.Count; i++)
 			{
-				Actor actor1 = warManager.enemyManager.actors[i];
-				if (actor1.trans.localPosition.x > lastActor.trans.localPosition.x)
+				Actor other = warManager.enemyManager.actors[i];
+				if (other.trans.localPosition.x > lastActor.trans.localPosition.x)
 				{
-					lastActor = actor1;
+					lastActor = other;
 				}
 			}
 			if (lastActor == this.actor)
@@ -130,16 +130,16 @@ namespace Core
 		/// </summary>
 		protected override Actor GetLastActor()
 		{
-			Actor firstActor = warManager.heroManager.actors[0];
+			Actor lastActor = warManager.heroManager.actors[0];
 			for (int i = 0; i < warManager.heroManager.actors.Count; i++)
 			{
-				Actor actor1 = warManager.heroManager.actors[i];
-				if (actor1.trans.localPosition.x < firstActor.trans.localPosition.x)
+				Actor other = warManager.heroManager.actors[i];
+				if (other.trans.localPosition.x < lastActor.trans.localPosition.x)
 				{
-					firstActor = actor1;
+					lastActor = other;
 				}
 			}
-			return firstActor;
+			return lastActor;
 		}
 
 		#endregion

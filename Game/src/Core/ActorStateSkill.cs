@@ -517,13 +517,13 @@ namespace Core
             }
             return hurt;
         }
-        private bool SkillTypeContains(int value)
+        private bool SkillTypeContains(int type)
 
         {
             bool b = false;
             for (int i = 0; i < actor.currSkill.skillTypes.Length; i++)
             {
-                if (actor.currSkill.skillTypes[i].type == value)
+                if (actor.currSkill.skillTypes[i].type == type)
                 {
                     b = true;
                     break;

@@ -416,10 +416,10 @@ namespace Core
                     {
                         if (skillLevels[newCanUseSkillsIndex[i]] == 2)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 4);
-                            if (!string.IsNullOrEmpty(price))
+                            string upChance = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 4);
+                            if (!string.IsNullOrEmpty(upChance))
                             {
-                                int probability = int.Parse(price);
+                                int probability = int.Parse(upChance);
                                 if (Random.Range(0, 100) < probability)
                                 {
                                     skillLevels[newCanUseSkillsIndex[i]] += 1;
@@ -428,10 +428,10 @@ namespace Core
                         }
                         else if (skillLevels[newCanUseSkillsIndex[i]] == 3)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 5);
-                            if (!string.IsNullOrEmpty(price))
+                            string upChance = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 5);
+                            if (!string.IsNullOrEmpty(upChance))
                             {
-                                int probability = int.Parse(price);
+                                int probability = int.Parse(upChance);
                                 if (Random.Range(0, 100) < probability)
                                 {
                                     skillLevels[newCanUseSkillsIndex[i]] += 1;
@@ -440,10 +440,10 @@ namespace Core
                         }
                         else if (skillLevels[newCanUseSkillsIndex[i]] == 4)
                         {
-                            string price = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 6);
-                            if (!string.IsNullOrEmpty(price))
+                            string upChance = Global.Self.ItemManager.SkillEvolution.GetDataByIndex(originalEquip.ColorQuality + 6, 6);
+                            if (!string.IsNullOrEmpty(upChance))
                             {
-                                int probability = int.Parse(price);
+                                int probability = int.Parse(upChance);
                                 if (Random.Range(0, 100) < probability)
                                 {
                                     skillLevels[newCanUseSkillsIndex[i]] += 1;
@@ -796,13 +796,13 @@ namespace Core
         internal void SellEquips(List<Item_Equip> equips)
         {
             System.Collections.Hashtable returnValue = GetSellEquipCost(equips);
-            int cost0 = (int)returnValue[0];
-            int[] costStars1 = (int[])returnValue[1];
+            int allCost = (int)returnValue[0];
+            int[] returnedStars = (int[])returnValue[1];
 
-            GainSomeGold(cost0);
-            for (int i = 0; i < costStars1.Length; i++)
+            GainSomeGold(allCost);
+            for (int i = 0; i < returnedStars.Length; i++)
             {
-                Stars[i] += costStars1[i];
+                Stars[i] += returnedStars[i];
             }
             for (int i = 0; i < equips.Count; i++)
             {

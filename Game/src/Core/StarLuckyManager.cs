@@ -122,16 +122,16 @@ namespace Core
 
             if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].ratios[2])
             {
-                string typeStr = LuckyBoxes[index].equipsArr1[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr1.Length)];
-                result[2] = ItemManager.GetALuckyEquip(typeStr);
+                string equipId = LuckyBoxes[index].equipsArr1[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr1.Length)];
+                result[2] = ItemManager.GetALuckyEquip(equipId);
                 Global.Self.ItemManager.PutEquipInPackageAtFirstNullIndex(result[2] as Item_Equip);
             }
 
             if (UnityEngine.Random.Range(0, 100) < LuckyBoxes[index].ratios[3])
             {
 
-                string typeStr = LuckyBoxes[index].equipsArr2[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr2.Length)];
-                result[3] = ItemManager.GetALuckyEquip(typeStr);
+                string equipId = LuckyBoxes[index].equipsArr2[UnityEngine.Random.Range(0, LuckyBoxes[index].equipsArr2.Length)];
+                result[3] = ItemManager.GetALuckyEquip(equipId);
                 Global.Self.ItemManager.PutEquipInPackageAtFirstNullIndex(result[3] as Item_Equip);
 
             }

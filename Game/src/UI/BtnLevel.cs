@@ -221,12 +221,12 @@ namespace UI
 
                         // Preview icon of the next map, skipping one map listed in NeedRMBIndex;
                         // for example current 3 with 4 listed shows map 5.
-                        int starIndex = Global.Self.LevelManager.CurrMapIndex + 1;
-                        if (Global.Self.LevelManager.NeedRMBIndex.ContainsKey(starIndex))
+                        int nextMapIndex = Global.Self.LevelManager.CurrMapIndex + 1;
+                        if (Global.Self.LevelManager.NeedRMBIndex.ContainsKey(nextMapIndex))
                         {
-                            starIndex++;
+                            nextMapIndex++;
                         }
-                        nextMapIcon.sprite = (Sprite)Resources.Load(UISpritePath.MapIcons.icons[starIndex], typeof(Sprite));
+                        nextMapIcon.sprite = (Sprite)Resources.Load(UISpritePath.MapIcons.icons[nextMapIndex], typeof(Sprite));
                     }
                     else
                     {

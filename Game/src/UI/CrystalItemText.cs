@@ -11,9 +11,9 @@ namespace UI
         public UnityEngine.UI.Image icon;
         public UnityEngine.UI.Text text;
 
-        internal void SetContent(string iconSprite, int count)
+        internal void SetContent(string iconPath, int count)
         {
-            icon.sprite = (Sprite)Resources.Load(iconSprite, typeof(Sprite));
+            icon.sprite = (Sprite)Resources.Load(iconPath, typeof(Sprite));
             text.text = string.Empty + count;
         }
     }

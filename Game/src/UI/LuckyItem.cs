@@ -99,13 +99,13 @@ namespace UI
         /// The item enters at 0.3s, the shine at 0.3s, then a 0.3s pause and a 0.5s move. It
         /// becomes clickable after about 1.4s.
         /// </summary>
-        void StartIn(Transform item)
+        void StartIn(Transform target)
         {
             float costTime = 0.3f;
             // Each entry starts from the parent origin before moving to toPos.
             transform.localPosition = Vector3.zero;
-            item.Alpha(1, costTime, BTween.EaseType.ExpoEaseIn);
-            item.Scale(Vector3.one, costTime, BTween.EaseType.ExpoEaseIn, ShineIn);
+            target.Alpha(1, costTime, BTween.EaseType.ExpoEaseIn);
+            target.Scale(Vector3.one, costTime, BTween.EaseType.ExpoEaseIn, ShineIn);
             SoundManager.Self.OpenStarBox();
         }
 

@@ -102,9 +102,9 @@ namespace UI
 		{
 			// Entries past the bag count get null, which clears leftovers from an earlier, longer
 			// list.
-			int pageCount = Global.Self.ItemManager.AllEquipsInPackage.Count;
+			int packageEquipCount = Global.Self.ItemManager.AllEquipsInPackage.Count;
 			for (int i = 0; i < tableCount; i++) {
-				if (i < pageCount) {
+				if (i < packageEquipCount) {
 					equipBtns [i].SetContent (Global.Self.ItemManager.AllEquipsInPackage [i]);
 				} else {
 					equipBtns [i].SetContent (null);

@@ -286,12 +286,12 @@ namespace UI
 		/// <param name="equips">装备队列.赋值给btnSell的参数</param>
 		internal Hashtable ShowSellEquipDialog (int index, List<Item_Equip> equips)
 		{
-			// Key 0 of the table holds the total as int and key 1 holds the per-item prices as
-			// int[]; the casts throw if either type differs.
+			// Key 0 of the table holds the gold total as int and key 1 the returned stars per
+			// colour quality as int[]; the casts throw if either type differs.
 			Hashtable hashTable = Global.Self.ItemManager.GetSellEquipCost (equips);
 			int allCost = (int)hashTable [0];
-			int[] costSigle = (int[])hashTable [1];
-			sellEquip.SetContent (index, equips, allCost, costSigle);
+			int[] returnedStars = (int[])hashTable [1];
+			sellEquip.SetContent (index, equips, allCost, returnedStars);
 			if (!blackboard2.gameObject.activeSelf) {
 				blackboard2.gameObject.SetActive (true);
 			}

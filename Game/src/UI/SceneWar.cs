@@ -301,17 +301,17 @@ namespace UI
                 if (warManager.CurrHero.currState.type == ActorState.Type.Walk)
                 {
                     //有人正在逃跑,移动时不能换位置
-                    bool haveHero = true;
+                    bool noHeroEscaping = true;
                     // If any hero is escaping, the immediate swap is skipped entirely rather than
                     // queued.
                     for (int i = 0; i < warManager.heroManager.actors.Count; i++)
                     {
                         if (warManager.heroManager.actors[i].currState.type == ActorState.Type.Escape)
                         {
-                            haveHero = false;
+                            noHeroEscaping = false;
                         }
                     }
-                    if (haveHero)
+                    if (noHeroEscaping)
                     {
                         ChangePos();
                     }

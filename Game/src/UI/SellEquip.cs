@@ -22,17 +22,17 @@ namespace UI
 
         /// <summary>
         /// index is the package slot of a single equipment sold from its info window (0 for a
-        /// multiple sale); costSingle holds the returned stars per colour quality.
+        /// multiple sale); returnedStars holds the returned stars per colour quality.
         /// </summary>
-        internal void SetContent(int index, List<Item_Equip> equips, int allCost, int[] costSingle)
+        internal void SetContent(int index, List<Item_Equip> equips, int allCost, int[] returnedStars)
         {
             this.index = index;
             this.equips = equips;
             goldText.text = "" + allCost;
             for (int i = 0; i < starTexts.Length; i++)
             {
-                starTexts[i].text = "" + costSingle[i];
-                starTexts[i].transform.parent.gameObject.SetActive(costSingle[i] > 0);
+                starTexts[i].text = "" + returnedStars[i];
+                starTexts[i].transform.parent.gameObject.SetActive(returnedStars[i] > 0);
             }
         }
 

@@ -57,11 +57,11 @@ namespace UI
         /// <summary>
         /// 怒气回满后要点亮的按钮索引
         /// </summary>
-        int lightBtnIndex;
+        int lightBtnCount;
         /// <summary>
         /// 怒气回满后现在亮的按钮索引
         /// </summary>
-        int currLightBtnIndex = -1;
+        int currLightBtnCount = -1;
         /// <summary>
         /// 当前等待点击的技能按钮索引,没有时为-1
         /// </summary>
@@ -201,34 +201,34 @@ namespace UI
             {
                 // Refreshes only when the count changes, since RefreshBgs reloads sprites for all
                 // four buttons.
-                if (currLightBtnIndex != 1)
+                if (currLightBtnCount != 1)
                 {
-                    currLightBtnIndex = 1;
-                    RefreshBgs(currLightBtnIndex);
+                    currLightBtnCount = 1;
+                    RefreshBgs(currLightBtnCount);
                 }
             }
             else if (SceneWar.self.warManager.heroManager.rage < 60)
             {
-                if (currLightBtnIndex != 2)
+                if (currLightBtnCount != 2)
                 {
-                    currLightBtnIndex = 2;
-                    RefreshBgs(currLightBtnIndex);
+                    currLightBtnCount = 2;
+                    RefreshBgs(currLightBtnCount);
                 }
             }
             else if (SceneWar.self.warManager.heroManager.rage < 90)
             {
-                if (currLightBtnIndex != 3)
+                if (currLightBtnCount != 3)
                 {
-                    currLightBtnIndex = 3;
-                    RefreshBgs(currLightBtnIndex);
+                    currLightBtnCount = 3;
+                    RefreshBgs(currLightBtnCount);
                 }
             }
             else
             {
-                if (currLightBtnIndex != 4)
+                if (currLightBtnCount != 4)
                 {
-                    currLightBtnIndex = 4;
-                    RefreshBgs(currLightBtnIndex);
+                    currLightBtnCount = 4;
+                    RefreshBgs(currLightBtnCount);
                 }
             }
             #endregion
@@ -242,14 +242,14 @@ namespace UI
         /// <summary>
         /// 刷新技能们的颜色
         /// </summary>
-        /// <param name="lightBtnIndex"></param>
-        private void RefreshBgs(int lightBtnIndex)
+        /// <param name="lightBtnCount"></param>
+        private void RefreshBgs(int lightBtnCount)
         {
-            this.lightBtnIndex = lightBtnIndex;
+            this.lightBtnCount = lightBtnCount;
             for (int i = 0; i < 4; i++)
             {
-                // lightBtnIndex is a count, so a value of 2 lights buttons 0 and 1.
-                if (i <= lightBtnIndex - 1)
+                // A count of 2 lights buttons 0 and 1.
+                if (i <= lightBtnCount - 1)
                 {
                     #region 怒气满足了这个技能，技能按钮点亮
                     btns[i].bg.sprite = GetColorBg(i);
@@ -286,7 +286,7 @@ namespace UI
                 btns[i].btn.enabled = false;
                 // The chosen button keeps its colour; other lit buttons are dimmed but, like all
                 // buttons, can no longer be clicked.
-                if (i != index && i <= lightBtnIndex - 1)
+                if (i != index && i <= lightBtnCount - 1)
                 {
                     btns[i].bg.color = graySliderBar;
                 }
@@ -314,7 +314,7 @@ namespace UI
                 }
                 // Re-enables only the buttons the current rage allows instead of enabling all of
                 // them.
-                RefreshBgs(lightBtnIndex);
+                RefreshBgs(lightBtnCount);
             }
         }
         #region 技能按钮点击事件
@@ -329,7 +329,7 @@ namespace UI
             {
                 btns[i].bg.color = Color.white;
             }
-            RefreshBgs(lightBtnIndex);
+            RefreshBgs(lightBtnCount);
             // Resets the spin first so the clone below starts upright.
             btns[currWaitBtnIndex].bg.transform.localEulerAngles = Vector3.zero;
             #region 播点击技能图片变大消失

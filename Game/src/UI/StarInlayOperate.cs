@@ -29,20 +29,20 @@ namespace UI
                 iconTop.sprite = (Sprite)Resources.Load(UISpritePath.EquipPropertiesIcons.atk, typeof(Sprite));
                 iconBottom.sprite = (Sprite)Resources.Load(UISpritePath.EquipPropertiesIcons.crit, typeof(Sprite));
 
-                Core.Item_Equip e = SceneMain.self.panelStarInlay.currEquip;
+                Core.Item_Equip equip = SceneMain.self.panelStarInlay.currEquip;
 
-                textTop.text = e.AtkOriginal + "<color=#00ff00>+" + (e.Atk - e.AtkOriginal) + "</color>";
-                textBottom.text = e.CritOriginal + " %";
+                textTop.text = equip.AtkOriginal + "<color=#00ff00>+" + (equip.Atk - equip.AtkOriginal) + "</color>";
+                textBottom.text = equip.CritOriginal + " %";
             }
             else if (SceneMain.self.panelStarInlay.currEquip.type == Core.Item_Equip.Type.Cloth)
             {
                 iconTop.sprite = (Sprite)Resources.Load(UISpritePath.EquipPropertiesIcons.hp, typeof(Sprite));
                 iconBottom.sprite = (Sprite)Resources.Load(UISpritePath.EquipPropertiesIcons.def, typeof(Sprite));
 
-                Core.Item_Equip e = SceneMain.self.panelStarInlay.currEquip;
+                Core.Item_Equip equip = SceneMain.self.panelStarInlay.currEquip;
 
-                textTop.text = e.HPOriginal + "<color=#00ff00>+" + (e.HP - e.HPOriginal) + "</color>";
-                textBottom.text = e.DefOriginal + " %";
+                textTop.text = equip.HPOriginal + "<color=#00ff00>+" + (equip.HP - equip.HPOriginal) + "</color>";
+                textBottom.text = equip.DefOriginal + " %";
             }
 
             if(SceneMain.self.panelStarInlay.StarIsEmpty())
@@ -76,37 +76,37 @@ namespace UI
 
         public void BtnReduceCli()
         {
-            int tempcolorQuality = 0;
+            int lastColorQuality = 0;
 
             for(int i = 0; i < SceneMain.self.panelStarInlay.currEquip.StarGrooves.Length; ++i)
             {
                 if (SceneMain.self.panelStarInlay.currEquip.StarGrooves[i] != null)
                 {
-                    tempcolorQuality = SceneMain.self.panelStarInlay.currEquip.StarGrooves[i].ColorQuality;
+                    lastColorQuality = SceneMain.self.panelStarInlay.currEquip.StarGrooves[i].ColorQuality;
                 }
             }
 
             if (!SceneMain.self.panelStarInlay.StarIsEmpty())
             {
-                int currIndex = 0;
+                int lastStarIndex = 0;
 
                 for (int i = 0; i < SceneMain.self.panelStarInlay.currEquip.StarGrooves.Length; ++i)
                 {
                     if (SceneMain.self.panelStarInlay.currEquip.StarGrooves[i] != null)
                     {
-                        currIndex = i;
+                        lastStarIndex = i;
                     }
                 }
 
-                SceneMain.self.panelStarInlay.currEquip.StarGrooves[currIndex] = null;
+                SceneMain.self.panelStarInlay.currEquip.StarGrooves[lastStarIndex] = null;
 
-                Core.Global.Self.ItemManager.Stars[tempcolorQuality] += 1;
+                Core.Global.Self.ItemManager.Stars[lastColorQuality] += 1;
 
                 SceneMain.self.panelStarInlay.RefreshInlayOperate();
 
                 SceneMain.self.panelEquip.package.Init();
 
-                SceneMain.self.panelStarInlay.starListItem_inlays[tempcolorQuality].StartAnimAndRefresh();
+                SceneMain.self.panelStarInlay.starListItem_inlays[lastColorQuality].StartAnimAndRefresh();
 
                 Core.Global.Self.SavePlayerData();
 
@@ -118,20 +118,20 @@ namespace UI
         {
             if (!SceneMain.self.panelStarInlay.StarIsFull())
             {
-                int currIndex = 0;
+                int selectedColorQuality = 0;
 
                 for(int i=0; i < SceneMain.self.panelStarInlay.starListItem_inlays.Length; ++i)
                 {
                     if(SceneMain.self.panelStarInlay.starListItem_inlays[i].gou.enabled)
                     {
-                        currIndex = i;
+                        selectedColorQuality = i;
                         break;
                     }
                 }
 
-                if (Core.Global.Self.ItemManager.Stars[currIndex] > 0)
+                if (Core.Global.Self.ItemManager.Stars[selectedColorQuality] > 0)
                 {
-                    Core.Global.Self.ItemManager.Stars[currIndex] -= 1;
+                    Core.Global.Self.ItemManager.Stars[selectedColorQuality] -= 1;
 
                     int emptyIndex = 0;
 
@@ -144,17 +144,17 @@ namespace UI
                         }
                     }
 
-                    SceneMain.self.panelStarInlay.currEquip.StarGrooves[emptyIndex] = new Core.Item_Star(currIndex);
+                    SceneMain.self.panelStarInlay.currEquip.StarGrooves[emptyIndex] = new Core.Item_Star(selectedColorQuality);
 
                     SceneMain.self.panelStarInlay.RefreshInlayOperate();
 
                     SceneMain.self.panelEquip.package.Init();
 
-                    SceneMain.self.panelStarInlay.starListItem_inlays[currIndex].StartAnimAndRefresh();
+                    SceneMain.self.panelStarInlay.starListItem_inlays[selectedColorQuality].StartAnimAndRefresh();
 
                     Core.Global.Self.SavePlayerData();
 
-                    if (Core.Global.Self.ItemManager.Stars[currIndex] <= 0)
+                    if (Core.Global.Self.ItemManager.Stars[selectedColorQuality] <= 0)
                     {
                         SceneMain.self.panelStarInlay.SelectTheBest();
                     }
