@@ -87,13 +87,13 @@ namespace BTool
 		/// <summary>
 		/// Hides or shows again every open window.
 		/// </summary>
-		internal void ShowAll(bool b)
+		internal void ShowAll(bool show)
 		{
 			foreach (Window window in windows.Values)
 			{
 				if (window)
 				{
-					window.gameObject.SetActive(b);
+					window.gameObject.SetActive(show);
 				}
 			}
 		}

@@ -255,9 +255,9 @@ namespace Core
 			currState.OnAnimEnd(state, trackIndex, loopCount);
 		}
 
-		private void OnMove(bool b)
+		private void OnMove(bool isMoving)
 		{
-			currState.MoveMsg(b);
+			currState.MoveMsg(isMoving);
 		}
 		#endregion
 

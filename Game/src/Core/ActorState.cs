@@ -67,7 +67,7 @@ namespace Core
 
 
 
-        internal virtual void MoveMsg(bool b)
+        internal virtual void MoveMsg(bool isMoving)
         {
         }
 

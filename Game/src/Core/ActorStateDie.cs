@@ -24,7 +24,7 @@ namespace Core
         /// A dead actor ignores move, die, attack, injured and escape messages, so no later message
         /// can pull it out of the death state.
         /// </summary>
-        internal override void MoveMsg(bool b)
+        internal override void MoveMsg(bool isMoving)
         {
         }
 

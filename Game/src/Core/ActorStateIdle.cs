@@ -22,10 +22,10 @@ namespace Core
 		/// <summary>
 		/// Only a start-moving message (true) leaves idle. A stop message keeps the actor idle.
 		/// </summary>
-		internal override void MoveMsg(bool b)
+		internal override void MoveMsg(bool isMoving)
 		{
-			base.MoveMsg(b);
-			if (b)
+			base.MoveMsg(isMoving);
+			if (isMoving)
 			{
 				SetState(Type.Walk);
 			}

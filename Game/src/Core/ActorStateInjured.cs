@@ -24,10 +24,10 @@ namespace Core
 		/// <summary>
 		/// A start-moving message cuts the injured animation short and switches straight to walk.
 		/// </summary>
-		internal override void MoveMsg(bool b)
+		internal override void MoveMsg(bool isMoving)
 		{
-			base.MoveMsg(b);
-			if (b)
+			base.MoveMsg(isMoving);
+			if (isMoving)
 			{
 				SetState(Type.Walk);
 			}

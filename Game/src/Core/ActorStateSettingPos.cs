@@ -47,7 +47,7 @@ namespace Core
 		/// Move, attack, injured and escape messages are ignored, so shuffling into place is never
 		/// interrupted.
 		/// </summary>
-		internal override void MoveMsg(bool b)
+		internal override void MoveMsg(bool isMoving)
 		{
 		}
 

@@ -555,10 +555,10 @@ namespace Core
             }
         }
 
-        internal override void MoveMsg(bool b)
+        internal override void MoveMsg(bool isMoving)
         {
-            base.MoveMsg(b);
-            if (b)
+            base.MoveMsg(isMoving);
+            if (isMoving)
             {
                 SetState(Type.Walk);
             }

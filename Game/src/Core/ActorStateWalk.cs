@@ -25,10 +25,10 @@ namespace Core
         /// <summary>
         /// Only a stop message (false) leaves walk. A repeated start message keeps walking.
         /// </summary>
-        internal override void MoveMsg(bool b)
+        internal override void MoveMsg(bool isMoving)
         {
-            base.MoveMsg(b);
-            if (!b)
+            base.MoveMsg(isMoving);
+            if (!isMoving)
             {
                 SetState(Type.Idle);
             }

@@ -90,12 +90,12 @@ namespace Core
 			this.SetEnable(true);
 		}
 
-		private void SetEnable(bool b)
+		private void SetEnable(bool enable)
 		{
 			// Turning off the behaviour stops movement, and turning off the collider stops further
 			// hits.
-			this.enabled = b;
-			this.collider2D.enabled = b;
+			this.enabled = enable;
+			this.collider2D.enabled = enable;
 		}
 	}
 }

@@ -76,10 +76,10 @@ namespace Core
 		/// <summary>
 		/// 背景移动
 		/// </summary>
-		/// <param name="b">If set to <c>true</c> b.</param>
-		internal void Move(bool b)
+		/// <param name="isMoving"><c>true</c> starts moving, <c>false</c> stops.</param>
+		internal void Move(bool isMoving)
 		{
-			canMove = b;
+			canMove = isMoving;
 			if (!canMove){ moveSpeed = 0; }
 		}
 	}

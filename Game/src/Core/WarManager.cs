@@ -152,7 +152,7 @@ namespace Core
 		/// <summary>
 		/// 移动
 		/// </summary>
-		internal delegate void MoveDelegate(bool b);
+		internal delegate void MoveDelegate(bool isMoving);
 
 		/// <summary>
 		/// 移动事件
@@ -352,27 +352,27 @@ namespace Core
 		/// <summary>
 		/// 开始移动
 		/// </summary>
-		/// <param name="b">If set to <c>true</c> b.</param>
-		internal void Move(bool b)
+		/// <param name="isMoving"><c>true</c> starts moving, <c>false</c> stops.</param>
+		internal void Move(bool isMoving)
 		{
 			// While the game is over, starting to walk is refused, but stopping still runs.
-			if (b && hasGameOver) { return; }
+			if (isMoving && hasGameOver) { return; }
 
 			if (MoveEvent != null)
 			{
 				// The scenery moves only when a MoveEvent listener is present.
-				MoveEvent(b);
-				Scenery.self.Move(b);
+				MoveEvent(isMoving);
+				Scenery.self.Move(isMoving);
 			}
 
 			if (!hasGameOver)
 			{
 				isHeroTurn = true;
-				canFight = !b;
+				canFight = !isMoving;
 
 				// Stopping enables fighting and starts a turn at once. Because isHeroTurn was just
 				// set true, the enemy acts first.
-				if (!b)
+				if (!isMoving)
 				{
 					ChangeTurn();
 				}
@@ -666,17 +666,17 @@ namespace Core
 		/// <summary>
 		/// 游戏继续
 		/// </summary>
-		internal void GamePlay(bool b)
+		internal void GamePlay(bool isPlaying)
 		{
 			// Pausing stops BMonoBehaviour updates and freezes every actor animation by setting
 			// its time scale to 0.
-			BMonoBehaviour.canUpdate = b;
+			BMonoBehaviour.canUpdate = isPlaying;
 			
 			if (heroManager != null && heroManager.actors != null)
 			{
 				for (int i = heroManager.actors.Count, j = 0; j < i; j++)
 				{
-					heroManager.actors[j].anim.state.TimeScale = (b) ? 1 : 0;
+					heroManager.actors[j].anim.state.TimeScale = (isPlaying) ? 1 : 0;
 				}
 			}
 			
@@ -684,7 +684,7 @@ namespace Core
 			{
 				for (int i = enemyManager.actors.Count, j = 0; j < i; j++)
 				{
-					enemyManager.actors[j].anim.state.TimeScale = (b) ? 1 : 0;
+					enemyManager.actors[j].anim.state.TimeScale = (isPlaying) ? 1 : 0;
 				}
 			}
 		}

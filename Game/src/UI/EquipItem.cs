@@ -117,10 +117,10 @@ namespace UI
                 RefreshHaveStar();
 			}
 		}
-		internal void Select(bool b)
+		internal void Select(bool selected)
 		{
-			beSelect = b;
-            if (b)
+			beSelect = selected;
+            if (selected)
             {
                 gou.sprite = Resources.Load("UI/3429", typeof(Sprite)) as Sprite;
             }

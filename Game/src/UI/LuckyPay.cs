@@ -40,9 +40,9 @@ namespace UI
         /// Stopping the spin resets all four icons to zero rotation, so they always come to rest
         /// upright.
         /// </summary>
-        internal void StartRotate(bool b)
+        internal void StartRotate(bool rotate)
         {
-            canRotate = b;
+            canRotate = rotate;
             if (!canRotate)
             {
                 for (int i = 0; i < 4; i++)

@@ -483,9 +483,9 @@ namespace UI
 			RefreshCountText (count);
 		}
 
-		internal void Lock (bool b)
+		internal void Lock (bool locked)
 		{
-			itemsHasLock = b;
+			itemsHasLock = locked;
 		}
 
 		/// <summary>

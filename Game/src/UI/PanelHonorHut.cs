@@ -417,28 +417,28 @@ namespace UI
 		private bool IsLeftFull ()
         {
 			// A single empty slot makes the side count as not full.
-			bool b = true;
+			bool isFull = true;
             for (int i = 0; i < 7; i++)
             {
 				if (Global.Self.LevelManager.CurrMap.EquipsInForge[i] == 0)
                 {
-                    b = false;
+                    isFull = false;
                 }
             }
-			return b;
+			return isFull;
         }
 
 		private bool IsRightFull ()
         {
-			bool b = true;
+			bool isFull = true;
             for (int i = 7; i < 13; i++)
             {
 				if (Global.Self.LevelManager.CurrMap.EquipsInForge[i] == 0)
                 {
-                    b = false;
+                    isFull = false;
                 }
             }
-			return b;
+			return isFull;
         }
 
 		internal void RefreshBadgeCount ()

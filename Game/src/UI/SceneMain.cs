@@ -86,17 +86,17 @@ namespace UI
             diamondText.text = "" + Global.Self.ItemManager.Diamonds;
         }
 
-        internal void SetActorsVisible(bool b)
+        internal void SetActorsVisible(bool visible)
         {
             for (int i = 0; i < actors.Length; i++)
             {
-                actors[i].gameObject.SetActive(b);
+                actors[i].gameObject.SetActive(visible);
             }
         }
 
-        internal void SetIconGoldVisible(bool b)
+        internal void SetIconGoldVisible(bool visible)
         {
-            icon_gold_bg.SetActive(b);
+            icon_gold_bg.SetActive(visible);
         }
 
         /// <summary>

@@ -57,29 +57,29 @@ namespace UI
             }
         }
 
-        public static void DialogWaittingIn(bool b)
+        public static void DialogWaittingIn(bool show)
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if(b)
+                if(show)
                     PopupManager.Self.Popup(Resources.Load("Prefabs/DialogWaitting") as GameObject, Vector3.zero, true, false);
                 else
                     PopupManager.Self.UnPopup(Resources.Load("Prefabs/DialogWaitting") as GameObject);
             }
 
-            ShopManager.isShopping = b;
+            ShopManager.isShopping = show;
         }
 
         public static bool NetworkTest()
         {
-            bool b = BTools.NetWorkIsNormal;
+            bool isNormal = BTools.NetWorkIsNormal;
 
-            if (!b)
+            if (!isNormal)
             {
                 PopupManager.Self.Popup(Resources.Load("Prefabs/DialogNetwork") as GameObject, Vector3.zero, true, true);
             }
 
-            return b;
+            return isNormal;
         }
 
         public void Item1Cli()

@@ -296,9 +296,9 @@ namespace UI
         /// <summary>
         /// 锁/解锁所有技能
         /// </summary>
-        internal void LockAllBtn(bool b)
+        internal void LockAllBtn(bool locked)
         {
-            if (b)
+            if (locked)
             {
                 for (int i = 0; i < btns.Length; i++)
                 {

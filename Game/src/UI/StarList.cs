@@ -92,11 +92,11 @@ namespace UI
                         }
                         else
                         {
-                            bool b = items[i + 1].gameObject.activeSelf;
+                            bool nextActive = items[i + 1].gameObject.activeSelf;
 
-                            items[i].gameObject.SetActive(b);
+                            items[i].gameObject.SetActive(nextActive);
 
-                            if (!b)
+                            if (!nextActive)
                                 items[i].transform.localPosition = new Vector3(itemOutX, items[i].transform.localPosition.y, items[i].transform.localPosition.z);
                         }
                     }

@@ -33,9 +33,9 @@ namespace UI
             text.color = haveStarCount > 0 ? new Color(0, 1, 0) : Color.white;
         }
 
-        internal void SetSelect(bool b)
+        internal void SetSelect(bool selected)
         {
-            gou.enabled = b;
+            gou.enabled = selected;
         }
 
         public void BtnGouCli()
