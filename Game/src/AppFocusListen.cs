@@ -42,7 +42,7 @@ public class AppFocusListen : MonoBehaviour
 
             if (focusStatus && AndoridSDK.Self.isKeyHomePress)
             {
-                AndoridSDK.Self.AppOnFocus();
+                AndoridSDK.Self.AppOnFous();
                 AndoridSDK.Self.isKeyHomePress = false;
             }
         }

@@ -46,7 +46,7 @@ internal class AndoridSDK : MonoBehaviour
     /// <summary>
     /// Tells the ad service that the app came back after a Home-key exit; the stand-in has no ad service.
     /// </summary>
-    internal void AppOnFocus()
+    internal void AppOnFous()
     {
     }
 

@@ -57,29 +57,29 @@ namespace UI
             }
         }
 
-        public static void DialogWaittingIn(bool show)
+        public static void DialogWaittingIn(bool b)
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if(show)
+                if(b)
                     PopupManager.Self.Popup(Resources.Load("Prefabs/DialogWaitting") as GameObject, Vector3.zero, true, false);
                 else
                     PopupManager.Self.UnPopup(Resources.Load("Prefabs/DialogWaitting") as GameObject);
             }
 
-            ShopManager.isShopping = show;
+            ShopManager.isShopping = b;
         }
 
         public static bool NetworkTest()
         {
-            bool isNormal = BTools.NetWorkIsNormal;
+            bool b = BTools.NetWorkIsNormal;
 
-            if (!isNormal)
+            if (!b)
             {
                 PopupManager.Self.Popup(Resources.Load("Prefabs/DialogNetwork") as GameObject, Vector3.zero, true, true);
             }
 
-            return isNormal;
+            return b;
         }
 
         public void Item1Cli()
