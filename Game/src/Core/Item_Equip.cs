@@ -323,8 +323,8 @@ namespace Core
             }
             // Column 4 is the attack column; an empty or "0" attack marks cloth, anything else a
             // weapon.
-            string type1 = taozhuangCsvData.GetDataByID(id, 4);
-            if (string.IsNullOrEmpty(type1) || type1.Equals("0"))
+            string atkCell = taozhuangCsvData.GetDataByID(id, equipAtk_col);
+            if (string.IsNullOrEmpty(atkCell) || atkCell.Equals("0"))
             {
                 type = Type.Cloth;
             }

@@ -116,10 +116,10 @@ namespace Core
             Map newMap = new Map(levels, mapBaseInfo, Global.Self.ItemManager.GetCsvData(newMapIndex + 3));
 
             // The array is rebuilt with one more map, so each call grows maps by exactly one.
-            List<Map> ll = new List<Map>(maps);
-            ll.Add(newMap);
-            maps = ll.ToArray();
-            ll = null;
+            List<Map> newMaps = new List<Map>(maps);
+            newMaps.Add(newMap);
+            maps = newMaps.ToArray();
+            newMaps = null;
         }
 
         /// <summary>
@@ -337,8 +337,8 @@ namespace Core
             if (rowPool == null)
             {
                 rowPool = new List<short>();
-                short leng = (short)monsterConfig.RowLeng;
-                for (short i = 0; i < leng; i++)//这是配置里的行列，不是游戏内的行列
+                short rowCount = (short)monsterConfig.RowLeng;
+                for (short i = 0; i < rowCount; i++)//这是配置里的行列，不是游戏内的行列
                 {
                     short currRow = i;
                     string weightStr = monsterConfig.GetDataByIndex(currRow, 2);

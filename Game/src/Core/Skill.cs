@@ -143,14 +143,14 @@ namespace Core
 
 		private float[] ChangeStrArrToFloArr(string[] strArr)
 		{
-			float[] varr = new float[strArr.Length];
-			for (var i = 0; i < varr.Length; i++)
+			float[] values = new float[strArr.Length];
+			for (var i = 0; i < values.Length; i++)
 			{
 				// Throws FormatException on any entry that is not a number, including an empty
 				// entry from "||".
-				varr[i] = float.Parse(strArr[i], System.Globalization.CultureInfo.InvariantCulture);
+				values[i] = float.Parse(strArr[i], System.Globalization.CultureInfo.InvariantCulture);
 			}
-			return varr;
+			return values;
 		}
 
 		/// <summary>

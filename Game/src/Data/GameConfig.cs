@@ -45,9 +45,9 @@ namespace Data
 		internal CsvData ReadAchievementConfig() { return Read("Achievement"); }
 
 		/// <summary>
-		/// Suit table i: 0 to 2 the suits 51 to 53, 3 to 14 the suits of maps 01 to 12.
+		/// Suit table index: 0 to 2 the suits 51 to 53, 3 to 14 the suits of maps 01 to 12.
 		/// </summary>
-		internal CsvData ReadEquipSuitConfig(int i) { return Read("Suit" + suitCodes[i]); }
+		internal CsvData ReadEquipSuitConfig(int index) { return Read("Suit" + suitCodes[index]); }
 
 		internal CsvData ReadForgeConfig() { return Read("Forge"); }
 

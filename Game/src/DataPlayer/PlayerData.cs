@@ -63,11 +63,11 @@ namespace DataPlayer
 		internal void Read()
 		{
 			Debug.Log("读取");
-			// bo is set by the reader to say whether a local save was found. Without one, a
+			// The reader sets found to say whether a local save exists. Without one, a
 			// default profile is built.
-			bool bo = false;//是否已经在本地发现存档
-			playerDataStruct = playerDataOperate.ReadPlayerData(ref bo);
-			if (!bo)
+			bool found = false;//是否已经在本地发现存档
+			playerDataStruct = playerDataOperate.ReadPlayerData(ref found);
+			if (!found)
 			{
 				// A new profile starts with 1000 gold, 5 star counters, and one map with a single
 				// level and 5 crystal colour slots at zero.
@@ -125,9 +125,9 @@ namespace DataPlayer
 				baseInfo.goldDropBase = int.Parse(Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 5));
 				// Column 6 holds "level|skillId". Both parts are required, or the indexing or
 				// parse throws.
-				string[] strs = Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 6).Split('|');
-				baseInfo.skillBaseLevel = int.Parse(strs[0].Trim());
-				baseInfo.skillBaseId = strs[1].Trim();
+				string[] levelAndSkill = Global.Self.LevelManager.MapConfig.GetDataByIndex(i + 1, 6).Split('|');
+				baseInfo.skillBaseLevel = int.Parse(levelAndSkill[0].Trim());
+				baseInfo.skillBaseId = levelAndSkill[1].Trim();
 				
 				Map map = new Map(levels, baseInfo, Global.Self.ItemManager.GetCsvData(i + 3));
 				map.SetBadges(playerDataStruct.maps[i].badges);

@@ -8,7 +8,7 @@ namespace UI
 
         Vector3 scaleDefault;
 
-        float r;
+        float phase;
 
         public float moveSpeed = 2f;
 
@@ -30,15 +30,15 @@ namespace UI
         {
             base.BUpdate();
 
-            r += speed * Time.deltaTime;
+            phase += speed * Time.deltaTime;
 
-            if( r > Mathf.PI * 2)
+            if( phase > Mathf.PI * 2)
             {
-                r = 0;
+                phase = 0;
             }
 
             Vector3 scale = trans.localScale;
-            scale.x = scaleDefault.x * (Mathf.Sin(r) * 0.25f + 0.75f);
+            scale.x = scaleDefault.x * (Mathf.Sin(phase) * 0.25f + 0.75f);
             trans.localScale = scale;
 
             trans.Translate(Vector3.up * moveSpeed * Time.deltaTime);

@@ -30,18 +30,18 @@ namespace UI
 
             for(int i=0; i < count; ++i)
             {
-                GameObject temp = Instantiate(star) as GameObject;
-                temp.transform.parent = this.transform;
+                GameObject go = Instantiate(star) as GameObject;
+                go.transform.parent = this.transform;
 
                 Vector3 pos = Vector3.zero;
 
                 pos.x = Random.Range(BTools.ScreenSides[0].x, BTools.ScreenSides[2].x);
                 pos.y = Random.Range(BTools.ScreenSides[3].y + screenH * yMin, BTools.ScreenSides[3].y + screenH * yMax);
 
-                temp.transform.localPosition = pos;
+                go.transform.localPosition = pos;
 
                 size = Screen.height * Random.Range(scaleMin,scaleMax);
-                temp.transform.localScale = new Vector3(size, size, size);
+                go.transform.localScale = new Vector3(size, size, size);
             }
         }
     }

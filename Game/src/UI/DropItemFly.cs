@@ -17,7 +17,7 @@ namespace UI
         /// <summary>
         /// Gravity in local units per second squared.
         /// </summary>
-        float g = 2000;
+        float gravity = 2000;
 
         /// <summary>
         /// Pool keyed by prefab path; inactive entries are reused, and Init has to run before use.
@@ -56,7 +56,7 @@ namespace UI
                 Vector3 pos = trans.localPosition;
                 pos.x += speedX * Time.deltaTime;
                 pos.y += currSpeedY * Time.deltaTime;
-                currSpeedY -= g * Time.deltaTime;
+                currSpeedY -= gravity * Time.deltaTime;
                 trans.localPosition = pos;
 
                 // The floor is only checked while the item is falling, so an item that starts

@@ -25,18 +25,18 @@ namespace UI
 
             if (enemy != null)
             {
-                Vector3 v3 = transform.localScale;
+                Vector3 scale = transform.localScale;
                 // Every enemy except Enemy_Monster is mirrored horizontally so its head faces the
                 // same way.
                 if (enemy.GetType() != typeof(Enemy_Monster))
                 {
-                    v3.x = -scaleX;
+                    scale.x = -scaleX;
                 }
                 else
                 {
-                    v3.x = scaleX;
+                    scale.x = scaleX;
                 }
-                transform.localScale = v3;
+                transform.localScale = scale;
 
                 skeletonAnimation.skeletonDataAsset = enemy.anim.skeletonDataAsset;
 

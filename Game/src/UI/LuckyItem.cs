@@ -178,15 +178,15 @@ namespace UI
         void TestToClose()
         {
             // Results close only once every item is inactive. With no items they close at once.
-            bool puted = true;
+            bool allInactive = true;
             for (int i = 0; i < SceneMain.self.panelStarLucky.lucktItems.Length; i++)
             {
                 if (SceneMain.self.panelStarLucky.lucktItems[i].gameObject.activeInHierarchy)
                 {
-                    puted = false;
+                    allInactive = false;
                 }
             }
-            if (puted)
+            if (allInactive)
             {
                 SceneMain.self.panelStarLucky.ResultOut();
             }

@@ -21,8 +21,8 @@ namespace UI
         {
             int newEquipCount = 0;
 
-            int c = Global.Self.ItemManager.AllEquipsInPackage.Count; int i = 0;
-            for (i = 0; i < c; i++)
+            int equipCount = Global.Self.ItemManager.AllEquipsInPackage.Count; int i = 0;
+            for (i = 0; i < equipCount; i++)
             {
                 // Null entries in the package are skipped, so empty slots never count as unseen.
                 if (Global.Self.ItemManager.AllEquipsInPackage[i] != null)

@@ -223,8 +223,8 @@ namespace UI
             // below.
             for (int i = 0, iMax = Global.Self.ItemManager.AllEquipsInPackage.Count; i < iMax; i++)
             {
-                Item_Equip e = Global.Self.ItemManager.AllEquipsInPackage[i];
-                if (e == equip)
+                Item_Equip packageEquip = Global.Self.ItemManager.AllEquipsInPackage[i];
+                if (packageEquip == equip)
                 {
                     equipIndex = i;
                     break;
@@ -448,10 +448,10 @@ namespace UI
 
 		public void TargetEquipCli ()
         {
-			Window w = PopupManager.Self.Popup (dialogEquipInfoPrefab, Vector3.zero, true, true);
-			w.GetComponent<EquipInfo> ().SetContent (0, targetEquip.CurrEquip);
+			Window window = PopupManager.Self.Popup (dialogEquipInfoPrefab, Vector3.zero, true, true);
+			window.GetComponent<EquipInfo> ().SetContent (0, targetEquip.CurrEquip);
 			Core.SoundManager.Self.WindowPushIn ();
-			w.SetStartOutEvent (Core.SoundManager.Self.WindowPushOut);
+			window.SetStartOutEvent (Core.SoundManager.Self.WindowPushOut);
         }
     }
 }

@@ -110,7 +110,7 @@ namespace UI
 		{
 			if (this.btnLevelIcons == null) 
 			{
-				int   k = 0;
+				int   warLevelIndex = 0;
 				this.btnLevels = new BtnLevel[9];
 				this.btnLevelIcons = new BtnLevel[12];
 				int index = 0;
@@ -122,15 +122,15 @@ namespace UI
 						GameObject go = GameObject.Instantiate (this.btnLevelPrefab);
 						go.name = "BtnLevel_" + index;
 						go.transform.SetParent (this.transform);
-						BTool.FitScreen f = go.GetComponent<BTool.FitScreen> ();
+						BTool.FitScreen fitScreen = go.GetComponent<BTool.FitScreen> ();
 
 						float offsetX = 0.15f;
 						float offsetY = 0.28f;
 						// The six columns sit at -0.375, -0.225 … 0.375, symmetric around zero.
 						// The two rows sit at 0.308 and 0.028.
-						f.customPositionX = offsetX * 0.5f + offsetX * (j - 3);
-						f.customPositionY = offsetY * 1.1f - offsetY * i;
-						f.Refresh ();
+						fitScreen.customPositionX = offsetX * 0.5f + offsetX * (j - 3);
+						fitScreen.customPositionY = offsetY * 1.1f - offsetY * i;
+						fitScreen.Refresh ();
 
 						this.btnLevelIcons [index] = go.GetComponent<BtnLevel> ();
 						// Only button 10, the last war level, keeps the next-map icon.
@@ -170,8 +170,8 @@ namespace UI
 						{
 							// The nine war buttons fill btnLevels in grid order, skipping 3 and 7,
 							// so btnLevels[i] is level i.
-							this.btnLevels [k] = this.btnLevelIcons [index];
-							k++;
+							this.btnLevels [warLevelIndex] = this.btnLevelIcons [index];
+							warLevelIndex++;
 						}
 						index++;
 					}
@@ -208,19 +208,19 @@ namespace UI
 				}
 
 				string pathName = Global.Self.LevelManager.GetActorPrefabPathByABC (Global.Self.LevelManager.CurrMapIndex, actorABC);
-				GameObject pre = Resources.Load (pathName, typeof(GameObject)) as GameObject;
+				GameObject prefab = Resources.Load (pathName, typeof(GameObject)) as GameObject;
 
-				SkeletonAnimation sa = pre.GetComponent<SkeletonAnimation> ();
+				SkeletonAnimation actorAnim = prefab.GetComponent<SkeletonAnimation> ();
 
 				if (i < Global.Self.LevelManager.CurrMap.Levels.Count) 
 				{
-					this.btnLevels [i].SetContent (true, sa, color, Global.Self.LevelManager.CurrMap.Levels [i].StarCount);
+					this.btnLevels [i].SetContent (true, actorAnim, color, Global.Self.LevelManager.CurrMap.Levels [i].StarCount);
 				} 
 				else if (i == Global.Self.LevelManager.CurrMap.Levels.Count) 
 				{
 					if (Global.Self.LevelManager.CurrMap.Levels [i - 1].StarCount > 0) 
 					{
-						this.btnLevels [i].SetContent (true, sa, color, 0);
+						this.btnLevels [i].SetContent (true, actorAnim, color, 0);
 					} 
 					else 
 					{

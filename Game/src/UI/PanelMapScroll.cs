@@ -112,15 +112,15 @@ namespace UI
                 {
                     tScale = kbScaleL.k * tPos.x + kbScaleL.b;
                     tPos.y = kbPosYL.k * tPos.x + kbPosYL.b;
-                    float tEle = kbAlphaL.k * tPos.x + kbAlphaL.b;
-                    BTools.Alpha(btnMapItems[i].trans, tEle);
+                    float alpha = kbAlphaL.k * tPos.x + kbAlphaL.b;
+                    BTools.Alpha(btnMapItems[i].trans, alpha);
                 }
                 else if (tPos.x > rightX)
                 {
                     tScale = kbScaleR.k * tPos.x + kbScaleR.b;
                     tPos.y = kbPosYR.k * tPos.x + kbPosYR.b;
-                    float tEle = kbAlphaR.k * tPos.x + kbAlphaR.b;
-                    BTools.Alpha(btnMapItems[i].trans, tEle);
+                    float alpha = kbAlphaR.k * tPos.x + kbAlphaR.b;
+                    BTools.Alpha(btnMapItems[i].trans, alpha);
                 }
                 else
                 {

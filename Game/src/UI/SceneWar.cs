@@ -521,10 +521,10 @@ namespace UI
                     break;
                 case 8://锻造石
                     GameObject dropCrystalFly = DropItemFly.CreateAItem("Prefabs/DropCrystalFly", startPos, warManager.itemFlyToPoint.position);
-                    CrystalItem ci = dropCrystalFly.GetComponent<CrystalItem>();
+                    CrystalItem crystalItem = dropCrystalFly.GetComponent<CrystalItem>();
                     // The cast assumes type 8 always comes with an Item_Crystal; any other item
                     // throws here.
-                    ci.SetContent((Item_Crystal)item);
+                    crystalItem.SetContent((Item_Crystal)item);
                     break;
                 case 7://徽章
                     GameObject dropBadgeFly = DropItemFly.CreateAItem("Prefabs/DropBadgeFly", startPos, warManager.badgeFlyToPoint.position);
@@ -534,8 +534,8 @@ namespace UI
                     if (type >= 1 && type <= 6)
                     {
                         GameObject dropEquipFly = DropItemFly.CreateAItem("Prefabs/DropEquipFly", startPos, warManager.itemFlyToPoint.position);
-                        EquipItem item2 = dropEquipFly.GetComponent<EquipItem>();
-                        item2.SetContent((Item_Equip)item);
+                        EquipItem equipItem = dropEquipFly.GetComponent<EquipItem>();
+                        equipItem.SetContent((Item_Equip)item);
                     }
                     break;
             }
