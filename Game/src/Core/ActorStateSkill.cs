@@ -48,7 +48,7 @@ namespace Core
             {
                 // Crit is a percent chance: Crit 25 crits when the roll is at most 0.25. Only
                 // heroes roll. An enemy keeps the hurtType left over from its previous cast.
-                hurtType = (Actor.HurtType)(UnityEngine.Random.Range(0f, 1f) <= actor.currWeapon.Crit * 0.01f ? 1 : 0);
+                hurtType = UnityEngine.Random.Range(0f, 1f) <= actor.currWeapon.Crit * 0.01f ? Actor.HurtType.Crit : Actor.HurtType.Normal;
             }
 
             WarManager.dropGoldCountLimit = WarManager.dropGoldCountLimitMax;
@@ -520,16 +520,14 @@ namespace Core
         private bool SkillTypeContains(int type)
 
         {
-            bool b = false;
             for (int i = 0; i < actor.currSkill.skillTypes.Length; i++)
             {
                 if (actor.currSkill.skillTypes[i].type == type)
                 {
-                    b = true;
-                    break;
+                    return true;
                 }
             }
-            return b;
+            return false;
         }
 
 

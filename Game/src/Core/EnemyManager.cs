@@ -118,7 +118,6 @@ namespace Core
 
                 newActors.Add(actors[0]);
                 actors = newActors;
-                newActors = null;
             }
 
         }

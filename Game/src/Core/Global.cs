@@ -129,12 +129,10 @@ namespace Core
 
         private float OneHeroFightingCapacity(Hero hero)
         {
-            float fightingCapacity = 0f;
             // Weapon Atk×10 plus Atk×Crit×0.1, plus cloth HP plus HP×Def%. For example, Atk 50,
             // Crit 20, HP 1000, Def 10 gives 500+100+1000+100 = 1700.
-            fightingCapacity += hero.currWeapon.Atk * 10 + hero.currWeapon.Atk * hero.currWeapon.Crit * 10f * 0.01f
+            return hero.currWeapon.Atk * 10 + hero.currWeapon.Atk * hero.currWeapon.Crit * 10f * 0.01f
                             + hero.currCloth.HP + hero.currCloth.HP * hero.currCloth.Def * 0.01f;
-            return fightingCapacity;
         }
 
 

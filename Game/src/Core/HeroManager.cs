@@ -115,7 +115,6 @@ namespace Core
 
                 newActors.Add(actors[0]);
                 actors = newActors;
-                newActors = null;
             }
 
         }

@@ -602,7 +602,6 @@ namespace Core
             EquipComparerByPrice equipComparer = new EquipComparerByPrice(minToMax);
             sortResult.Sort(equipComparer);
             allEquipsInPackage = sortResult;
-            sortResult = null;
         }
 
         /// <summary>
@@ -622,7 +621,6 @@ namespace Core
             EquipComparerByProfession equipComparer = new EquipComparerByProfession(profession);
             sortResult.Sort(equipComparer);
             allEquipsInPackage = sortResult;
-            sortResult = null;
         }
         #endregion
         /// <summary>
@@ -760,7 +758,7 @@ namespace Core
         /// </summary>
         internal System.Collections.Hashtable GetSellEquipCost(List<Item_Equip> equips)
         {
-            System.Collections.Hashtable result = new System.Collections.Hashtable(); ;
+            System.Collections.Hashtable result = new System.Collections.Hashtable();
 
             int tempCost = 0;
             for (int i = 0; i < equips.Count; i++)

@@ -139,7 +139,7 @@ namespace Core
                 {
                     if (StarGrooves[i] != null)
                     {
-                        addHp += int.Parse(Global.Self.ItemManager.StarConfig.GetDataByID("" + StarGrooves[i].ColorQuality, 3)) * 1;
+                        addHp += int.Parse(Global.Self.ItemManager.StarConfig.GetDataByID("" + StarGrooves[i].ColorQuality, 3));
                     }
                 }
                 float hp = float.Parse(taozhuangCsvData.GetDataByID(id, equipHP_col), CultureInfo.InvariantCulture) + addHp;
@@ -200,7 +200,6 @@ namespace Core
         /// </summary>
         private Skill GetSkillBySkillPos(int posIndexInEquip)
         {
-            Skill skill = null;
             string skillId = string.Empty;
             if (profession == Actor.Profession.Warrior)
             {
@@ -236,8 +235,7 @@ namespace Core
                 }
             }
 
-            skill = Skill.GetSkillById(skillId);
-            return skill;
+            return Skill.GetSkillById(skillId);
         }
 
         internal Actor.Profession profession;

@@ -119,7 +119,6 @@ namespace Core
             List<Map> newMaps = new List<Map>(maps);
             newMaps.Add(newMap);
             maps = newMaps.ToArray();
-            newMaps = null;
         }
 
         /// <summary>
@@ -130,9 +129,7 @@ namespace Core
         {
             List<Level> levels = new List<Level>();
 
-            Level level1_1 = new Level(0);
-
-            levels.Add(level1_1);
+            levels.Add(new Level(0));
 
             return levels;
         }

@@ -58,7 +58,7 @@ namespace UI
 
             if (dialogPause)
             {
-                Window panelPause = PopupManager.Self.Popup(SceneWar.self.panelPausePrefab, Vector3.zero);
+                PopupManager.Self.Popup(SceneWar.self.panelPausePrefab, Vector3.zero);
 				dialogPause.GamePause();
             }
         }

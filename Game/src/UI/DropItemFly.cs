@@ -100,7 +100,7 @@ namespace UI
 
         private void StartFly()
         {
-            BTool.BTools.Move(this.transform, this.toPos, 0.5f, true, BTool.BTween.EaseType.Linear, new BTool.BTween.EndHandler(FlyFinish));
+            BTool.BTools.Move(this.transform, this.toPos, 0.5f, true, BTool.BTween.EaseType.Linear, FlyFinish);
             if (dropItemSound != null)
             {
                 dropItemSound.PlaySound();
@@ -111,7 +111,7 @@ namespace UI
         {
             SceneWar.self.bigStateHero.OnRefreshWarGain();
             BTool.BTools.Scale(this.transform, scale * 2, 0.3f);
-            BTool.BTools.Alpha(this.transform, 0, 0.3f, new BTool.BTween.EndHandler(ScaleFinish));
+            BTool.BTools.Alpha(this.transform, 0, 0.3f, ScaleFinish);
             if (dropItemSound != null)
             {
                 dropItemSound.PlaySound();

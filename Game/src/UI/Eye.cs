@@ -45,7 +45,7 @@ namespace UI
 
         void CloseEnd()
         {
-            BTools.Scale(trans, new Vector3(scale.x, scale.y, scale.z), 0.1f, OpenEnd);
+            BTools.Scale(trans, scale, 0.1f, OpenEnd);
         }
 
         void OpenEnd()

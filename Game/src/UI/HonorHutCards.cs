@@ -44,7 +44,7 @@ namespace UI
                 // the counters have been refreshed.
                 Core.Global.Self.LevelManager.CurrMap.Crystals[index]+=1;
                 // 产生飘字
-                RemindFly.ShowNewRemind(RemindFly.RemindFlyType.Crystal, index, "+" + 1);
+                RemindFly.ShowNewRemind(RemindFly.RemindFlyType.Crystal, index, "+1");
                 SceneLevel.self.panelHonorHut.RefreshBadgeCount();
                 SceneLevel.self.panelHonorHut.RefreshCrystal();
                 Core.Global.Self.SavePlayerData();

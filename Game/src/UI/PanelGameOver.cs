@@ -140,7 +140,7 @@ namespace UI
             bScroll.pageCount = pageCount;
             bScroll.SetPos(itemsBig, Vector3.one);
 
-            bScroll.OnPageChangeEvent = new BScroll.OnPageChangeDetegate(OnChangePage);
+            bScroll.OnPageChangeEvent = OnChangePage;
             OnChangePage(0);
         }
 
@@ -197,7 +197,7 @@ namespace UI
 
             gameObject.SetActive(true);
 
-            BTool.BTools.Move(this.transform, new Vector3(this.transform.localPosition.x, 0, 0), 0.3f, false, BTool.BTween.EaseType.BackEaseOut, new BTool.BTween.EndHandler(TitleIn));
+            BTool.BTools.Move(this.transform, new Vector3(this.transform.localPosition.x, 0, 0), 0.3f, false, BTool.BTween.EaseType.BackEaseOut, TitleIn);
         }
 
         void TitleIn()
@@ -214,13 +214,13 @@ namespace UI
                 {
                     titleWin.enabled = true;
                     BTool.BTools.Alpha(titleWin.transform, 1, 0.3f);
-                    BTool.BTools.Scale(titleWin.transform, Vector3.one, 0.6f, BTool.BTween.EaseType.ExpoEaseIn, new BTool.BTween.EndHandler(TitleInEnd));
+                    BTool.BTools.Scale(titleWin.transform, Vector3.one, 0.6f, BTool.BTween.EaseType.ExpoEaseIn, TitleInEnd);
                 }
             }
             else
             {
                 titleLost.enabled = true;
-                BTool.BTools.Move(titleLost.transform, new Vector3(0, 267, 0), 1f, false, BTool.BTween.EaseType.BounceEaseOut, new BTool.BTween.EndHandler(TitleInEnd));
+                BTool.BTools.Move(titleLost.transform, new Vector3(0, 267, 0), 1f, false, BTool.BTween.EaseType.BounceEaseOut, TitleInEnd);
                 SoundManager.Self.PlayLoseMusic();
 
             }
@@ -360,7 +360,7 @@ namespace UI
                             newTextGo.transform.localScale = text.transform.localScale;
 
                             BTool.BTools.Scale(newTextGo.transform, text.transform.localScale * 3, 0.7f);
-                            BTool.BTools.Alpha(newTextGo.transform, 0, 0.7f, new BTool.BTween.EndHandler(ScaleEnd));
+                            BTool.BTools.Alpha(newTextGo.transform, 0, 0.7f, ScaleEnd);
 
                             currTextScaleAnim++;
                         }

@@ -50,8 +50,8 @@ namespace UI
             // Alpha值
             kbAlphaL = BMath.GetKB(textL.transform.parent.localPosition.x, 0, leftX - itemW * 0.4f, 1);
             kbAlphaR = BMath.GetKB(textR.transform.parent.localPosition.x, 0, rightX + itemW * 0.4f, 1);
-            textL.text = "0".ToString();
-            textR.text = "0".ToString(); 
+            textL.text = "0";
+            textR.text = "0"; 
         }
 
         internal void CreateBtnMapItems()

@@ -516,7 +516,7 @@ namespace UI
                     // objects.
                     for (int i = 0; i < goldCount; i++)
                     {
-                        GameObject dropGoldFly = DropItemFly.CreateAItem("Prefabs/DropGoldFly", startPos, warManager.goldFlyToPoint.position);
+                        DropItemFly.CreateAItem("Prefabs/DropGoldFly", startPos, warManager.goldFlyToPoint.position);
                     }
                     break;
                 case 8://锻造石
@@ -527,7 +527,7 @@ namespace UI
                     crystalItem.SetContent((Item_Crystal)item);
                     break;
                 case 7://徽章
-                    GameObject dropBadgeFly = DropItemFly.CreateAItem("Prefabs/DropBadgeFly", startPos, warManager.badgeFlyToPoint.position);
+                    DropItemFly.CreateAItem("Prefabs/DropBadgeFly", startPos, warManager.badgeFlyToPoint.position);
                     break;
                 default://装备
                     // Types 1 to 6 are equipment slots; any other unlisted type spawns nothing.
