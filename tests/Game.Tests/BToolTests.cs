@@ -11,7 +11,7 @@ using static Game.Tests.TestWorld;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The toolkit the screens and the fight run on (BTool), through the first commit's scripts.
+	/// The toolkit the screens and the fight run on (BTool), through the scripts that use it.
 	/// </summary>
 	public class BToolTests
 	{

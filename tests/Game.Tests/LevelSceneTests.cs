@@ -142,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void APieceTakenBackFromTheHallCanBeUpgradedByTheAlchemist()
         {
-            // Groove 7 holds 51012 from an earlier visit; taken back, it had no skill list and the upgrade threw.
+            // Groove 7 holds 51012 from an earlier visit; taken back, it keeps a skill list, so the upgrade runs.
             SceneLevel scene = LevelScreen();
             Global.Self.LevelManager.CurrMap.EquipsInForge[7] = 1;
             Global.Self.LevelManager.CurrMap.Crystals[2] = 1;

@@ -52,8 +52,7 @@ namespace Core
 		internal override void Update()
 		{
 			base.Update();
-			// Enemies retreat toward +x at 15 times the enemy move speed per frame, not scaled by
-			// frame time.
+			// Enemies retreat toward +x at 15 times the enemy move speed.
 			this.actor.trans.Translate(warManager.enemyManager.MoveSpeed * 15f, 0f, 0f);
 			// Retreat stops past the back actor's far edge plus 1.2 of its own width. For example,
 			// back actor at x 10 with width 2 and own width 1 gives 10 + 1 + 1.2 = 12.2.

@@ -50,8 +50,7 @@ namespace Core
         internal override void Update()
         {
             base.Update();
-            // Enemies walk toward -x, facing the heroes. The step is per frame, not scaled by
-            // frame time.
+            // Enemies walk toward -x, facing the heroes.
             this.actor.trans.Translate(-warManager.enemyManager.MoveSpeed, 0f, 0f);
         }
         #endregion
@@ -71,8 +70,7 @@ namespace Core
         internal override void Update()
         {
             base.Update();
-            // Heroes walk toward +x, the opposite direction to enemies. The step is per frame, not
-            // scaled by frame time.
+            // Heroes walk toward +x, the opposite direction to enemies.
             this.actor.trans.Translate(warManager.heroManager.MoveSpeed, 0f, 0f);
         }
         #endregion

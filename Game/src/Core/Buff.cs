@@ -1,8 +1,8 @@
 namespace Core
 {
 	/// <summary>
-	/// Base for effects that sit on a fighter for a set number of turns; subclasses only pick the
-	/// Type.
+	/// Base for effects that sit on a fighter for a set number of turns; subclasses pick the Type
+	/// and may place their effect in RefreshPos.
 	/// </summary>
 	internal class Buff
 	{

@@ -302,8 +302,8 @@ namespace Core
 		/// </summary>
 		internal void StartWar()
 		{
-			// The flags and gains are reset after GamePlay. The gains are cleared last, so none
-			// are counted from the earlier level.
+			// The flags are reset first and the gains last, after GamePlay, so none are counted
+			// from the earlier level.
 			hasGameOver = false;
 			LevelManager.endlessLevelBaseScale = 0;
 

@@ -119,8 +119,7 @@ namespace UI
             needCrystalColor = equip.ColorQuality + 1;
 
 
-            // Because quality 4 returns early, this branch is reached only when quality is 4 or
-            // higher after the early return, which it never is here.
+            // Quality 4 has returned early, so this branch is reached only by a quality above 4.
             if (needCrystalColor > 4)
             {
                 if (TopBoard.activeSelf)

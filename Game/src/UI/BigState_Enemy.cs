@@ -93,8 +93,6 @@ namespace UI
                 // are ignored.
                 if (enemy == SceneWar.self.warManager.CurrEnemy)
                 {
-                    // HP and HPMAX are used directly without a float cast; if they are integer
-                    // types the division truncates, so the bar would only ever show 0 or 1.
                     slider.SetValue(enemy.HP / enemy.HPMAX);
 
                     sliderExtra.SetValue(enemy.HPExtra / enemy.HPMAX);

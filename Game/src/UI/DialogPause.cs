@@ -9,7 +9,8 @@ namespace UI
         public GameObject newIcon;
 
         /// <summary>
-        /// Stops the battle and the music; the play and exit buttons are what undo this.
+        /// Stops the battle and the music; the play button undoes both, the exit button resumes
+        /// the battle only to end it.
         /// </summary>
         public void GamePause()
         {

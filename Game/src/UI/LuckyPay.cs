@@ -27,8 +27,8 @@ namespace UI
             texts[0].text = starLucky.ratios[0] + "%";
             texts[1].text = starLucky.ratios[1] + "%";
             texts[2].text = starLucky.ratios[2] + "%";
-            // The fourth odds value is halved before it is shown, using integer division if ratios
-            // holds integers; for example, 15 would be shown as "7%".
+            // The fourth odds value is halved by integer division before it is shown; for example,
+            // 15 is shown as "7%".
             texts[3].text = starLucky.ratios[3] / 2 + "%";
 
             btnText.text = starLucky.pay + "";

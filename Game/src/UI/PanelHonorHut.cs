@@ -202,8 +202,8 @@ namespace UI
         }
 
 		/// <summary>
-		/// Captured before the groove shows the new equipment, so whatever was already in this
-		/// groove can still be sent back to the package below.
+		/// Whatever was already in the target groove is captured before the groove shows the new
+		/// equipment, so it can still be sent back to the package below.
 		/// </summary>
 		internal void PutInEquip (Item_Equip equip)
         {
